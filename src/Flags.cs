@@ -1,0 +1,32 @@
+using UnityEngine;
+using System;
+
+public class Flags : MonoBehaviour {	
+	public Sprite[] flags;	
+	private static Flags instance;
+
+	public static Flags Instance
+	{
+		get {return instance;}
+		set { instance = value;}			
+	}
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	/// <summary>
+	/// Matches sprite names case-insensitively. Returns null when no flag matches.
+	/// </summary>
+	public Sprite  getFlag(string country){
+		
+		foreach (Sprite tr in flags) {
+			if (tr.name.ToLower()==country.ToLower()) {
+				return tr;
+			}
+		}
+		return null;
+	}
+
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Empty type with only a default constructor.
+/// </summary>
+public class LevelPoint
+{
+    #region Constructors
+
+    public LevelPoint()
+    {
+    }
+    #endregion
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Has no members other than an empty constructor.
+/// </summary>
+public class UnityAppController
+{
+	public UnityAppController()
+	{
+	}
+}
