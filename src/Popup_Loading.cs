@@ -28,7 +28,7 @@ public class Popup_Loading : MonoBehaviour {
 		message.text = msg;
 	}
 
-	public void init(bool b) {
+	public void init(bool b = false) {
 		// The dice animation starts immediately, and the popup closes itself after 7 seconds even
 		// if nothing else closes it.
 		InvokeRepeating("randomDice", 0, 0.3f);

@@ -26,7 +26,7 @@ public class Popup_MessageWithButton : MonoBehaviour {
     /// <summary>
     /// The exit-animation flag is copied to the Popup after show, so it must be set before init.
     /// </summary>
-    public void init(bool b)
+    public void init(bool b = false)
     {
         this.overlay = b;
         GetComponent<Popup>().show(b);

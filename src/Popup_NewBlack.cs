@@ -25,7 +25,7 @@ public class Popup_NewBlack : Popup
 	private bool overlay;
 	private MainDelegate closeListener;
 
-	public void init(bool b)
+	public void init(bool b = false)
 	{
 		overlay = b;
 		show(b);

@@ -718,7 +718,7 @@ public class Popup_AssetsDownloading : MonoBehaviour
 
     }
 
-    public void init(bool b)
+    public void init(bool b = false)
     {
         GetComponent<Popup>().show(b);
     }

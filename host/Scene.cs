@@ -1,0 +1,33 @@
+using UnityEngine;
+
+// The scene's root objects with the game's managers that the code expects in the scene, as the
+// scene file would hold them. GameManager comes first: the others read it as they wake.
+public static class Scene
+{
+    public static void Build()
+    {
+        Add<GameManager>();
+        Add<MainScreenManager>();
+        Add<BoardScreenManager>();
+        Add<TournamentContainer>();
+        Add<LeaderboardScreen>();
+        Add<PashaStore>();
+        Add<BottomNotificationController>();
+        Add<ChatGiftPanel>();
+        Add<AndroidManager>();
+        Add<AmazonManager>();
+        Add<GA>();
+        GameObject ddna = new GameObject();
+        ddna.name = "DeltaDNAManager";
+        ddna.AddComponent<SessionLengthTimer>();
+        ddna.AddComponent<DeltaDNAManager>();
+        Add<LocalNotificationManager>();
+    }
+
+    static T Add<T>() where T : Component
+    {
+        GameObject go = new GameObject();
+        go.name = typeof(T).Name;
+        return go.AddComponent<T>();
+    }
+}

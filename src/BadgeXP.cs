@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BadgeXP : MonoBehaviour
+{
+    public Text txt_xp;
+
+    public void setup(GameResults gr)
+    {
+        txt_xp.text = "+" + gr.earnedXP + " XP";
+    }
+}

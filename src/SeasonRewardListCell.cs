@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SeasonRewardListCell : MonoBehaviour
+{
+    public Text rank;
+    public Text Reward;
+}

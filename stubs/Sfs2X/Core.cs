@@ -1,0 +1,71 @@
+// Stand-in for the SmartFoxServer 2X client API's events (Sfs2X.Core) and utilities (Sfs2X.Util).
+using System.Collections;
+
+namespace Sfs2X.Core
+{
+    public delegate void EventListenerDelegate(BaseEvent evt);
+
+    public class BaseEvent
+    {
+        public string Type { get; }
+        public IDictionary Params { get; }
+
+        public BaseEvent(string type, IDictionary args) { Type = type; Params = args ?? new Hashtable(); }
+    }
+
+    public class SFSEvent : BaseEvent
+    {
+        public static readonly string CONNECTION = "connection";
+        public static readonly string CONNECTION_LOST = "connectionLost";
+        public static readonly string CONNECTION_RETRY = "connectionRetry";
+        public static readonly string CONNECTION_RESUME = "connectionResume";
+        public static readonly string CONNECTION_ATTEMPT_HTTP = "connectionAttemptHttp";
+        public static readonly string SOCKET_ERROR = "socketError";
+        public static readonly string LOGIN = "login";
+        public static readonly string LOGIN_ERROR = "loginError";
+        public static readonly string LOGOUT = "logout";
+        public static readonly string ROOM_JOIN = "roomJoin";
+        public static readonly string ROOM_JOIN_ERROR = "roomJoinError";
+        public static readonly string ROOM_ADD = "roomAdd";
+        public static readonly string ROOM_REMOVE = "roomRemove";
+        public static readonly string ROOM_FIND_RESULT = "roomFindResult";
+        public static readonly string USER_ENTER_ROOM = "userEnterRoom";
+        public static readonly string USER_EXIT_ROOM = "userExitRoom";
+        public static readonly string USER_VARIABLES_UPDATE = "userVariablesUpdate";
+        public static readonly string ROOM_VARIABLES_UPDATE = "roomVariablesUpdate";
+        public static readonly string EXTENSION_RESPONSE = "extensionResponse";
+        public static readonly string OBJECT_MESSAGE = "objectMessage";
+        public static readonly string PUBLIC_MESSAGE = "publicMessage";
+        public static readonly string ROOM_GROUP_SUBSCRIBE = "roomGroupSubscribe";
+        public static readonly string ROOM_GROUP_UNSUBSCRIBE = "roomGroupUnsubscribe";
+        public static readonly string ROOM_GROUP_SUBSCRIBE_ERROR = "roomGroupSubscribeError";
+        public static readonly string PING_PONG = "pingPong";
+
+        public SFSEvent(string type, IDictionary args) : base(type, args) { }
+    }
+}
+
+namespace Sfs2X.Util
+{
+    public class ClientDisconnectionReason
+    {
+        public static readonly string IDLE = "idle";
+        public static readonly string KICK = "kick";
+        public static readonly string BAN = "ban";
+        public static readonly string MANUAL = "manual";
+        public static readonly string UNKNOWN = "unknown";
+    }
+
+    public class ConfigData
+    {
+        public string Host { get; set; } = "127.0.0.1";
+        public int Port { get; set; } = 9933;
+        public string Zone { get; set; }
+        public bool UseBlueBox { get; set; }
+        public int BlueBoxPollingRate { get; set; }
+        public int HttpPort { get; set; } = 8080;
+        public bool Debug { get; set; }
+    }
+}
+
+namespace Sfs2X.Logging { internal class Marker { } }

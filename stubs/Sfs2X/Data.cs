@@ -1,0 +1,68 @@
+// Stand-in for the SmartFoxServer 2X client API's data classes (Sfs2X.Entities.Data): typed key/value objects and arrays.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+namespace Sfs2X.Entities.Data
+{
+    public interface ISFSObject
+    {
+        bool GetBool(string key);
+        int GetInt(string key);
+        string GetUtfString(string key);
+    }
+
+    public interface ISFSArray
+    {
+        ISFSObject GetSFSObject(int index);
+        int Size();
+        int Count { get; }
+    }
+
+    public class SFSObject : ISFSObject
+    {
+        readonly Dictionary<string, object> d = new Dictionary<string, object>();
+        object V(string key) => d.TryGetValue(key, out var v) ? v : null;
+
+        public bool ContainsKey(string key) => d.ContainsKey(key);
+        public bool GetBool(string key) => Convert.ToBoolean(V(key));
+        public int GetInt(string key) => Convert.ToInt32(V(key));
+        public long GetLong(string key) => Convert.ToInt64(V(key));
+        public double GetDouble(string key) => Convert.ToDouble(V(key));
+        public string GetUtfString(string key) => V(key)?.ToString();
+        public ISFSArray GetSFSArray(string key) => V(key) as ISFSArray;
+        public ISFSObject GetSFSObject(string key) => V(key) as ISFSObject;
+        public void PutBool(string key, bool val) => d[key] = val;
+        public void PutInt(string key, int val) => d[key] = val;
+        public void PutLong(string key, long val) => d[key] = val;
+        public void PutDouble(string key, double val) => d[key] = val;
+        public void PutUtfString(string key, string val) => d[key] = val;
+        public void PutSFSArray(string key, ISFSArray val) => d[key] = val;
+        public void PutSFSObject(string key, ISFSObject val) => d[key] = val;
+        public string[] GetKeys() => d.Keys.ToArray();
+        public string ToJson() => JsonSerializer.Serialize(Plain(this));
+
+        internal static object Plain(object v) => v switch
+        {
+            SFSObject o => o.d.ToDictionary(p => p.Key, p => Plain(p.Value)),
+            SFSArray a => a.items.Select(Plain).ToList(),
+            _ => v
+        };
+    }
+
+    public class SFSArray : ISFSArray
+    {
+        internal readonly List<object> items = new List<object>();
+
+        public void AddUtfString(string val) => items.Add(val);
+        public void AddInt(int val) => items.Add(val);
+        public void AddSFSObject(ISFSObject val) => items.Add(val);
+        public string GetUtfString(int index) => items[index]?.ToString();
+        public int GetInt(int index) => Convert.ToInt32(items[index]);
+        public ISFSObject GetSFSObject(int index) => items[index] as ISFSObject;
+        public int Size() => items.Count;
+        public int Count => items.Count;
+        public string ToJson() => JsonSerializer.Serialize(SFSObject.Plain(this));
+    }
+}
