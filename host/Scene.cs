@@ -9,13 +9,13 @@ public static class Scene
         Add<GameManager>();
         Add<MainScreenManager>();
         Add<BoardScreenManager>();
+        Add<DiceManager>();
         Add<TournamentContainer>();
         Add<LeaderboardScreen>();
         Add<PashaStore>();
         Add<BottomNotificationController>();
         Add<ChatGiftPanel>();
         Add<AndroidManager>();
-        Add<AmazonManager>();
         Add<GA>();
         GameObject ddna = new GameObject();
         ddna.name = "DeltaDNAManager";

@@ -99,6 +99,21 @@ public class AmazonManager : MonoBehaviour
         var sku = args.PurchaseReceipt.Sku;                // Get receipt Sku 
         var productType = args.PurchaseReceipt.ProductType;  // Get receipt ProductType 
         string purchaseResultStatus = args.Status;
+
+        // A successful purchase goes to the server for checking: receipt and user id, and the
+        // numeric product id from the sku ("coins_6_0" gives 6).
+        if (purchaseResultStatus == "SUCCESSFUL")
+        {
+            Utils.buySuccess(new Purchase_sfs()
+            {
+                version = Utils.getVersion(),
+                productId = int.Parse(sku.Split('_')[1]),
+                p = int.Parse(sku.Split('_')[1]),
+                request_id = requestId,
+                o = receiptId,
+                s = userId,
+            });
+        }
     }
     public void GetProducts(List<string> skus, Action<JSONNode> callBack)
     {

@@ -2,11 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A count badge; it hides itself at zero.
+/// A count badge; it hides itself at zero. Its object stays active, since the callers find it
+/// again each frame with GetComponentInChildren.
 /// </summary>
 public class Badge : MonoBehaviour
 {
     public Text txt_number;
+    public Image background;
     int Number;
     public int number
     {
@@ -15,7 +17,8 @@ public class Badge : MonoBehaviour
         {
             Number = value;
             txt_number.text = value.ToString();
-            gameObject.SetActive(value > 0);
+            txt_number.enabled = value > 0;
+            background.enabled = value > 0;
         }
     }
 }

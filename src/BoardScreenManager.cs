@@ -73,31 +73,7 @@ public class BoardScreenManager : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        // There is no scene: the points, the hit and collection areas and the dice markers are built
-        // here. Point 1 is bottom right, 12 bottom left, 13 top left and 24 top right, with the bar
-        // half a point wide in the middle.
-        float w = Screen.width / 14f, alt = Screen.height / 4f, ust = Screen.height * 0.75f;
-        Slot[] s = new Slot[24];
-        for (int i = 0; i < 24; i++)
-        {
-            int k = i < 12 ? i + 1 : 24 - i;
-            s[i] = slotKur(i < slots.Length ? slots[i] : null, i + 1, Screen.width - k * w - (k > 6 ? w / 2 : 0), i < 12 ? alt : ust, w);
-        }
-        slots = s;
-        kirikArea_A = slotKur(kirikArea_A, 27, 7.25f * w, alt, w / 2);
-        kirikArea_B = slotKur(kirikArea_B, 26, 7.25f * w, ust, w / 2);
-        toplamaArea_A = slotKur(toplamaArea_A, 0, Screen.width - w / 4, alt, w / 2);
-        toplamaArea_B = slotKur(toplamaArea_B, 25, Screen.width - w / 4, ust, w / 2);
-        pulArea.name = "PulAreaMain";
-
-        DiceManager zar = yeni("DiceManager", transform).AddComponent<DiceManager>();
-        GameObject[] kaplar = { zar.positionsLeftContainer, zar.positionsRightContainer, zar.positionsCenterContainer };
-        for (int k = 0; k < 3; k++)
-            foreach (string t in new[] { "start_", "turn_", "end_" })
-                foreach (string ab in new[] { "_A_1", "_B_1" })
-                    yeni(t + "LRC"[k] + ab, kaplar[k].transform);
-
-        btn_swapzar.onClick.AddListener(zar.swapDices);
+        btn_swapzar.onClick.AddListener(() => DiceManager.Instance.swapDices());
         btn_rollDice.onClick.AddListener(rollDiceClicked);
         btn_resign.onClick.AddListener(resignClicked);
         btn_exit.onClick.AddListener(exitClicked);
@@ -106,32 +82,6 @@ public class BoardScreenManager : MonoBehaviour
         btn_opponent.onClick.AddListener(opponentClicked);
         btn_sendChat.onClick.AddListener(sendChat);
         kupButton.AddListener(kupTiklandi);
-    }
-
-    GameObject yeni(string ad, Transform ust)
-    {
-        GameObject g = new GameObject();
-        g.name = ad;
-        g.transform.SetParent(ust);
-        return g;
-    }
-
-    Slot slotKur(Slot s, int no, float x, float y, float w)
-    {
-        if (s == null)
-            s = yeni("", transform).AddComponent<Slot>();
-        s.gameObject.name = "Slot_" + no;
-        s.slotNo = no;
-        Text lbl = yeni("Text", s.transform).AddComponent<Text>();
-        lbl.text = no.ToString();
-        lbl.color = colorForSlotNumber();
-        GameObject area = yeni("PulArea", s.transform);
-        foreach (GameObject g in new[] { s.gameObject, area })
-        {
-            g.transform.position = new Vector3(x, y, 0);
-            g.rectTransform().sizeDelta = new Vector2(w, Screen.height * 0.4f);
-        }
-        return s;
     }
 
     void Start()
@@ -200,6 +150,13 @@ public class BoardScreenManager : MonoBehaviour
         showComplete = false;
         opponentBoardChanged = false;
         Vars.Instance.gameStarted = false;
+        // The table's owner joined it alone, so onJoin did not read the match settings.
+        Vars.Instance.gamepoint = Vars.Instance.room.GetVariable(SfsVars.gamepoint).GetIntValue();
+        Vars.Instance.bet = Vars.Instance.room.GetVariable(SfsVars.bet).GetIntValue();
+        Vars.Instance.betlimit = Vars.Instance.room.GetVariable(SfsVars.betlimit).GetIntValue();
+        // The lobby to go back to when the board closes; a table's owner leaves its room now.
+        Vars.Instance.lastGameLobby = Vars.Instance.lobbyname;
+        MainScreenManager.Instance.exitMainRoom();
         boardAssets = Utils.addGameObject(Vars.Instance.activeBoard, boardContainer).GetComponent<BoardAssets>();
         pashaStoreBoardItem = Vars.Instance.inUseBoardItem > 0 ? tahta(PashaStore.Instance.actualItemPackage.getItemByID(Vars.Instance.inUseBoardItem)) : null;
         boardUsedFromstore = pashaStoreBoardItem != null;
@@ -346,14 +303,6 @@ public class BoardScreenManager : MonoBehaviour
             activateMyTurnStart(Vars.Instance.dice_owner);
     }
 
-    string konum()
-    {
-        int[] k = new int[28];
-        foreach (Pul p in PulManager.Instance.puls)
-            k[p.slotNo] += p.color == Constants.PUL_BLACK ? 1 : -1;
-        return Vars.Instance.username + "|" + string.Join(",", k);
-    }
-
     #endregion
 
     #region Dice and my turn
@@ -479,7 +428,6 @@ public class BoardScreenManager : MonoBehaviour
         {
             o.PutUtfString("hamlemat", hamlemat);
             o.PutInt("e", e);
-            o.PutUtfString("lp", konum());
         }
         gameLog(cmd, o);
         DiceManager.Instance.setDicesPlayed();
@@ -701,6 +649,9 @@ public class BoardScreenManager : MonoBehaviour
     {
         Vars.Instance.exit_clicked = true;
         GameManager.Instance.sfs.Send(new LeaveRoomRequest());
+        // The lobby is joined afresh, its table list shown again.
+        if (Vars.Instance.tournament_room == null)
+            MainScreenManager.Instance.unsubscribeGroup(false);
         MainScreenManager.Instance.boardClosed();
     }
 
@@ -871,10 +822,37 @@ public class BoardScreenManager : MonoBehaviour
         PopupManager.popup_userinfo(JSON.Parse(member), gameObject);
     }
 
+    /// <summary>
+    /// The coin packs need the store's own list, as on the main screen: on Android the device's
+    /// billing answers for the active products ('grup_id_isoffer'); on iOS Unity IAP is set up first.
+    /// </summary>
     public void productsResponse(string products)
     {
         Vars.Instance.products = JSON.Parse(products);
-        PopupManager.popup_buyCoins(Vars.Instance.products, null, gameObject);
+        if (Utils.isAndroid())
+        {
+            List<string> skus = new List<string>();
+            for (int i = 0; i < Vars.Instance.products.Count; i++)
+            {
+                JSONNode p = Vars.Instance.products[i];
+                if (p["status"].AsInt == 1)
+                    skus.Add("'" + p["grup"].Value + "_" + p["id"].Value + "_" + p["isoffer"].Value + "'");
+            }
+            AndroidManager.Instance.getProducts("[" + string.Join(",", skus) + "]", showBuyCoins);
+        }
+        if (Utils.isIos())
+        {
+            if (Vars.Instance.purchaser == null)
+                Vars.Instance.purchaser = new Purchaser();
+            Vars.Instance.systemProducts = Vars.Instance.products;
+            Vars.Instance.purchaser.initWithProducts(() => showBuyCoins(Vars.Instance.products));
+        }
+    }
+
+    void showBuyCoins(JSONNode products)
+    {
+        Vars.Instance.systemProducts = products;
+        PopupManager.popup_buyCoins(products, null, gameObject);
     }
 
     void storeClicked()

@@ -4,7 +4,7 @@ public class BottomNotificationController : MonoBehaviour
 {
     public static BottomNotificationController Instance;
     public GameObject back;
-    public RematchNotification rematchNotification;
+    RematchNotification rematchNotification;
 
     void Awake()
     {

@@ -6,6 +6,8 @@ public static class Constants
 {
     public static bool DEBUG = false;
     public static bool SHOW_WHEEL = true;
+    // The build for the Amazon Appstore (an Android build).
+    public static bool AMAZON = false;
 
     public static string PUL_WHITE = "white";
     public static string PUL_BLACK = "black";

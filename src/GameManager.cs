@@ -36,6 +36,7 @@ public class GameManager : MonoBehaviour
 
     public int lastPingPong;
     public int trefresh_tmr;
+    int idle;
 
     Dictionary<string, Sprite> images = new Dictionary<string, Sprite>();
 
@@ -45,6 +46,7 @@ public class GameManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         TextAsset settings = (TextAsset)Resources.Load("settings", typeof(TextAsset));
         Vars.Instance.settings = JsonUtility.FromJson<Settings>(settings.text);
+        Vars.Instance.countryNames = SimpleJSON.JSON.Parse(((TextAsset)Resources.Load("countries", typeof(TextAsset))).text);
         LocalizedString.changeLanguage(LocalizedString.Languages.en);
         sfs = new SmartFox();
         addSmartFoxListeners();
@@ -68,7 +70,7 @@ public class GameManager : MonoBehaviour
         sfs.ProcessEvents();
     }
 
-    // Timers tick, the tournament view refreshes and the connection is pinged once a second.
+    // Timers tick, the tournament view refreshes and the connection is checked once a second.
     void everySecond()
     {
         timer.tick();
@@ -77,10 +79,11 @@ public class GameManager : MonoBehaviour
         {
             MainScreenManager.Instance.showTournament_delayed(Vars.Instance.tournament_room);
         }
-        // lastPingPong counts the seconds since the server was last heard; a silent lag monitor
-        // makes the client ask for a ping once.
+        // lastPingPong counts the seconds since the lag monitor was last heard, idle those since the
+        // last ping was answered: a silent lag monitor or the idle time makes the client ping once.
         lastPingPong++;
-        if (lastPingPong == Vars.Instance.settings.PingPongCheckInterval && sfs.MySelf != null)
+        idle++;
+        if ((lastPingPong == Vars.Instance.settings.PingPongCheckInterval || idle == Vars.Instance.settings.IdleTime) && sfs.MySelf != null)
         {
             sendPing();
         }
@@ -108,6 +111,7 @@ public class GameManager : MonoBehaviour
         sfs.AddEventListener(SFSEvent.USER_EXIT_ROOM, e.onUserLeaveRoom);
         sfs.AddEventListener(SFSEvent.USER_VARIABLES_UPDATE, e.onUserVarsUpdate);
         sfs.AddEventListener(SFSEvent.ROOM_VARIABLES_UPDATE, e.onRoomVarsUpdate);
+        sfs.AddEventListener(SFSEvent.ROOM_ADD, evt => MainScreenManager.Instance.onRoomAdded(evt));
         sfs.AddEventListener(SFSEvent.ROOM_REMOVE, e.onRoomRemoved);
         sfs.AddEventListener(SFSEvent.ROOM_FIND_RESULT, e.onRoomFindResult);
         sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e.onExtensionResponse);
@@ -169,11 +173,13 @@ public class GameManager : MonoBehaviour
     void loginPopupShow()
     {
         Popup_NewBlack p = PopupManager.popup_messageWithButton(LocalizedString.getText(Lang.Texts.welcomeMessage), null, null, MainScreenManager.Instance.gameObject);
+        // Stays under other popups until the login completes and removes it.
+        p.canRemove = false;
+        loginPopup = p;
         p.showHeader(false);
         p.addButton(LocalizedString.getText(Lang.Texts.loginAsGuest), loginAsGuest);
         p.showFacebookButton(loginWithFacebook);
         p.btn_facebook.GetComponentInChildren<Text>().text = LocalizedString.getText(Lang.Texts.connectToFacebook);
-        loginPopup = p;
     }
 
     void loginAsGuest()
@@ -221,7 +227,7 @@ public class GameManager : MonoBehaviour
 
     public void resetIdle()
     {
-        lastPingPong = 0;
+        idle = 0;
     }
 
     /// <summary>
@@ -240,6 +246,7 @@ public class GameManager : MonoBehaviour
 
     public void updateMyCoins()
     {
+        Vars.Instance.myCoins = Utils.getMyCoin();
         MainScreenManager.Instance.myVarsUpdated();
     }
 

@@ -251,7 +251,7 @@ public class MainScreenManager : MonoBehaviour
         {
             foreach (TournamentCell tc in tournamentRoomCells)
             {
-                if (tc.room.Id == clickedTournamentRoom.Id)
+                if (tc.room.Id == Vars.Instance.registeredTournamentId)
                 {
                     tc.enableRegisterButton();
                 }
@@ -2134,7 +2134,7 @@ public class MainScreenManager : MonoBehaviour
         {
             SFSObject dataObject = new SFSObject();
             dataObject.PutUtfString("cmd", "checkpas");
-            dataObject.PutInt("id", this.clickedTournamentId);
+            dataObject.PutInt("id", this.clickedTournamentRoom.Id);
             dataObject.PutInt("pass", this.enteredTournamentPassword);
             Utils.sendExtRequest("turnuva", dataObject);
         }
@@ -3804,8 +3804,6 @@ public class MainScreenManager : MonoBehaviour
         }
 
         // The comparison sorts by "ts" ascending, and on a tie it puts the higher prize first.
-        // When t1.ts > t2.ts it returns 0, not 1, so the comparison is not symmetric and the final
-        // order of such pairs depends on the sort's internal steps.
         arr_tournaments.Sort(delegate (TournamentsArray t1, TournamentsArray t2)
         {
             if (t1.ts < t2.ts)
@@ -3822,11 +3820,11 @@ public class MainScreenManager : MonoBehaviour
                     }
                     else
                     {
-                        return 0;
+                        return t1.prize < t2.prize ? 1 : 0;
                     }
                 }
             }
-            return 0;
+            return 1;
         });
         refreshTournaments();
     }

@@ -5,7 +5,8 @@ using DG.Tweening;
 
 /// <summary>
 /// A horizontal scroller that snaps to whole pages: the children of its layout group. Pages are
-/// counted from 1 in scrollToPage and actualPage; onPageChanged gets the zero-based index.
+/// counted from 1 in scrollToPage and actualPage; onPageChanged gets the zero-based index. A page
+/// outside the pages goes to the nearest one.
 /// </summary>
 public class PagedScroller : MonoBehaviour
 {
@@ -24,8 +25,7 @@ public class PagedScroller : MonoBehaviour
 
     public void scrollToPage(int page, bool animated)
     {
-        if (page < 1 || (pageCount > 0 && page > pageCount))
-            return;
+        page = Math.Max(1, pageCount > 0 ? Math.Min(page, pageCount) : page);
         actualPage = page;
         float pos = pageCount > 1 ? (page - 1) / (float)(pageCount - 1) : 0f;
         if (animated)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 using DG.Tweening;
 
 public class Popup : MonoBehaviour
@@ -23,6 +24,8 @@ public class Popup : MonoBehaviour
         if (played)
             return;
         played = true;
+        if (isNewBlack)
+            GetComponent<Image>().CrossFadeAlpha(1f, 0.2f, true);
         transform.localScale = new Vector3(0.8f, 0.8f, 1f);
         transform.DOScale(1f, 0.2f);
     }

@@ -103,6 +103,20 @@ public class Popup_RespinSelector : MonoBehaviour {
 			Vars.Instance.systemProducts = products;
 		}
 
+		// iOS matches the server's respin products with the store's, which Unity IAP lists once set up.
+		if (Utils.isIos())
+		{
+			for (int i = 0; i < products.Count; i++)
+			{
+				if ((string)products[i]["grup"] == GROUP_NAME && (string)products[i]["status"] == "1")
+					Products.Add(products[i]);
+			}
+			if (Vars.Instance.purchaser == null)
+				Vars.Instance.purchaser = new Purchaser();
+			Vars.Instance.purchaser.initWithProducts(() => SetupButtons(products));
+			return;
+		}
+
 		SetupButtons(products);
 	}
 

@@ -64,6 +64,11 @@ public class Purchaser : IStoreListener
             if (Vars.Instance.systemProducts[i]["status"].AsInt == 1)
             {
                 id = Vars.Instance.systemProducts[i]["grup"] + "_" + Vars.Instance.systemProducts[i]["id"] + "_" + Vars.Instance.systemProducts[i]["isoffer"];
+                // Respin products go by "respin_<id>", as Popup_RespinSelector names them.
+                if ((string)Vars.Instance.systemProducts[i]["grup"] == "respin")
+                {
+                    id = "respin_" + Vars.Instance.systemProducts[i]["id"];
+                }
             }
 
             if(id != null)

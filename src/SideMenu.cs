@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 using DG.Tweening;
 
 /// <summary>
@@ -8,7 +9,13 @@ using DG.Tweening;
 public class SideMenu : MonoBehaviour
 {
     public GameObject buttonContainer;
+    public Button btn_menu;
     public bool isMenuOpen;
+
+    void Start()
+    {
+        btn_menu.onClick.AddListener(openCloseClicked);
+    }
 
     public SideMenuButton addButton(string icon, string label, UnityAction action)
     {

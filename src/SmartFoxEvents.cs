@@ -1082,6 +1082,11 @@ public class SmartFoxEvents
                         lastPurchase.tournamentBuySuccess(lastPurchase.troomid);
                         lastPurchase.tournamentBuySuccess = null;
                     }
+                    // A paid respin opens its wheel (Popup_RespinSelector matches the id).
+                    if (Popup_RespinSelector.OnPurchaseResponse != null)
+                    {
+                        Popup_RespinSelector.OnPurchaseResponse(lastPurchase.p);
+                    }
                 }
                 else
                 {
@@ -1149,7 +1154,9 @@ public class SmartFoxEvents
                 }
                 else
                 {
-                    MainScreenManager.Instance.closeJoinRequest();
+                    // Marked active so that removeJoinRequest declines this request.
+                    Vars.Instance.joinRequestActive = true;
+                    MainScreenManager.Instance.removeJoinRequest(jr);
 
                 }
             }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Named timers behind GameManager.timer; GameManager ticks them once a second with the seconds
@@ -37,6 +38,14 @@ public class TimerManager {
 	public void tick()
 	{
 		timers.RemoveAll(t => t.gameObject == null);
+		// A tournament timer is named by the tournament id that keys Vars.tournamentSeconds ("tsecs"),
+		// and counts that down; each id once, however many cells show it.
+		foreach (string name in timers.FindAll(t => t.isTournamentTimer).ConvertAll(t => t.timerName).Distinct())
+		{
+			int id = int.Parse(name);
+			if (Vars.Instance.tournamentSeconds.ContainsKey(id))
+				Vars.Instance.tournamentSeconds[id]--;
+		}
 		foreach (TimerClass t in timers.ToArray())
 		{
 			t.onTick(elapsed(t));

@@ -41,6 +41,14 @@ public static class Utils
     }
 
     /// <summary>
+    /// The Android build for the Amazon Appstore, which bills through AmazonManager.
+    /// </summary>
+    public static bool isAmazon()
+    {
+        return isAndroid() && Constants.AMAZON;
+    }
+
+    /// <summary>
     /// This build is not the Facebook canvas build.
     /// </summary>
     public static bool forFacebook()
@@ -179,7 +187,7 @@ public static class Utils
     public static void playSound(AudioClip clip)
     {
         if (clip != null)
-            Debug.Log("Sound " + clip.name);
+            AudioSource.PlayClipAtPoint(clip, Camera.main.transform.position);
     }
 
     public static Color Color(int r, int g, int b)
@@ -214,9 +222,13 @@ public static class Utils
             UnityEngine.Object.Destroy(sprite);
     }
 
+    /// <summary>
+    /// The picture shown in img as base64 PNG; empty when it shows none.
+    /// </summary>
     public static string convertPictureToBase64(Image img)
     {
-        return string.Empty;
+        Texture2D tex = img.sprite == null ? null : img.sprite.texture;
+        return tex == null ? string.Empty : Convert.ToBase64String(tex.EncodeToPNG());
     }
 
     #endregion
@@ -224,14 +236,19 @@ public static class Utils
     #region Text and numbers
 
     /// <summary>
-    /// Short form: 950, 1.5K, 25K, 2M, 1.2B.
+    /// Short form, cut (not rounded) to one decimal: 950, 1.5K, 25K, 999.9K, 2M, 1.2B.
     /// </summary>
     public static string numberFormat(double n)
     {
-        if (n >= 1000000000) return (n / 1000000000).ToString("0.#", CultureInfo.InvariantCulture) + "B";
-        if (n >= 1000000) return (n / 1000000).ToString("0.#", CultureInfo.InvariantCulture) + "M";
-        if (n >= 1000) return (n / 1000).ToString("0.#", CultureInfo.InvariantCulture) + "K";
+        if (n >= 1000000000) return shortForm(n, 1000000000, "B");
+        if (n >= 1000000) return shortForm(n, 1000000, "M");
+        if (n >= 1000) return shortForm(n, 1000, "K");
         return n.ToString("0", CultureInfo.InvariantCulture);
+    }
+
+    static string shortForm(double n, double unit, string suffix)
+    {
+        return (Math.Floor(n * 10 / unit) / 10).ToString("0.#", CultureInfo.InvariantCulture) + suffix;
     }
 
     /// <summary>
@@ -262,14 +279,14 @@ public static class Utils
     }
 
     /// <summary>
-    /// The name from Vars.countryNames for the code; the code itself when it is not listed.
+    /// The name from Vars.countryNames for the code, in either case; the code itself when it is not listed.
     /// </summary>
     public static string countryNameByCode(string code)
     {
         JSONNode names = Vars.Instance.countryNames;
         for (int i = 0; names != null && i < names.Count; i++)
         {
-            if (names[i]["code"].Value == code)
+            if (string.Equals(names[i]["code"].Value, code, StringComparison.OrdinalIgnoreCase))
                 return names[i]["name"].Value;
         }
         return code;
@@ -402,12 +419,13 @@ public static class Utils
     #region Server
 
     /// <summary>
-    /// Inside a game the request goes to the game room's extension; otherwise to the zone's.
+    /// gameLog and ExitGame name no game: they go to the joined game room's extension. Every other
+    /// command goes to the zone's, wherever it is sent from.
     /// </summary>
     public static void sendExtRequest(string cmd, SFSObject obj)
     {
-        Room room = GameManager.Instance.sfs.LastJoinedRoom;
-        GameManager.Instance.sfs.Send(new ExtensionRequest(cmd, obj, room != null && room.IsGame ? room : null));
+        Room room = cmd == "gameLog" || cmd == "ExitGame" ? GameManager.Instance.sfs.LastJoinedRoom : null;
+        GameManager.Instance.sfs.Send(new ExtensionRequest(cmd, obj, room));
     }
 
     public static void joinRoomRequest(string room)
@@ -448,7 +466,7 @@ public static class Utils
         obj.PutUtfString("cmd", "addcoins");
         obj.PutInt("c", coins);
         sendExtRequest("Api", obj);
-        GameManager.Instance.updateMyCoins();
+        MainScreenManager.Instance.myVarsUpdated();
     }
 
     public static void saveOpenAppCount()
@@ -538,8 +556,9 @@ public static class Utils
         }
         if (product == null)
             return;
+        // The product is named by its store id, grup_id_isoffer.
         if (OnProductBought != null)
-            OnProductBought((string)product["grup"] + "_" + purchase.p, product["coins"].AsInt);
+            OnProductBought((string)product["grup"] + "_" + purchase.p + "_" + (string)product["isoffer"], product["coins"].AsInt);
         if ((string)product["grup"] == "coins" && OnCoinsBought != null)
             OnCoinsBought();
     }

@@ -92,7 +92,7 @@ public class Vars
     public int inUseDiceItem;
     public int inUseBoardItem;
     public int inUseLuckItem;
-    public string activeBoard;
+    public string activeBoard = "board1";
     public string activeSpecialOfferBackground;
     public string advertUrl;
     public string advertTitle;

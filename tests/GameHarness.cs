@@ -15,10 +15,11 @@ public static class GameHarness
     public static SmartFox Sfs => GameManager.Instance.sfs;
 
     // A fresh scene, server and game state; the lobby rooms are on the server before the start.
-    public static void Boot()
+    public static void Boot(params string[] lobbies)
     {
         PlayerLoop.Reset();
         SmartFox.ResetServer();
+        Facebook.Unity.FB.LogOut();
         foreach (Type t in typeof(GameManager).Assembly.GetTypes())
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !t.ContainsGenericParameters)
@@ -30,8 +31,10 @@ public static class GameHarness
         AddLobby("Acemi", 1);
         AddLobby("Usta", 2);
         SmartFox.AddRoom(Constants.ROOM_TOURNAMENTS, "default", false, 500, new SFSRoomVariable("lo", 3), new SFSRoomVariable("ta", 30), new SFSRoomVariable("tb", 12));
+        for (int i = 0; i < lobbies.Length; i++) AddLobby(lobbies[i], 4 + i);
         Prefabs();
         Scene.Build();
+        Board();
     }
 
     public static Room AddLobby(string name, int order) =>
@@ -39,15 +42,15 @@ public static class GameHarness
             new SFSRoomVariable("max_bet", 1000), new SFSRoomVariable("ta", 30), new SFSRoomVariable("tb", 12));
 
     // Boot, then the guest login: the server's post-login data and product list, until the lobby shows.
-    public static void Login()
+    public static void Login(params string[] lobbies)
     {
-        Boot();
+        Boot(lobbies);
         Until(() => Vars.Instance.username != null);
         Run(1);
         Server("dombili", Obj(("tpw", 0), ("vp", "[]"), ("soi", ""), ("p", "[]"), ("tp", 0), ("ld", DateTime.Now.ToString())));
         Until(() => Sfs.LastExtension("productList") != null);
         Server("productList", Obj(("products", "[]")));
-        Until(() => MainScreenManager.Instance.roomButtonsContainer.roomButtons.Count == 3);
+        Until(() => MainScreenManager.Instance.roomButtonsContainer.roomButtons.Count == 3 + lobbies.Length);
         Run(1);
     }
 
@@ -69,7 +72,6 @@ public static class GameHarness
                 case bool b: o.PutBool(key, b); break;
                 case double d: o.PutDouble(key, d); break;
                 case ISFSArray a: o.PutSFSArray(key, a); break;
-                case ISFSObject s: o.PutSFSObject(key, s); break;
                 default: o.PutUtfString(key, (string)value); break;
             }
         }
@@ -95,9 +97,55 @@ public static class GameHarness
         {
             RoomButton btn = Utils.GetRoomAssets(room.Name);
             Children(btn.gameObject, "Text", "RoomName", "BetLimits");
+            btn.GetComponentsInChildren<Text>().First(t => t.name == "RoomName").text = room.Name;
             Children(btn.button.gameObject, "Text", "PlayersCount");
         }
         Children(Utils.getResourceGO("Popups/Popup_NewBlack").GetComponent<Popup_NewBlack>().buttonPrefab, "Image", "Background", "Icon");
+        Children(Utils.getResourceGO("Popups/Popup_NewBlack").GetComponent<Popup_NewBlack>().buttonPrefab, "Text", "Text");
+        Utils.getResourceGO("Popups/Popup_Wheel").GetComponent<Popup_Wheel>().circles = new Sprite[10];
+        Utils.getResourceGO("Popups/Popup_WheelRespin").GetComponent<Popup_WheelRespin>().circles = new Sprite[10];
+        // The paged scrollers' page row (a layout group); the board selectors hold a page for each board.
+        foreach (var (s, boards) in new[] { (Utils.getResourceGO("Popups/Popup_SelectBoard").GetComponent<Popup_SelectBoard>().boardSelecScroller, 3),
+            (Utils.getResourceGO("Popups/Popup_Settings").GetComponent<Popup_Settings>().boardSelecScroller, 3),
+            (Utils.getResourceGO("Popups/Popup_Leaderboard").GetComponent<Popup_Leaderboard>().mainScroller, 0) })
+        {
+            GameObject pages = new GameObject();
+            pages.transform.SetParent(s.transform, false);
+            pages.AddComponent<VerticalLayoutGroup>();
+            Children(pages, "Image", Enumerable.Range(1, boards).Select(i => "board" + i).ToArray());
+        }
+    }
+
+    // The board's scene contents: points 1 (bottom right) to 24 (top right), collection areas 0 and 25, hit areas 27
+    // and 26 on the bar, each with its number "Text" and "PulArea"; the checkers' parent; the dice's named positions.
+    static void Board()
+    {
+        BoardScreenManager b = BoardScreenManager.Instance;
+        float w = Screen.width / 14f, low = Screen.height / 4f, high = Screen.height * 0.75f;
+        Slot At(int no, float x, float y, float width)
+        {
+            GameObject g = new GameObject(), area = new GameObject();
+            g.name = "Slot_" + no;
+            area.name = "PulArea";
+            g.transform.SetParent(b.transform, false);
+            area.transform.SetParent(g.transform, false);
+            Children(g, "Text", "Text");
+            g.transform.position = new Vector3(x, y, 0);
+            g.rectTransform().sizeDelta = area.rectTransform().sizeDelta = new Vector2(width, Screen.height * 0.4f);
+            Slot s = g.AddComponent<Slot>();
+            s.slotNo = no;
+            return s;
+        }
+        b.slots = Enumerable.Range(0, 24).Select(i => { int k = i < 12 ? i + 1 : 24 - i; return At(i + 1, Screen.width - k * w - (k > 6 ? w / 2 : 0), i < 12 ? low : high, w); }).ToArray();
+        b.kirikArea_A = At(27, 7.25f * w, low, w / 2);
+        b.kirikArea_B = At(26, 7.25f * w, high, w / 2);
+        b.toplamaArea_A = At(0, Screen.width - w / 4, low, w / 2);
+        b.toplamaArea_B = At(25, Screen.width - w / 4, high, w / 2);
+        b.pulArea.name = "PulAreaMain";
+        DiceManager d = DiceManager.Instance;
+        foreach (var (side, container) in new[] { ("L", d.positionsLeftContainer), ("R", d.positionsRightContainer), ("C", d.positionsCenterContainer) })
+            foreach (string t in new[] { "start_", "turn_", "end_" })
+                Children(container, "", t + side + "_A_1", t + side + "_B_1");
     }
 
     public static void Children(GameObject parent, string type, params string[] names)

@@ -1,5 +1,11 @@
 using System.Linq;
+using Facebook.Unity;
+using Sfs2X;
+using Sfs2X.Requests;
+using Sfs2X.Util;
+using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 public class StartTests
 {
@@ -8,5 +14,98 @@ public class StartTests
     {
         GameHarness.Login();
         Assert.Equal(3, MainScreenManager.Instance.roomButtonsContainer.roomButtons.Count);
+    }
+
+    static Popup_NewBlack LoginPopup => (Popup_NewBlack)GameManager.Instance.loginPopup;
+    static LoginRequest LastLogin => Sfs.Sent.OfType<LoginRequest>().LastOrDefault();
+    static void Press(Popup_NewBlack p) => p.buttonArea.GetComponentsInChildren<Button>().Last().onClick.Invoke();
+
+    // The side menu's logout button: the login popup shows on a fresh, unconnected client.
+    static string LogoutFromSideMenu()
+    {
+        GameHarness.Login();
+        string guest = Vars.Instance.username;
+        Popup first = GameManager.Instance.loginPopup;
+        string logout = Utils.capitalize(LocalizedString.getText(Lang.Texts.logout));
+        MainScreenManager.Instance.sideMenu.buttonContainer.GetComponentsInChildren<SideMenuButton>().Single(b => b.label.text == logout).button.onClick.Invoke();
+        Until(() => !ReferenceEquals(GameManager.Instance.loginPopup, first));
+        return guest;
+    }
+
+    [Fact]
+    public void ConnectionLostPopupResumesAndLogsInAgain()
+    {
+        GameHarness.Login();
+        string guest = Vars.Instance.username;
+        SmartFox old = Sfs;
+        Sfs.LoseConnection(ClientDisconnectionReason.IDLE);
+        Run(0.5f);
+        Popup_NewBlack lost = Popup<Popup_NewBlack>();
+        Assert.Equal("Popup_ConnectionLost", lost.name);
+        Assert.EndsWith(LocalizedString.getText(Lang.Texts.youHaveExceededIdleTime), lost.txt_message.text);
+        Press(lost);
+        Until(() => Sfs != old && Sfs.MySelf != null);
+        Run(0.5f);
+        Assert.Equal(guest, LastLogin.UserName);
+        Assert.DoesNotContain(PopupManager.popups, p => p && p.name == "Popup_ConnectionLost");
+    }
+
+    [Fact]
+    public void LogoutShowsTheLoginPopupAndTheGuestLogsInWithTheKeptId()
+    {
+        string guest = LogoutFromSideMenu();
+        Assert.Equal(LoginPopup.gameObject, TopPopup);
+        Assert.Equal(LocalizedString.getText(Lang.Texts.welcomeMessage), LoginPopup.txt_message.text);
+        Assert.False(Sfs.IsConnected);
+        Press(LoginPopup);
+        Until(() => Sfs.MySelf != null);
+        Assert.Equal(guest, LastLogin.UserName);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void FacebookLoginCancelledStaysAtTheLoginPopupSignedInSendsTheToken(bool signedIn)
+    {
+        LogoutFromSideMenu();
+        if (signedIn) FB.TestLogin("fb42", "token42");
+        LoginPopup.btn_facebook.onClick.Invoke();
+        Run(0.5f);
+        Assert.Equal(signedIn, Sfs.MySelf != null);
+        Assert.Equal(signedIn ? "fb42/token42" : null, LastLogin == null ? null : LastLogin.UserName + "/" + LastLogin.Password);
+        Assert.Equal(signedIn ? "Popup_Loading(Clone)" : LoginPopup.name, TopPopup.name);
+    }
+
+    [Fact]
+    public void LoginErrorShowsItsMessageOverTheLoginPopup()
+    {
+        Boot();
+        SmartFox.LoginError = "User is banned";
+        Until(() => TopPopup != null && TopPopup.GetComponentInChildren<Popup_NewBlack>().txt_message.text == "User is banned");
+        Popup<Popup_NewBlack>().btn_close.onClick.Invoke();
+        Run(0.5f);
+        Assert.Equal(LoginPopup.gameObject, TopPopup);
+    }
+
+    [Fact]
+    public void UserCountsShowOnTheRoomButtons()
+    {
+        GameHarness.Login();
+        Server("userCounts", Obj(("Acemi", 12), ("Usta", 3)));
+        Text count = MainScreenManager.Instance.roomButtonsContainer.roomButtonByName("Acemi").button.GetComponentsInChildren<Text>().Single(t => t.name == "PlayersCount");
+        Assert.Equal("12 " + LocalizedString.getText(Lang.Texts.players), count.text);
+    }
+
+    [Fact]
+    public void PingsKeepTheConnectionAliveAfterTheIdleTime()
+    {
+        GameHarness.Login();
+        int pings() => Sfs.Sent.Count(r => r is ExtensionRequest e && e.Command == "ping");
+        Assert.Equal(1, pings()); // after dombili
+        Server("pingresponse", Obj());
+        Run(Vars.Instance.settings.IdleTime - 1);
+        Assert.Equal(1, pings());
+        Run(1.5f);
+        Assert.Equal(2, pings());
     }
 }

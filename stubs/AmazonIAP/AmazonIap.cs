@@ -76,6 +76,7 @@ namespace com.amazon.device.iap.cpt
     public class AmazonIapV2Impl : IAmazonIapV2
     {
         public static IAmazonIapV2 Instance { get; } = new AmazonIapV2Impl();
+        AmazonIapV2Impl() { }
         static bool payNext;
         int requests;
         GetUserDataResponseDelegate userData;

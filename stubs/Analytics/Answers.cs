@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Fabric.Answers
 {
-    public class Answers
+    public static class Answers
     {
         public static void LogCustom(string eventName, Dictionary<string, object> customAttributes) => Console.WriteLine("[Answers] " + eventName);
         public static void LogInvite(string method, Dictionary<string, object> customAttributes) => Console.WriteLine("[Answers] invite " + method);

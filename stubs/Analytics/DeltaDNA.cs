@@ -3,11 +3,12 @@ using System;
 
 namespace DeltaDNA
 {
-    public class Logger { public enum Level { DEBUG } }
+    public static class Logger { public enum Level { DEBUG } }
 
     public class DDNA
     {
         public static DDNA Instance { get; } = new DDNA();
+        DDNA() { }
         public string ClientVersion { get; set; }
         public void SetLoggingLevel(Logger.Level level) { }
         public void StartSDK(string envKey, string collectURL, string engageURL) => Console.WriteLine("[DeltaDNA] start " + ClientVersion);
@@ -17,14 +18,14 @@ namespace DeltaDNA
     public class GameEvent<T> where T : GameEvent<T>
     {
         internal readonly string name;
-        public GameEvent(string name) { this.name = name; }
+        protected GameEvent(string name) { this.name = name; }
         public T AddParam(string key, object value) => (T)this;
     }
     public class GameEvent : GameEvent<GameEvent> { public GameEvent(string name) : base(name) { } }
 
     public class Transaction<T> : GameEvent<T> where T : Transaction<T>
     {
-        public Transaction(string name, string type, Product productsReceived, Product productsSpent) : base("transaction " + name) { }
+        protected Transaction(string name, string type, Product productsReceived, Product productsSpent) : base("transaction " + name) { }
         public T SetTransactionId(string transactionId) => (T)this;
         public T SetProductId(string productId) => (T)this;
         public T SetServer(string server) => (T)this;

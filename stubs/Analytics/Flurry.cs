@@ -7,6 +7,7 @@ namespace Analytics
     public sealed class Flurry
     {
         public static Flurry Instance { get; } = new Flurry();
+        Flurry() { }
         public void LogUserID(string userId) => Console.WriteLine("[Flurry] user " + userId);
         public int LogEvent(string eventName, Dictionary<string, string> parameters)
         {

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace ChartboostSDK
 {
-    public sealed class CBLocation { public static readonly CBLocation Default = new CBLocation(); }
+    public sealed class CBLocation { public static readonly CBLocation Default = new CBLocation(); CBLocation() { } }
 
     public class Chartboost : MonoBehaviour
     {

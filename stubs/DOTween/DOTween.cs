@@ -13,10 +13,11 @@ namespace DG.Tweening
     public enum PathType { CatmullRom }
     public enum RotateMode { Fast, FastBeyond360 }
 
-    public abstract class Tween
+    public class Tweener
     {
-        static readonly List<Tween> running = new List<Tween>();
-        static Tween() => PlayerLoop.OnFrame += () => { foreach (Tween t in running.ToArray()) t.Step(); };
+        static readonly List<Tweener> running = new List<Tweener>();
+        // A callback that throws is logged, and the other tweens go on.
+        static Tweener() => PlayerLoop.OnFrame += () => { foreach (Tweener t in running.ToArray()) PlayerLoop.Call(t.Step); };
 
         internal float delay, elapsed;
         internal TweenCallback onComplete;
@@ -25,7 +26,7 @@ namespace DG.Tweening
         Func<Action<float>> begin;
         Action<float> apply;
 
-        internal Tween(UnityEngine.Object target, float duration, Func<Action<float>> begin)
+        internal Tweener(UnityEngine.Object target, float duration, Func<Action<float>> begin)
         {
             this.target = target;
             this.duration = duration;
@@ -45,11 +46,6 @@ namespace DG.Tweening
             running.Remove(this);
             onComplete?.Invoke();
         }
-    }
-
-    public class Tweener : Tween
-    {
-        internal Tweener(UnityEngine.Object target, float duration, Func<Action<float>> begin) : base(target, duration, begin) { }
 
         internal static float L(float a, float b, float k) => a + (b - a) * k;
         internal static Vector3 L(Vector3 a, Vector3 b, float k) => new Vector3(L(a.x, b.x, k), L(a.y, b.y, k), L(a.z, b.z, k));
@@ -58,9 +54,9 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tweener { t.onComplete = action; return t; }
+        public static T SetDelay<T>(this T t, float delay) where T : Tweener { t.delay = delay; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tweener => t;
     }
 
     public static class ShortcutExtensions

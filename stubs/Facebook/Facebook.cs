@@ -16,7 +16,7 @@ namespace Facebook.Unity
         string RawResult { get; }
         bool Cancelled { get; }
     }
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+    public interface ILoginResult : IResult { }
     public interface IShareResult : IResult { }
     public interface IAppRequestResult : IResult
     {
@@ -29,7 +29,6 @@ namespace Facebook.Unity
         public string Error { get; set; }
         public string RawResult { get; set; }
         public bool Cancelled { get; set; }
-        public AccessToken AccessToken { get; set; }
         public string RequestID { get; set; }
         public IEnumerable<string> To { get; set; }
     }
@@ -44,15 +43,14 @@ namespace Facebook.Unity
     public static class FB
     {
         static string apiAnswer;
-        public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
-        public static void Init(InitDelegate onInitComplete) { IsInitialized = true; onInitComplete?.Invoke(); }
+        public static void Init(InitDelegate onInitComplete) => onInitComplete?.Invoke();
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             Console.WriteLine("[Facebook] login");
-            callback?.Invoke(IsLoggedIn ? new Result { AccessToken = AccessToken.CurrentAccessToken, RawResult = "{}" } : new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
+            callback?.Invoke(IsLoggedIn ? new Result { RawResult = "{}" } : new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
         }
 
         public static void LogOut() => AccessToken.CurrentAccessToken = null;

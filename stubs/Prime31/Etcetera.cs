@@ -16,7 +16,7 @@ namespace Prime31
         }
     }
 
-    public class EtceteraAndroid
+    public static class EtceteraAndroid
     {
         public static int scheduleNotification(AndroidNotificationConfiguration config)
         {

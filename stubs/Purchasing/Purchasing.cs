@@ -17,9 +17,8 @@ namespace UnityEngine.Purchasing
     public class AppleAppStore { public const string Name = "AppleAppStore"; }
 
     public interface IPurchasingModule { }
-    public interface IStoreExtension { }
-    public interface IAppleExtensions : IStoreExtension { void RestoreTransactions(Action<bool> callback); }
-    public interface IExtensionProvider { T GetExtension<T>() where T : IStoreExtension; }
+    public interface IAppleExtensions { void RestoreTransactions(Action<bool> callback); }
+    public interface IExtensionProvider { T GetExtension<T>(); }
     public interface IStoreController
     {
         ProductCollection products { get; }
@@ -102,7 +101,7 @@ namespace UnityEngine.Purchasing
         {
             public IStoreListener listener;
             public ProductCollection products { get; set; }
-            public T GetExtension<T>() where T : IStoreExtension => (T)(object)this;
+            public T GetExtension<T>() => (T)(object)this;
             public void RestoreTransactions(Action<bool> callback) => callback?.Invoke(true);
 
             public void InitiatePurchase(Product product)

@@ -7,10 +7,10 @@ namespace Sfs2X.Core
 
     public class BaseEvent
     {
-        public string Type { get; }
+        internal string Type { get; }
         public IDictionary Params { get; }
 
-        public BaseEvent(string type, IDictionary args) { Type = type; Params = args ?? new Hashtable(); }
+        internal BaseEvent(string type, IDictionary args) { Type = type; Params = args ?? new Hashtable(); }
     }
 
     public class SFSEvent : BaseEvent
@@ -23,7 +23,6 @@ namespace Sfs2X.Core
         public static readonly string SOCKET_ERROR = "socketError";
         public static readonly string LOGIN = "login";
         public static readonly string LOGIN_ERROR = "loginError";
-        public static readonly string LOGOUT = "logout";
         public static readonly string ROOM_JOIN = "roomJoin";
         public static readonly string ROOM_JOIN_ERROR = "roomJoinError";
         public static readonly string ROOM_ADD = "roomAdd";
@@ -41,13 +40,13 @@ namespace Sfs2X.Core
         public static readonly string ROOM_GROUP_SUBSCRIBE_ERROR = "roomGroupSubscribeError";
         public static readonly string PING_PONG = "pingPong";
 
-        public SFSEvent(string type, IDictionary args) : base(type, args) { }
+        internal SFSEvent(string type, IDictionary args) : base(type, args) { }
     }
 }
 
 namespace Sfs2X.Util
 {
-    public class ClientDisconnectionReason
+    public static class ClientDisconnectionReason
     {
         public static readonly string IDLE = "idle";
         public static readonly string KICK = "kick";
@@ -59,12 +58,6 @@ namespace Sfs2X.Util
     public class ConfigData
     {
         public string Host { get; set; } = "127.0.0.1";
-        public int Port { get; set; } = 9933;
-        public string Zone { get; set; }
-        public bool UseBlueBox { get; set; }
-        public int BlueBoxPollingRate { get; set; }
-        public int HttpPort { get; set; } = 8080;
-        public bool Debug { get; set; }
     }
 }
 

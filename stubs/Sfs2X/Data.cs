@@ -32,14 +32,12 @@ namespace Sfs2X.Entities.Data
         public double GetDouble(string key) => Convert.ToDouble(V(key));
         public string GetUtfString(string key) => V(key)?.ToString();
         public ISFSArray GetSFSArray(string key) => V(key) as ISFSArray;
-        public ISFSObject GetSFSObject(string key) => V(key) as ISFSObject;
         public void PutBool(string key, bool val) => d[key] = val;
         public void PutInt(string key, int val) => d[key] = val;
         public void PutLong(string key, long val) => d[key] = val;
         public void PutDouble(string key, double val) => d[key] = val;
         public void PutUtfString(string key, string val) => d[key] = val;
         public void PutSFSArray(string key, ISFSArray val) => d[key] = val;
-        public void PutSFSObject(string key, ISFSObject val) => d[key] = val;
         public string[] GetKeys() => d.Keys.ToArray();
         public string ToJson() => JsonSerializer.Serialize(Plain(this));
 
@@ -56,13 +54,10 @@ namespace Sfs2X.Entities.Data
         internal readonly List<object> items = new List<object>();
 
         public void AddUtfString(string val) => items.Add(val);
-        public void AddInt(int val) => items.Add(val);
         public void AddSFSObject(ISFSObject val) => items.Add(val);
         public string GetUtfString(int index) => items[index]?.ToString();
-        public int GetInt(int index) => Convert.ToInt32(items[index]);
         public ISFSObject GetSFSObject(int index) => items[index] as ISFSObject;
         public int Size() => items.Count;
         public int Count => items.Count;
-        public string ToJson() => JsonSerializer.Serialize(SFSObject.Plain(this));
     }
 }

@@ -12,10 +12,9 @@ namespace Sfs2X.Entities
         string GroupId { get; }
         bool IsGame { get; }
         bool IsJoined { get; }
-        int MaxUsers { get; }
         int MaxSpectators { get; }
         int UserCount { get; }
-        List<User> UserList { get; }
+        internal List<User> UserList { get; }
         List<User> PlayerList { get; }
         bool ContainsVariable(string name);
         RoomVariable GetVariable(string name);
@@ -24,7 +23,7 @@ namespace Sfs2X.Entities
 
     public interface User
     {
-        int Id { get; }
+        internal int Id { get; }
         string Name { get; }
         bool IsItMe { get; }
         bool IsPlayer { get; }
@@ -42,9 +41,9 @@ namespace Sfs2X.Entities
         public bool IsGame { get; set; }
         public int MaxUsers { get; set; }
         public int MaxSpectators { get; set; }
-        public bool AutoRemove;
+        internal bool AutoRemove;
         public List<User> UserList { get; } = new List<User>();
-        public readonly Dictionary<string, RoomVariable> Variables = new Dictionary<string, RoomVariable>();
+        internal readonly Dictionary<string, RoomVariable> Variables = new Dictionary<string, RoomVariable>();
 
         public bool IsJoined => UserList.Any(u => u.IsItMe);
         public List<User> PlayerList => UserList.Where(u => u.IsPlayerInRoom(this)).ToList();
@@ -60,8 +59,8 @@ namespace Sfs2X.Entities
         public string Name { get; set; }
         public bool IsItMe { get; set; }
         // Player id in each joined room: above 0 a player, 0 in a room that is not a game, -1 a spectator.
-        public readonly Dictionary<Room, int> PlayerIds = new Dictionary<Room, int>();
-        public readonly Dictionary<string, UserVariable> Variables = new Dictionary<string, UserVariable>();
+        internal readonly Dictionary<Room, int> PlayerIds = new Dictionary<Room, int>();
+        internal readonly Dictionary<string, UserVariable> Variables = new Dictionary<string, UserVariable>();
 
         public bool IsPlayer => PlayerIds.Values.Any(p => p > 0);
         public bool IsJoinedInRoom(Room room) => room != null && PlayerIds.ContainsKey(room);

@@ -16,8 +16,6 @@ namespace Sfs2X.Requests
         { UserName = userName; Password = password; ZoneName = zoneName; Parameters = parameters; }
     }
 
-    public class LogoutRequest : IRequest { }
-
     public class JoinRoomRequest : IRequest
     {
         public object Id;
@@ -66,12 +64,6 @@ namespace Sfs2X.Requests
         public ObjectMessageRequest(ISFSObject obj, Room targetRoom = null, ICollection<User> recipients = null) { Message = obj; Room = targetRoom; Recipients = recipients; }
     }
 
-    public class SetUserVariablesRequest : IRequest
-    {
-        public List<UserVariable> Variables;
-        public SetUserVariablesRequest(List<UserVariable> userVariables) { Variables = userVariables; }
-    }
-
     public class SetRoomVariablesRequest : IRequest
     {
         public List<RoomVariable> Variables;
@@ -81,14 +73,14 @@ namespace Sfs2X.Requests
 
     public class RoomSettings
     {
-        public string Name { get; set; }
+        internal string Name { get; }
         public string GroupId { get; set; } = "default";
         public bool IsGame { get; set; }
         public short MaxUsers { get; set; } = 10;
         public short MaxSpectators { get; set; }
         public short MaxVariables { get; set; } = 5;
         public List<RoomVariable> Variables { get; set; } = new List<RoomVariable>();
-        public RoomSettings(string name) { Name = name; }
+        internal RoomSettings(string name) { Name = name; }
     }
 }
 

@@ -9,13 +9,11 @@
 //   instance: Sent (every request sent), LastExtension(cmd = null), DeliverExtension(cmd, data, room = null)
 //     (EXTENSION_RESPONSE "cmd", "params", "room"), DeliverObjectMessage(sender, message), DeliverPublicMessage(sender, room,
 //     message, data = null), LoseConnection(reason) (CONNECTION_LOST with that reason, e.g. ClientDisconnectionReason.IDLE).
-//   static, the zone: Rooms, Users, DefaultGroups (the groups a login subscribes), AddRoom(name, groupId, isGame, maxUsers,
-//     vars) (ROOM_ADD to the group's subscribers), AddUser(name, vars), JoinUser(user, room, spectator = false)
-//     (USER_ENTER_ROOM to the clients in the room), LeaveUser(user, room) (USER_EXIT_ROOM), SetRoomVariables(room, vars)
-//     (ROOM_VARIABLES_UPDATE to the clients in the room or its group), SetUserVariables(user, vars) (USER_VARIABLES_UPDATE to
-//     the user's client and those sharing a room with it), RemoveRoom(room) (ROOM_REMOVE), ServerDown (a connect fails),
-//     LoginError (a login fails with that message), FramesPerSecond (ProcessEvents calls per second, for the lag monitor's
-//     PING_PONG), ResetServer().
+//   static, the zone: Rooms, AddRoom(name, groupId, isGame, maxUsers, vars) (ROOM_ADD to the group's subscribers),
+//     AddUser(name, vars), JoinUser(user, room, spectator = false) (USER_ENTER_ROOM to the clients in the room),
+//     LeaveUser(user, room) (USER_EXIT_ROOM), SetRoomVariables(room, vars) (ROOM_VARIABLES_UPDATE to the clients in the room or
+//     its group), SetUserVariables(user, vars) (USER_VARIABLES_UPDATE to the user's client and those sharing a room with it),
+//     RemoveRoom(room) (ROOM_REMOVE), ServerDown (a connect fails), LoginError (a login fails with that message), ResetServer().
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,11 +31,11 @@ namespace Sfs2X
     public class SmartFox : IRoomManager, IUserManager
     {
         public static readonly List<SFSRoom> Rooms = new List<SFSRoom>();
-        public static readonly List<SFSUser> Users = new List<SFSUser>();
-        public static List<string> DefaultGroups = new List<string> { "default" };
+        internal static readonly List<SFSUser> Users = new List<SFSUser>();
+        internal static List<string> DefaultGroups = new List<string> { "default" };
         public static bool ServerDown;
         public static string LoginError;
-        public static int FramesPerSecond = 20;
+        internal const int FramesPerSecond = 20;
         static readonly List<SmartFox> clients = new List<SmartFox>();
         static int nextId;
 
@@ -50,8 +48,7 @@ namespace Sfs2X
         int lagInterval, frames;
 
         public List<IRequest> Sent = new List<IRequest>();
-        public bool ThreadSafeMode { get; set; } = true;
-        public ConfigData Config { get; private set; } = new ConfigData();
+        public ConfigData Config { get; } = new ConfigData();
         public string ConnectionMode => "socket";
         public string Version => "stand-in";
         public bool IsConnected { get; private set; }
@@ -62,11 +59,9 @@ namespace Sfs2X
         public IRoomManager RoomManager => this;
         public IUserManager UserManager => this;
 
-        public void Connect(string host, int port) { Config.Host = host; Config.Port = port; Connect(Config); }
-
-        public void Connect(ConfigData cfg)
+        public void Connect(string host, int port)
         {
-            Config = cfg;
+            Config.Host = host;
             if (ServerDown) { Q(SFSEvent.CONNECTION, "success", false, "errorMessage", "Connection refused"); return; }
             if (!clients.Contains(this)) clients.Add(this);
             Q(SFSEvent.CONNECTION, "success", true);
@@ -116,7 +111,7 @@ namespace Sfs2X
         {
             if (t == SFSEvent.CONNECTION) IsConnected = (bool)p["success"] && clients.Contains(this);
             else if (t == SFSEvent.LOGIN) { MySelf = (User)p["user"]; groups.AddRange(DefaultGroups); }
-            else if (t == SFSEvent.CONNECTION_LOST || t == SFSEvent.LOGOUT) { MySelf = null; joined.Clear(); groups.Clear(); }
+            else if (t == SFSEvent.CONNECTION_LOST) { MySelf = null; joined.Clear(); groups.Clear(); }
             else if (t == SFSEvent.ROOM_JOIN) { IsJoining = false; joined.Add((Room)p["room"]); }
             else if (t == SFSEvent.ROOM_JOIN_ERROR) IsJoining = false;
             else if (t == SFSEvent.USER_EXIT_ROOM && p["user"] == MySelf || t == SFSEvent.ROOM_REMOVE) joined.Remove((Room)p["room"]);
@@ -135,12 +130,7 @@ namespace Sfs2X
                     user = new SFSUser { Id = ++nextId, Name = string.IsNullOrEmpty(l.UserName) ? "Guest#" + nextId : l.UserName, IsItMe = true };
                     Users.Add(user);
                     serverGroups.AddRange(DefaultGroups);
-                    Q(SFSEvent.LOGIN, "user", user, "zone", l.ZoneName ?? Config.Zone, "data", new SFSObject());
-                    break;
-                case LogoutRequest _:
-                    string zone = Config.Zone;
-                    EndSession();
-                    Q(SFSEvent.LOGOUT, "zoneName", zone);
+                    Q(SFSEvent.LOGIN, "user", user, "zone", l.ZoneName, "data", new SFSObject());
                     break;
                 case JoinRoomRequest j:
                     IsJoining = true;
@@ -165,9 +155,6 @@ namespace Sfs2X
                     break;
                 case UnsubscribeRoomGroupRequest ug:
                     if (serverGroups.Remove(ug.GroupId)) Q(SFSEvent.ROOM_GROUP_UNSUBSCRIBE, "groupId", ug.GroupId);
-                    break;
-                case SetUserVariablesRequest uv:
-                    SetUserVariables(user, uv.Variables.ToArray());
                     break;
                 case SetRoomVariablesRequest rv:
                     SetRoomVariables(rv.Room ?? LastJoinedRoom, rv.Variables.ToArray());
@@ -215,9 +202,9 @@ namespace Sfs2X
 
         public Room GetRoomById(int id) => RoomList.Find(r => r.Id == id);
         public Room GetRoomByName(string name) => RoomList.Find(r => r.Name == name);
-        public List<string> GetRoomGroups() => groups.ToList();
-        public List<Room> GetRoomListFromGroup(string groupId) => RoomList.Where(r => r.GroupId == groupId).ToList();
-        public User GetUserById(int userId) => joined.SelectMany(r => r.UserList).FirstOrDefault(u => u.Id == userId);
+        List<string> IRoomManager.GetRoomGroups() => groups.ToList();
+        List<Room> IRoomManager.GetRoomListFromGroup(string groupId) => RoomList.Where(r => r.GroupId == groupId).ToList();
+        User IUserManager.GetUserById(int userId) => joined.SelectMany(r => r.UserList).FirstOrDefault(u => u.Id == userId);
 
         void Q(string type, params object[] kv)
         {

@@ -1,13 +1,12 @@
 // Stand-in for the SmartFoxServer 2X client API's user and room variables (Sfs2X.Entities.Variables).
-using System;
 using Sfs2X.Entities.Data;
 
 namespace Sfs2X.Entities.Variables
 {
     public interface Variable
     {
-        string Name { get; }
-        object Value { get; }
+        internal string Name { get; }
+        internal object Value { get; }
         bool GetBoolValue();
         double GetDoubleValue();
         int GetIntValue();
@@ -19,18 +18,21 @@ namespace Sfs2X.Entities.Variables
 
     public interface UserVariable : Variable { }
 
+    // The typed getters cast, as the real API's do: a value of another type throws.
     public class BaseVariable : Variable
     {
-        public string Name { get; }
-        public object Value { get; }
+        readonly string name;
+        readonly object val;
 
-        public BaseVariable(string name, object val) { Name = name; Value = val; }
+        internal BaseVariable(string name, object val) { this.name = name; this.val = val; }
 
-        public bool GetBoolValue() => Convert.ToBoolean(Value);
-        public double GetDoubleValue() => Convert.ToDouble(Value);
-        public int GetIntValue() => Convert.ToInt32(Value);
-        public ISFSArray GetSFSArrayValue() => Value as ISFSArray;
-        public string GetStringValue() => Value?.ToString();
+        string Variable.Name => name;
+        object Variable.Value => val;
+        public bool GetBoolValue() => (bool)val;
+        public double GetDoubleValue() => (double)val;
+        public int GetIntValue() => (int)val;
+        public ISFSArray GetSFSArrayValue() => (ISFSArray)val;
+        public string GetStringValue() => (string)val;
     }
 
     public class SFSUserVariable : BaseVariable, UserVariable

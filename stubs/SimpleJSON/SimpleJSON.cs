@@ -157,7 +157,7 @@ namespace SimpleJSON
         }
         public override JSONNode this[int aIndex] => aIndex < 0 || aIndex >= dict.Count ? null : dict.ElementAt(aIndex).Value;
         public override int Count => dict.Count;
-        public override void Add(string aKey, JSONNode aItem) => dict[aKey ?? Guid.NewGuid().ToString()] = aItem;
+        public override void Add(string aKey, JSONNode aItem) => dict[string.IsNullOrEmpty(aKey) ? Guid.NewGuid().ToString() : aKey] = aItem;
         public override string ToString() => "{" + string.Join(",", dict.Select(p => Quote(p.Key) + ":" + (p.Value?.ToString() ?? "null"))) + "}";
     }
 

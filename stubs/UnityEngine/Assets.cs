@@ -1,4 +1,4 @@
-// Stand-in for Unity's assets and asset-side components (UnityEngine.Resources, Sprite, Texture/Texture2D, Material, Shader, AudioClip,
+// Stand-in for Unity's assets and asset-side components (UnityEngine.Resources, Sprite, Texture/Texture2D, Material, Shader, AudioClip, AudioSource,
 // AnimationClip, Animator, RuntimeAnimatorController, AssetBundle, Camera, CanvasGroup, StateMachineBehaviour, TextAsset): blank art.
 using System;
 using System.Collections.Generic;
@@ -8,6 +8,8 @@ using System.Linq;
 namespace UnityEngine
 {
     public sealed class AudioClip : Object { }
+    // Nothing is heard: a played clip is dropped.
+    public sealed class AudioSource : Behaviour { public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { } }
     public class AnimationClip : Object { public float length { get; internal set; } }
     public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; internal set; } = new AnimationClip[0]; }
     public abstract class StateMachineBehaviour : Object { }
@@ -71,11 +73,14 @@ namespace UnityEngine
             }
             return data != null && data.Length > 0;
         }
+        // The bytes it was loaded from; a texture never loaded gives none.
+        public byte[] EncodeToPNG() => data ?? new byte[0];
     }
 
     public class Sprite : Object
     {
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { name = texture?.name };
+        public Texture2D texture { get; private set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { name = texture?.name, texture = texture };
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100);
     }
 
@@ -93,7 +98,7 @@ namespace UnityEngine
         public Object mainAsset => Resources.Blank(name, typeof(GameObject));
     }
 
-    public sealed class Resources
+    public static class Resources
     {
         internal static Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
 
@@ -109,7 +114,6 @@ namespace UnityEngine
             }
             return cache[(path, systemTypeInstance)] = Blank(path, systemTypeInstance);
         }
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         // A prefab or art asset: blank, not in the scene (no messages, not found by Find) until instantiated.
         internal static Object Blank(string path, Type type)

@@ -43,7 +43,8 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r, g, b, a;
+        internal float r, g, b;
+        public float a;
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color black => new Color(0, 0, 0);
         public static Color clear => new Color(0, 0, 0, 0);
@@ -62,8 +63,8 @@ namespace UnityEngine
 
     public struct Color32
     {
-        public byte r, g, b, a;
-        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        internal byte r, g, b, a;
+        internal Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
         static byte L(byte x, byte y, float t) => (byte)(x + (y - x) * t);
         public static Color32 Lerp(Color32 a, Color32 b, float t) { t = Mathf.Clamp01(t); return new Color32(L(a.r, b.r, t), L(a.g, b.g, t), L(a.b, b.b, t), L(a.a, b.a, t)); }
     }
@@ -88,7 +89,7 @@ namespace UnityEngine
         public static float Round(float f) => (float)Math.Round(f);
     }
 
-    public sealed class Random
+    public static class Random
     {
         internal static System.Random rng = new System.Random(1);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);

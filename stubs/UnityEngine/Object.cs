@@ -60,7 +60,7 @@ namespace UnityEngine
             var copies = new List<(Component, Component)>();
             var ng = Copy(g, map, copies);
             foreach (var (a, b) in copies)
-                foreach (var f in Fields(a.GetType())) f.SetValue(b, MapValue(f.GetValue(a), map));
+                foreach (var f in Fields(a.GetType()).Where(Serialized)) f.SetValue(b, MapValue(f.GetValue(a), map));
             ng.name = g.name + "(Clone)";
             if (parent != null) ng.tr.SetParent(parent, false);
             foreach (var (a, b) in copies) if (b is MonoBehaviour mb && mb.go.activeInHierarchy) mb.Activate();
@@ -106,6 +106,18 @@ namespace UnityEngine
             }
             return v;
         }
+
+        // As Unity, a copy takes what is serialized: the engine's own state, and the game's public or [SerializeField]
+        // fields of a serializable type. The rest keeps what the constructor gave it.
+        static bool Serialized(FieldInfo f) => f.DeclaringType.Assembly == typeof(Object).Assembly
+            || (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && Serializable(f.FieldType);
+
+        static bool Serializable(Type t) =>
+            t.IsPrimitive || t.IsEnum || t == typeof(string) || Placeholders.IsObj(t) || IsEvent(t)
+            || t.IsArray && Serializable(t.GetElementType())
+            || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0])
+            || t.IsValueType && t.Namespace == "UnityEngine"
+            || t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.Namespace?.StartsWith("System") != true;
 
         static bool IsEvent(Type t)
         {
@@ -170,20 +182,27 @@ namespace UnityEngine
             PlayerLoop.objects.FirstOrDefault(g => g.name == name && !g.dead && g.activeInHierarchy) ?? new GameObject(name, true);
 
         internal Component Get(Type t) => comps.FirstOrDefault(c => t.IsInstanceOfType(c));
-        // A placeholder answers for a component it lacks by adding a blank one, as a prefab would carry it.
-        internal Component Blank(Type t) => placeholder && !t.IsAbstract && !t.IsInterface && typeof(Component).IsAssignableFrom(t) ? AddComponent(t) : null;
-        internal IEnumerable<GameObject> Tree(bool inactiveToo)
+        // A placeholder answers for a component it lacks by adding a blank one, as a prefab would carry it
+        // (for an abstract type, the first concrete one by name, e.g. VerticalLayoutGroup for HorizontalOrVerticalLayoutGroup).
+        internal Component Blank(Type t)
         {
-            if (!inactiveToo && !active) yield break;
+            if (!placeholder || !typeof(Component).IsAssignableFrom(t)) return null;
+            if (t.IsAbstract) t = t.Assembly.GetTypes().Where(x => t.IsAssignableFrom(x) && !x.IsAbstract && x.IsPublic).OrderBy(x => x.Name).FirstOrDefault();
+            return t == null ? null : AddComponent(t);
+        }
+        // The object searched from is always searched, whatever its own active flag, as in Unity.
+        internal IEnumerable<GameObject> Tree(bool inactiveToo, bool root = false)
+        {
+            if (!inactiveToo && !active && !root) yield break;
             yield return this;
             foreach (var c in tr.children.ToArray()) foreach (var g in c.go.Tree(inactiveToo)) yield return g;
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(Type type) => Get(type) ?? Blank(type);
+        internal Component GetComponent(Type type) => Get(type) ?? Blank(type);
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
         public Component GetComponentInChildren(Type type) =>
-            Tree(false).Select(g => g.Get(type)).FirstOrDefault(c => c != null) ?? Blank(type);
+            Tree(false, true).Select(g => g.Get(type)).FirstOrDefault(c => c != null) ?? Blank(type);
         public T GetComponentInParent<T>()
         {
             for (var t = (Transform)tr; t != null; t = t.parent) { var c = t.go.Get(typeof(T)); if (c != null) return (T)(object)c; }
@@ -191,7 +210,7 @@ namespace UnityEngine
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) =>
-            Tree(includeInactive).SelectMany(g => g.comps.OfType<T>()).ToArray();
+            Tree(includeInactive, true).SelectMany(g => g.comps.OfType<T>()).ToArray();
     }
 
     public class Component : Object

@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         public static float FrameTime = 0.05f;
-        public static event Action OnFrame;
+        internal static event Action OnFrame;
         public static bool QuitRequested { get; internal set; }
 
         internal static double now;
@@ -74,7 +74,8 @@ namespace UnityEngine
             foreach (var i in invokes.ToArray())
             {
                 if (!invokes.Contains(i)) continue;
-                if (!Object.Alive(i.mb) || !i.mb.go.activeInHierarchy) { invokes.Remove(i); continue; }
+                // As in Unity, an Invoke still fires on an inactive object; only destroying it cancels it.
+                if (!Object.Alive(i.mb)) { invokes.Remove(i); continue; }
                 if (i.due > now + 1e-6) continue;
                 if (i.rate > 0) i.due += i.rate; else invokes.Remove(i);
                 var m = Method(i.mb.GetType(), i.name);
@@ -121,7 +122,7 @@ namespace UnityEngine
         }
 
         // Exceptions from game scripts are written to the console and the loop goes on, as in Unity.
-        static void Call(Action a)
+        internal static void Call(Action a)
         {
             try { a(); }
             catch (Exception e) { Console.WriteLine((e is TargetInvocationException t ? t.InnerException : e).ToString()); }
@@ -142,11 +143,11 @@ namespace UnityEngine
             if (m != null) Call(() => { if (m.Invoke(b, null) is IEnumerator e) b.StartCoroutine(e); });
         }
 
-        internal static void Stop(MonoBehaviour b)
+        internal static void Stop(MonoBehaviour b, bool invokesToo = true)
         {
             foreach (var c in routines) if (c.mb == (object)b) c.done = true;
             routines.RemoveAll(c => c.done);
-            invokes.RemoveAll(i => i.mb == (object)b);
+            if (invokesToo) invokes.RemoveAll(i => i.mb == (object)b);
         }
 
         // Runs a change of parent or active flag, then sends OnEnable/OnDisable (and a first Awake) where activeInHierarchy changed.
@@ -160,7 +161,7 @@ namespace UnityEngine
                 var on = tree[i].activeInHierarchy;
                 if (on == before[i]) continue;
                 foreach (var b in tree[i].comps.OfType<MonoBehaviour>().ToArray())
-                    if (on) b.Activate(); else { b.Deactivate(); Stop(b); }
+                    if (on) b.Activate(); else { b.Deactivate(); Stop(b, false); }
             }
         }
 

@@ -2,7 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Reflection;
 using System.Text.Json;
+using System.Text.Json.Serialization.Metadata;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -10,7 +12,7 @@ namespace UnityEngine
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, IPhonePlayer = 2, Android = 3 }
     public enum KeyCode { Return = 0, Escape = 1, Quote = 2, S = 3 }
 
-    public sealed class Application
+    public static class Application
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static string identifier => "com.game.client";
@@ -22,23 +24,31 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
     }
 
-    public sealed class Input
+    public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => false;
     }
 
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions opt = new JsonSerializerOptions { IncludeFields = true, NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowReadingFromString };
+        // As Unity's, it takes the public fields only: no properties, nothing [NonSerialized].
+        static readonly JsonSerializerOptions opt = new JsonSerializerOptions
+        {
+            IncludeFields = true,
+            NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowReadingFromString,
+            TypeInfoResolver = new DefaultJsonTypeInfoResolver
+            {
+                Modifiers = { ti => { for (int i = ti.Properties.Count - 1; i >= 0; i--) if (!(ti.Properties[i].AttributeProvider is FieldInfo f) || f.IsNotSerialized) ti.Properties.RemoveAt(i); } }
+            }
+        };
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, opt);
         public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), opt);
     }
 
-    public sealed class PlayerPrefs
+    public static class PlayerPrefs
     {
         internal static Dictionary<string, object> prefs = new Dictionary<string, object>();
         public static void DeleteKey(string key) => prefs.Remove(key);
@@ -48,13 +58,13 @@ namespace UnityEngine
         public static void SetString(string key, string value) => prefs[key] = value;
     }
 
-    public sealed class Screen
+    public static class Screen
     {
         public static int width => 1080;
         public static int height => 1920;
     }
 
-    public sealed class Time
+    public static class Time
     {
         public static float time { get; internal set; }
         public static float deltaTime => PlayerLoop.FrameTime;
@@ -68,9 +78,8 @@ namespace UnityEngine
         internal Task task;
         public string url { get; }
         public string error { get; private set; }
-        public bool isDone { get; private set; }
+        internal bool isDone;
         public string text => data == null ? "" : System.Text.Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
         public WWW(string url)
         {
             this.url = url;
