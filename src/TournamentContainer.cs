@@ -363,7 +363,7 @@ public class TournamentContainer : MonoBehaviour {
 
 				arr_results = troom.GetVariable("r_" + round_no).GetSFSArrayValue();
 				// Early-round tier labels go into the tiers ending at index 5. The player count
-				// shown is pc / round_no, so 64 players gives 64, 32 and 16 for rounds 1 to 3.
+				// shown halves each round, so 64 players gives 64, 32 and 16 for rounds 1 to 3.
 				int tierObjIndex = 6 - ((int)ppower - 3);
 
 
@@ -371,7 +371,7 @@ public class TournamentContainer : MonoBehaviour {
 
 				roundString = LocalizedString.getText(Lang.Texts.roundx).Replace("{x}", round_no.ToString());
 				tierObjects[tierObjIndex + i].lbl_tier.text = roundString;
-				tierObjects[tierObjIndex + i].lbl_playerCount.text = string.Empty + pc/round_no;
+				tierObjects[tierObjIndex + i].lbl_playerCount.text = string.Empty + (pc >> i);
 
 
 

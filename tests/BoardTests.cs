@@ -87,10 +87,10 @@ public class BoardTests
     static SFSObject Sent(string cmd) => (SFSObject)Sfs.LastExtension(cmd).Parameters;
 
     // The opponent's move as the server relays it, after "lh", the time of his move.
-    static void HisMove(string hamlemat, int e = 0)
+    static void HisMove(string hamlemat)
     {
         SmartFox.SetRoomVariables(room, new SFSRoomVariable("lh", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
-        Server("gameLog", Obj(("cmd", 2), ("senderName", "Rakip"), ("hamlemat", hamlemat), ("t", 10), ("e", e)));
+        Server("gameLog", Obj(("cmd", 2), ("senderName", "Rakip"), ("hamlemat", hamlemat), ("t", 10), ("e", 0)));
         Run(1);
     }
 
@@ -109,8 +109,8 @@ public class BoardTests
         SmartFox.JoinUser(rakip, room);
         Run(3);
         Assert.True(B.isActiveAndEnabled);
-        Assert.Equal("Rakip", B.lbl_nameB.text);
-        ISFSObject o = Sfs.Sent.OfType<ObjectMessageRequest>().Last().Message;
+        Assert.Equal(("Rakip", 3), (B.lbl_nameB.text, Vars.Instance.gamepoint));
+        ISFSObject o = Message();
         Assert.Equal(1, o.GetInt("cmd"));
         Assert.Equal(room.GetVariable("d").GetStringValue(), "" + o.GetInt("1") + o.GetInt("2"));
         Assert.Equal(o.GetInt("1") > o.GetInt("2"), Vars.Instance.myTurn);

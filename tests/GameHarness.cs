@@ -20,6 +20,7 @@ public static class GameHarness
         PlayerLoop.Reset();
         SmartFox.ResetServer();
         Facebook.Unity.FB.LogOut();
+        Facebook.Unity.FB.TestApiAnswer(null);
         foreach (Type t in typeof(GameManager).Assembly.GetTypes())
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !t.ContainsGenericParameters)

@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): a sign-in service that is never reached.
 // It initializes and is never logged in; a login or app request answers cancelled, an API call an error.
-// Only a test's own call (FB.TestLogin, FB.TestApiAnswer) gives it a signed-in user or an answer.
+// Only a test's own call (FB.TestLogin, FB.TestApiAnswer) gives it a signed-in user, whose app requests go out, or an answer.
 using System;
 using System.Collections.Generic;
 
@@ -64,7 +64,7 @@ namespace Facebook.Unity
         public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds, int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback)
         {
             Console.WriteLine("[Facebook] app request");
-            callback?.Invoke(new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
+            callback?.Invoke(IsLoggedIn ? new Result { RequestID = "request1", To = to, RawResult = "{}" } : new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
         }
 
         // Stand-in only: a test signs in a user; later logins answer with this token.

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine services (UnityEngine.Application, Debug, Input, JsonUtility, PlayerPrefs, Screen, Time, WWW) and the Android bridge (AndroidJavaObject/Class/Proxy).
+// Stand-in for Unity's engine services (UnityEngine.Application, Debug, Input, JsonUtility, PlayerPrefs, Screen, Time, WWW) and the Android bridge (AndroidJavaObject/Class/Proxy), which logs the game's Java calls.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -108,7 +108,7 @@ namespace UnityEngine
     public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
+        public void Call(string methodName, params object[] args) => Console.WriteLine("[Android] " + methodName + "(" + string.Join(", ", args) + ")");
     }
 
     public class AndroidJavaClass : AndroidJavaObject
