@@ -807,7 +807,7 @@ public class MainScreenManager : MonoBehaviour
     public void pushNotificationReceived(string str, string str2, string lobby)
     {
 
-        if (lobby.StartsWith("t_"))
+        if (lobby != null && lobby.StartsWith("t_"))
         {
 
         }
@@ -1922,6 +1922,13 @@ public class MainScreenManager : MonoBehaviour
             }
         }
 
+        // The first run's lobby tutorial holds the startup popups until it ends.
+        if (Vars.Instance.showTutorials)
+        {
+            startupPopupsShowing = true;
+            GameManager.Instance.tutorials.activate(gameObject, onTutorialsFinished);
+            showTutorials();
+        }
         if (Vars.Instance.startupPopups_starter)
         {
             runStartupPopups();
@@ -4804,7 +4811,7 @@ public class MainScreenManager : MonoBehaviour
         if (Vars.Instance.joined_tournament > 0)
         {
             Vars.Instance.exitTournamentClicked = true;
-            this.unregTournament(Vars.Instance.registeredTournamentId);
+            this.unregTournament(Vars.Instance.joined_tournament);
         }
     }
 

@@ -575,7 +575,7 @@ public class Popup_Wheel : MonoBehaviour
         {
             if (a == int.Parse(prizes[i]))
             {
-                selected = prizes.Length - i;
+                selected = (prizes.Length - i) % prizes.Length;
             }
 
         }

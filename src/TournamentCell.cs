@@ -245,13 +245,13 @@ public class TournamentCell : MonoBehaviour
     }
 
     /// <summary>
-    /// b = true restarts the countdown: the old timer keyed by room name is deleted and a new one
+    /// b = true restarts the countdown: the old timer keyed by room id is deleted and a new one
     /// added. Room names are expected as "T" followed by digits, e.g. "T42" gives roomId 42; any
     /// other form makes int.Parse throw.
     /// </summary>
     public void checkForRemainingSeconds(bool b)
     {
-        if(b) GameManager.Instance.timer.deleteTimer(room.Name);
+        if(b) GameManager.Instance.timer.deleteTimer(room.Name.Replace("T", string.Empty));
         roomId = int.Parse(room.Name.Replace("T", string.Empty));
         if(Vars.Instance.tournamentSeconds == null || !Vars.Instance.tournamentSeconds.ContainsKey(roomId))
         {
@@ -267,8 +267,6 @@ public class TournamentCell : MonoBehaviour
         if (b)
         {
             totalSeconds = Vars.Instance.tournamentSeconds[roomId];
-            // The new timer is keyed by roomId without the "T", while deleteTimer above is given
-            // room.Name with it.
             var timer = GameManager.Instance.timer.addTimer(roomId.ToString(), onTick, gameObject, false, true);
             // Called once immediately so the label shows before the first tick.
             addStartTime();

@@ -72,7 +72,8 @@ public class Vars
     public int collectBonusSeconds;
     public int collectNowBonus;
     public bool dailyBonusPopupActive;
-    public bool dailySpinDone;
+    // The day's spin is due while its daily bonus waits (showWheel spends it).
+    public bool dailySpinDone { get { return dailyBonus == 0; } }
     public string lastDailySpinDone;
     public int db_day;
     public int friends_count;

@@ -115,6 +115,37 @@ public static class GameHarness
             pages.AddComponent<VerticalLayoutGroup>();
             Children(pages, "Image", Enumerable.Range(1, boards).Select(i => "board" + i).ToArray());
         }
+        // The leaderboard: a label for each milestone of the settings, the rows' list with its first (kept) child, and a
+        // scroll view without the occlusion component that the screen removes.
+        LeaderBoardAssets la = Utils.getResourceGO("LeaderboardAssets").GetComponent<LeaderBoardAssets>();
+        int milestones = JsonUtility.FromJson<Settings>(((TextAsset)Resources.Load("settings", typeof(TextAsset))).text).Milestones.Count;
+        la.milestones = la.milestones.Take(milestones).ToArray();
+        la.milestoneRewards = la.milestoneRewards.Take(milestones).ToArray();
+        la.green_milestones = la.green_milestones.Take(milestones).ToArray();
+        la.green_milestoneRewards = la.green_milestoneRewards.Take(milestones).ToArray();
+        Children(la.top10_scrollContent, "", "header");
+        GameObject scroll = new GameObject();
+        scroll.transform.SetParent(la.transform, false);
+        la.top10_scrollRect = scroll.AddComponent<ScrollRect>();
+        // My profile: tabs and panels by name, the dice table's rows "66" to "11" with their count and percentage.
+        MyProfileScreen ps = Utils.getResourceGO("MyProfileScreen").GetComponent<MyProfileScreen>();
+        string[] tabs = { "myAccount", "games", "dices", "editProfile", "selectCountry" };
+        ps.buttons = ps.buttons.Take(4).ToArray();
+        ps.panels = ps.panels.Take(5).ToArray();
+        for (int i = 0; i < 5; i++)
+        {
+            ps.panels[i].name = tabs[i];
+            if (i < 4) ps.buttons[i].name = tabs[i];
+        }
+        for (int h = 6; h > 0; h--)
+            for (int l = h; l > 0; l--)
+            {
+                GameObject row = new GameObject();
+                row.name = "" + h + l;
+                row.transform.SetParent(ps.dicesTable.transform, false);
+                Children(row, "Text", "Text", "Text (1)");
+            }
+        Children(Utils.getResourceGO("CountryListCell").GetComponent<CountryListCell>().chk_select.gameObject, "Text", "TextObject");
     }
 
     // The board's scene contents: points 1 (bottom right) to 24 (top right), collection areas 0 and 25, hit areas 27

@@ -155,7 +155,6 @@ public class StoreTests
     {
         Login();
         Platform(platform);
-        Vars.Instance.dailySpinDone = true;
         Main.btn_RewardedVideo.onClick.Invoke();
         Run(0.5f);
         Popup<Popup_FreeCoins>().btn_respin.onClick.Invoke();

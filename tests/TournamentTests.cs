@@ -102,7 +102,7 @@ public class TournamentTests
         Tour("Hidden", 0, 9000, ("os", 1));
         // The server sends the seconds left when the lobby is joined.
         OpenLobby(() => Sfs.DeliverExtension("tsecs", Obj(("l", Arr(new[] { Obj(("t", a.Id), ("s", 3661)) })))));
-        Assert.IsType<SubscribeRoomGroupRequest>(Sfs.Sent.Last());
+        Assert.Equal("tournaments", Sfs.Sent.OfType<SubscribeRoomGroupRequest>().Last().GroupId);
         Assert.Equal(new[] { "Cup B", "Cup A", "Cup C" }, Main.tournamentRoomCells.Select(c => c.lbl_name.text));
         TournamentCell ca = Cell(a), cb = Main.tournamentRoomCells[0], cc = Main.tournamentRoomCells[2];
         Assert.Equal(("3/8", "500", "100", "5"), (ca.lbl_players.text, ca.lbl_prize.text, ca.lbl_fee.text, ca.lbl_length.text));
@@ -205,6 +205,26 @@ public class TournamentTests
         Assert.True(Cell(t).btn_register.gameObject.activeSelf);
     }
 
+    // Registered (on an earlier run) for a tournament not started: the back key offers unregistering, and the room
+    // buttons return once last_tid is 0.
+    [Fact]
+    public void BackWithMyTournamentNotStartedUnregisters()
+    {
+        var t = Lobby();
+        SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("last_tid", t.Id));
+        Run(1);
+        Input.PressKey(KeyCode.Escape);
+        Run(1);
+        var popup = Popup<Popup_NewBlack>();
+        Assert.Equal("Are you sure you want to leave the tournament?", popup.txt_message.text);
+        popup.buttonArea.GetComponentsInChildren<Button>()[0].onClick.Invoke();
+        Run(1);
+        Assert.Equal(("unreg", t.Id), (Turnuva.GetUtfString("cmd"), Turnuva.GetInt("id")));
+        SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("last_tid", 0));
+        Run(2);
+        Assert.Equal((true, false), (Main.roomButtonsContainer.gameObject.activeSelf, Main.roomListContainer.activeSelf));
+    }
+
     [Fact]
     public void BackFromMyStartedTournamentSendsExitAndReturnsToTheList()
     {
@@ -240,7 +260,7 @@ public class TournamentTests
         // A result coming in while the bracket shows moves its winner on at the next refresh.
         SmartFox.SetRoomVariables(t, RV(Bracket(8, 0, Round(5, 2, 2, 1, 5, 2, 2, 1, 1, 3, 0, 2), Round(1, 0, 1, 0, 0, 0), Round(0, 0, 0))));
         Run(2);
-        Assert.Equal(("P7", "Opponent Waiting"), (Table("r2t2")._playerb, Table("r2t2").lbl_message.text));
+        Assert.Equal(("P7", "Waiting Opponent"), (Table("r2t2")._playerb, Table("r2t2").lbl_message.text));
     }
 
     static Room JoinGame(Room t)

@@ -48,7 +48,7 @@ namespace UnityEngine
             PlayerPrefs.prefs.Clear();
             Resources.cache.Clear();
             Camera.cam = null;
-            now = 0; frame = 0; Time.time = 0;
+            now = 0; frame = 0; Time.time = 0; Input.pressedFrame = -1;
             Application.platform = RuntimePlatform.Android;
             QuitRequested = false;
             Random.rng = new System.Random(1);

@@ -29,7 +29,11 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKeyDown(KeyCode key) => false;
+        static KeyCode pressed;
+        internal static int pressedFrame = -1;
+        public static bool GetKeyDown(KeyCode key) => key == pressed && pressedFrame == PlayerLoop.frame;
+        // Stand-in only: a test plays the device's key (Android's back button is Escape), down in the next frame.
+        public static void PressKey(KeyCode key) { pressed = key; pressedFrame = PlayerLoop.frame + 1; }
     }
 
     public static class JsonUtility
