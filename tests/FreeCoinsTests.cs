@@ -5,7 +5,10 @@ using System.Net;
 using System.Net.Sockets;
 using ChartboostSDK;
 using Facebook.Unity;
+using Sfs2X;
+using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
+using Sfs2X.Entities.Variables;
 using Sfs2X.Requests;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,11 +21,13 @@ public class FreeCoinsTests
     static MainScreenManager M => MainScreenManager.Instance;
     static int Badge => M.btn_RewardedVideo.GetComponentInChildren<Badge>().number;
 
-    // The game starts on a device (what it holds from before: saved prefs, a notification, the platform) and logs
-    // in; the server's login data (dombili) carries the extra fields given.
+    // The game starts on a device that has seen the tutorials, and what else it holds from before (saved prefs, a
+    // notification, the platform), and logs in; the server's login data (dombili) carries the extra fields given.
     static void Enter(Action device = null, params (string, object)[] dombili)
     {
         Boot();
+        PlayerPrefs.SetInt(Constants.PREFS_TUTORIAL_SHOWED, 1);
+        PlayerPrefs.SetInt(Constants.PREFS_TUTORIAL_LEADERBOARD_SHOWED, 1);
         device?.Invoke();
         Until(() => Vars.Instance.username != null);
         Run(1);
@@ -53,8 +58,8 @@ public class FreeCoinsTests
         return Popup<Popup_FreeCoins>();
     }
 
-    static Button SideMenu(Lang.Texts label) =>
-        M.sideMenu.buttonContainer.GetComponentsInChildren<SideMenuButton>(true).SingleOrDefault(b => b.label.text.ToLower() == LocalizedString.getText(label).ToLower())?.button;
+    static SideMenuButton SideMenu(Lang.Texts label) =>
+        M.sideMenu.buttonContainer.GetComponentsInChildren<SideMenuButton>(true).SingleOrDefault(b => b.label.text.ToLower() == LocalizedString.getText(label).ToLower());
 
     static void Press(Popup_NewBlack p, int i = -1)
     {
@@ -74,7 +79,7 @@ public class FreeCoinsTests
     public void FreeCoinsPopupOffersWhatIsReadyAndTheBadgeCountsIt(bool ready)
     {
         Enter(() => { if (ready) { FB.TestLogin("fb1", "token"); FB.TestApiAnswer(Friends); Chartboost.TestMakeRewardedVideoReady(500); } }, ("db", ready ? 1000 : 0), ("db_day", 1), ("db_fb", 0));
-        Vars.Instance.myLevel = ready ? 5 : 1;
+        Vars.Instance.myLevel = ready ? 5 : 1; // the level the played games gave
         Run(0.1f);
         Assert.Equal(ready ? 4 : 1, Badge);
         Popup_FreeCoins p = FreeCoins();
@@ -94,7 +99,7 @@ public class FreeCoinsTests
         M.btn_collectNow.Button.onClick.Invoke();
         Assert.NotNull(Api("cb"));
         Server("Api", Obj(("cmd", "cb"), ("s", "ok"), ("b", 5000), ("cb", 3600), ("cb_cnt", 2)));
-        Until(() => Popup<Popup_Message>() != null);
+        Until(() => TopPopup?.name == "Popup_Bonus(Clone)");
         Assert.Equal("5000" + LocalizedString.getText(Lang.Texts.bonusAdded), Popup<Popup_Message>().textObject.text);
         Assert.StartsWith("0:59:", M.btn_collectNow.lbl_timer.text);
         Assert.Equal("Bonus_Counter_active,Bonus_Counter_active,Bonus_Counter_inactive,Bonus_Counter_inactive,Bonus_Counter_inactive",
@@ -131,7 +136,7 @@ public class FreeCoinsTests
         Run(7.5f);
         int prize = Api("addcoins").GetInt("c");
         Assert.Equal((w.prizes[w.selected], (double)prize), (prize.ToString(), Vars.Instance.myCoins));
-        Assert.NotNull(Popup<Popup_RespinSelector>());
+        Assert.Equal("Popup_RespinSelector(Clone)", TopPopup.name);
         Run(3);
         Assert.Equal(1, Badge);
         Assert.False(FreeCoins().btn_daily.gameObject.activeSelf);
@@ -178,9 +183,9 @@ public class FreeCoinsTests
         Assert.Equal(signedIn, SideMenu(Lang.Texts.inviteFriends_menubtn).gameObject.activeSelf);
         FreeCoins().btn_inviteFriends.onClick.Invoke();
         Run(0.5f);
-        Popup_InviteFriends p = Popup<Popup_InviteFriends>();
-        Assert.Equal(signedIn, p != null);
+        Assert.Equal(signedIn ? "Popup_InviteFriends(Clone)" : "Popup_FreeCoins(Clone)", TopPopup.name);
         if (!signedIn) return;
+        Popup_InviteFriends p = Popup<Popup_InviteFriends>();
         Assert.Equal("2 / 2", p.lbl_count.text);
         p.btn_send.onClick.Invoke();
         Run(0.5f);
@@ -278,5 +283,274 @@ public class FreeCoinsTests
         }));
         Assert.Equal(android, log.Contains("[Android] setDailyAlarm()"));
         Assert.Equal(android, log.Contains("[Android] setAlarm(2030-01-01 20:00, The cup starts, tournament, 0, Turnuva)"));
+    }
+
+    // ---- Tutorials
+
+    // The scene's tutorial as it carries its pages, named <part>_<page>, each with its next and skip buttons.
+    static void TutorialPages()
+    {
+        GameObject t = new GameObject();
+        t.AddComponent<CanvasGroup>();
+        foreach (string name in new[] { "main_MainRoom", "main_MainRoom2", "main_NewGame", "main_JoinGame", "main_Tournaments", "main_Profile",
+            "leaderboard_showbutton", "leaderboard_myinfo", "leaderboard_tabs", "leaderboard_header", "leaderboard_milestone", "leaderboard_top10" })
+        {
+            GameObject page = new GameObject();
+            page.name = name;
+            page.transform.SetParent(t.transform, false);
+            page.AddComponent<CanvasGroup>();
+            Children(page, "", "btn_next", "btn_skip");
+            foreach (Transform b in page.transform) { b.gameObject.AddComponent<Button>(); Children(b.gameObject, "Text", "Text"); }
+            page.AddComponent<TutorialPage>();
+        }
+        GameManager.Instance.tutorials = t.AddComponent<Tutorials>();
+        t.SetActive(false);
+    }
+
+    static TutorialPage Page(string name) => GameManager.Instance.tutorials.pages.Single(p => p.name == name);
+
+    static string Shown => string.Join(",", GameManager.Instance.tutorials.pages.Where(p => p.gameObject.activeInHierarchy).Select(p => p.name));
+
+    static void Tap(string page, string button)
+    {
+        Page(page).GetComponentsInChildren<Button>().First(b => b.name == button).onClick.Invoke();
+        Run(1);
+    }
+
+    static bool RoomButtonsEnabled => M.roomButtonsContainer.roomButtons[0].button.interactable;
+
+    // The first run (no saved "shown" flag) starts the lobby tutorial, which leads into the first lobby's new-game page;
+    // skip ends it. A device that saw it shows none.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TheLobbyTutorialRunsOnTheFirstRunUntilSkipped(bool firstRun)
+    {
+        Enter(() => { TutorialPages(); if (firstRun) { PlayerPrefs.DeleteKey(Constants.PREFS_TUTORIAL_SHOWED); PlayerPrefs.DeleteKey(Constants.PREFS_TUTORIAL_LEADERBOARD_SHOWED); } });
+        Assert.Equal((firstRun ? "main_MainRoom" : "", 1, !firstRun), (Shown, PlayerPrefs.GetInt(Constants.PREFS_TUTORIAL_SHOWED), RoomButtonsEnabled));
+        if (firstRun)
+        {
+            Tap("main_MainRoom", "btn_next");
+            Assert.Equal("main_MainRoom2", Shown);
+            Page("main_MainRoom2").GetComponentsInChildren<RoomButton>()[0].button.onClick.Invoke();
+        }
+        else
+            M.roomButtonsContainer.roomButtons[0].button.onClick.Invoke();
+        Run(3);
+        Assert.Equal((firstRun ? "main_NewGame" : "", "Acemi"), (Shown, Vars.Instance.lobbyname));
+        if (!firstRun) return;
+        Tap("main_NewGame", "btn_next");
+        Assert.Equal("main_JoinGame", Shown);
+        Tap("main_JoinGame", "btn_skip");
+        Assert.Equal(("", false, true), (Shown, Vars.Instance.showTutorials, RoomButtonsEnabled));
+    }
+
+    // The first leaderboard (the world's) shows its tutorial page by page and saves its flag; its end gives the lobby back.
+    [Fact]
+    public void TheLeaderboardTutorialShowsOnTheFirstLeaderboard()
+    {
+        Enter(() => { TutorialPages(); PlayerPrefs.DeleteKey(Constants.PREFS_TUTORIAL_LEADERBOARD_SHOWED); }, ("tpw", 5));
+        SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("c", "TR"));
+        M.btn_leaderboard.onClick.Invoke();
+        Assert.Equal("w", Api("lb").GetUtfString("t"));
+        Server("Api", Obj(("cmd", "lb"), ("tpw", 5), ("tp", 40), ("rd", 3600L), ("mr", 5L), ("mr_w", 2L), ("p", 990.0), ("r", 1500), ("lb", "[]")));
+        Run(3);
+        Assert.Equal(("leaderboard_myinfo", 1, false), (Shown, PlayerPrefs.GetInt(Constants.PREFS_TUTORIAL_LEADERBOARD_SHOWED), RoomButtonsEnabled));
+        foreach (string page in new[] { "leaderboard_myinfo", "leaderboard_tabs", "leaderboard_header", "leaderboard_milestone" })
+            Tap(page, "btn_next");
+        Assert.Equal("leaderboard_top10", Shown);
+        Tap("leaderboard_top10", "btn_next");
+        Assert.False(GameManager.Instance.tutorials);
+        Assert.True(RoomButtonsEnabled);
+    }
+
+    // ---- Analytics
+
+    // The analytics the game hooks reach their stand-ins: the login's (DeltaDNA's start, Answers, Flurry, Google
+    // Analytics), the free coins' and the popups' events, and a game's start and resign.
+    [Fact]
+    public void AnalyticsReachTheirServices()
+    {
+        string log = Log(() =>
+        {
+            Enter(null, ("db", 1000), ("db_day", 1), ("db_fb", 0));
+            FreeCoins().btn_daily.onClick.Invoke();
+            M.btn_collectNow.Button.onClick.Invoke();
+            Run(8);
+            PopupManager.closePops();
+            RoomCell rc = M.roomCell.GetComponent<RoomCell>();
+            Children(rc.cell, "Image", "PlayerA", "PlayerB", "MatchTo", "Bet", "BetLimit");
+            Children(rc.button.gameObject, "Image", "LockIcon");
+            SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("puan", 5000.0));
+            M.roomButtonsContainer.roomButtons[0].button.onClick.Invoke();
+            Run(2);
+            User rakip = SmartFox.AddUser("Rakip");
+            Room room = SmartFox.AddRoom("t_Rakip_1", Constants.GROUP_PREFIX + "Acemi", true, 2, new SFSRoomVariable("gp", 3), new SFSRoomVariable("b", 100),
+                new SFSRoomVariable("bl", 400), new SFSRoomVariable("pg", false), new SFSRoomVariable("o", "Rakip"), new SFSRoomVariable("gs", 0));
+            SmartFox.JoinUser(rakip, room);
+            SFSArray list = new SFSArray();
+            list.AddSFSObject(Obj(("id", room.Id), ("msp", 50), ("gs", 0), ("o", "Rakip"), ("pa", "Rakip"), ("pg", false), ("gp", 3), ("b", 100), ("bl", 400)));
+            Server("arooms", Obj(("list", list)));
+            M.roomCells[0].button.onClick.Invoke();
+            Until(() => BoardScreenManager.Instance.showComplete);
+            SmartFox.SetRoomVariables(room, new SFSRoomVariable("d", "52"), new SFSRoomVariable("sg", true));
+            Sfs.DeliverObjectMessage(rakip, Obj(("cmd", 1), ("1", 5), ("2", 2), ("myTurn", false)));
+            Run(2);
+            BoardScreenManager.Instance.btn_resign.onClick.Invoke();
+            Run(0.5f);
+            Popup<Popup_Resign>().btn_singleGame.onClick.Invoke();
+            Run(1.5f);
+        });
+        foreach (string e in new[] { "[DeltaDNA] start", "[Answers] login Guest", "[Answers] App Start", "[Answers] First Login", "[Flurry] Login",
+            "[GoogleAnalytics] screen Lobby", "GA App / Login / Guest", "event freeCoinsScreenSeen", "event dailyLoginSpinPressed", "event collectBonus",
+            "[Answers] Popups", "GA Popups / Show Popup / Popup_Wheel", "event gameStarted", "event resigned" })
+            Assert.Contains(e, log);
+    }
+
+    // ---- Start-up popups
+
+    static void DeviceProducts()
+    {
+        Server("productList", Obj(("products", "[]")));
+        AndroidManager.Instance.productListResponse("[]");
+        Run(0.5f);
+    }
+
+    // The server's start-up list (dombili "p") shows one popup after the other, each once the last is closed; a guest's
+    // invite and a special offer without offers are passed over.
+    [Fact]
+    public void StartupPopupsShowOneAfterAnother()
+    {
+        Enter(null, ("p", "[\"buycoins\",\"invitefriends\",\"buyvip\",\"specialoffer\",\"leaderboard\"]"));
+        DeviceProducts();
+        Assert.Equal("Popup_BuyCoins(Clone)", TopPopup.name);
+        Popup<Popup_BuyCoins>().btn_close.onClick.Invoke();
+        Run(0.5f);
+        DeviceProducts();
+        Assert.Equal("Popup_Vip(Clone)", TopPopup.name);
+        PopupManager.closePops();
+        Run(0.5f);
+        Assert.Equal(LocalizedString.getText(Lang.Texts.notEnoughPlayForLeaderboard), Popup<Popup_NewBlack>().txt_message.text);
+        Assert.Single(PopupManager.popups);
+    }
+
+    // The server's bonus joins the start-up list: its popup, or with last week's rank ("wb") the rank reward's notice.
+    [Theory]
+    [InlineData(0)]
+    [InlineData(3)]
+    public void ABonusFromTheServerShows(int rank)
+    {
+        Enter();
+        Server("bonus", rank > 0 ? Obj(("bonus", 2500), ("wb", rank)) : Obj(("bonus", 2500)));
+        Run(0.5f);
+        Assert.Equal(rank > 0 ? null : "2500" + LocalizedString.getText(Lang.Texts.bonusAdded), TopPopup?.GetComponentInChildren<Popup_Message>().textObject.text);
+        Assert.Equal(rank > 0, BottomNotificationController.Instance.GetComponentInChildren<LeaderboardRewardNotification>() != null);
+    }
+
+    // From the tenth open the device's rate dialog asks once: rate (to the store) and no end it for good, later starts
+    // the count again.
+    [Theory]
+    [InlineData(9, "1", 90, true)]
+    [InlineData(9, "0", 90, false)]
+    [InlineData(9, "2", 0, false)]
+    [InlineData(8, null, 9, false)]
+    public void TheRateDialogAsksFromTheTenthOpen(int opened, string answer, int count, bool market)
+    {
+        string log = Log(() => { Enter(() => PlayerPrefs.SetInt("openAppCount", opened)); Run(1); });
+        Assert.Equal(answer != null, log.Contains("[Android] showRateUsDialog(Rate us"));
+        if (answer != null) AndroidManager.Instance.rateDialogClicked(answer);
+        Assert.Equal(market, Log(() => Run(1.5f)).Contains("[Android] openMarket()"));
+        Assert.Equal(count, PlayerPrefs.GetInt("openAppCount"));
+    }
+
+    // "pr" 1 offers an update (later or update), anything else forces it (update only); nothing else closes it, and
+    // update opens the store and quits.
+    [Theory]
+    [InlineData(1, "Later,Update")]
+    [InlineData(0, "Update")]
+    public void ANewVersionOffersTheUpdate(int r, string buttons)
+    {
+        Enter();
+        Server("pr", Obj(("r", r)));
+        Popup_NewBlack u = Popup<Popup_NewBlack>();
+        Assert.Equal((PopupManager.POPUP_UPDATE, LocalizedString.getText(Lang.Texts.newVersionAvailable)), (u.name, u.txt_message.text));
+        Assert.Equal(buttons, string.Join(",", u.buttonArea.GetComponentsInChildren<Button>().Select(b => b.GetComponentInChildren<Text>().text)));
+        PopupManager.closePops();
+        Run(0.5f);
+        Assert.Same(u.gameObject, TopPopup);
+        if (r == 1) Press(u, 0);
+        Assert.Equal(r != 1, Vars.Instance.newVersionAvailable);
+        Assert.Contains("[Android] openMarket()", Log(() => Press(u)));
+        Assert.True(PlayerLoop.QuitRequested);
+    }
+
+    // The advert's picture, served on this machine; any other path is missing.
+    static HttpListener Serve(out string url)
+    {
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+        free.Stop();
+        HttpListener http = new HttpListener();
+        http.Prefixes.Add(url);
+        http.Start();
+        http.GetContextAsync().ContinueWith(t =>
+        {
+            HttpListenerResponse r = t.Result.Response;
+            r.StatusCode = t.Result.Request.Url.AbsolutePath == "/advert.png" ? 200 : 404;
+            r.OutputStream.Write(new byte[] { 137, 80, 78, 71 });
+            r.Close();
+        });
+        return http;
+    }
+
+    // The server's advert (its picture, link and title) shows in its turn, unless put off: "don't show" for good,
+    // "later" for a day. A missing picture shows none; the list goes on.
+    [Theory]
+    [InlineData("", "btn_later", true)]
+    [InlineData("", "btn_dontShow", true)]
+    [InlineData("", "btn_open", true)]
+    [InlineData("dontshow", null, false)]
+    [InlineData("later", null, false)]
+    [InlineData("later2", "btn_close", true)]
+    [InlineData("missing", null, false)]
+    public void TheAdvertShowsUnlessPutOff(string saved, string press, bool shows)
+    {
+        using HttpListener http = Serve(out string url);
+        string au = url + (saved == "missing" ? "missing.png" : "advert.png");
+        Enter(() =>
+        {
+            if (saved == "dontshow") PlayerPrefs.SetInt("dontshow:" + au, 1);
+            if (saved.StartsWith("later")) PlayerPrefs.SetString("showLater:" + au, DateTime.UtcNow.AddDays(saved == "later" ? 0 : -2).ToString());
+        }, ("au", au), ("aul", "market"), ("aut", "Big Cup"), ("p", "[\"advert\",\"leaderboard\"]"));
+        Assert.Equal(shows, TopPopup?.name == "Popup_Advert(Clone)");
+        if (shows)
+        {
+            Popup_Advert a = Popup<Popup_Advert>();
+            Assert.Equal("Big Cup", a.lbl_title.text);
+            string log = Log(() => { ((Button)typeof(Popup_Advert).GetField(press).GetValue(a)).onClick.Invoke(); Run(0.5f); });
+            Assert.Equal(press == "btn_open", log.Contains("[Android] openMarket()"));
+            Assert.Equal(press == "btn_dontShow", PlayerPrefs.GetInt("dontshow:" + au) == 1);
+            Assert.Equal(press == "btn_later", PlayerPrefs.GetString("showLater:" + au) is string later && later != "" && DateTime.UtcNow.Subtract(DateTime.Parse(later)).TotalDays < 1);
+        }
+        Assert.Equal(LocalizedString.getText(Lang.Texts.notEnoughPlayForLeaderboard), Popup<Popup_NewBlack>().txt_message.text);
+    }
+
+    // Quit is in the side menu on Android only; it asks first.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void QuitFromTheSideMenuOnAndroid(bool android)
+    {
+        Enter(() => { if (!android) Application.platform = RuntimePlatform.IPhonePlayer; });
+        SideMenuButton quit = SideMenu(Lang.Texts.quitGame);
+        Assert.Equal(android, quit != null);
+        if (!android) return;
+        quit.button.onClick.Invoke();
+        Run(0.5f);
+        Assert.Equal(LocalizedString.getText(Lang.Texts.quitRequest), Popup<Popup_NewBlack>().txt_message.text);
+        Assert.False(PlayerLoop.QuitRequested);
+        Press(Popup<Popup_NewBlack>());
+        Assert.True(PlayerLoop.QuitRequested);
     }
 }

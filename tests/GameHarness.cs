@@ -146,6 +146,7 @@ public static class GameHarness
                 Children(row, "Text", "Text", "Text (1)");
             }
         Children(Utils.getResourceGO("CountryListCell").GetComponent<CountryListCell>().chk_select.gameObject, "Text", "TextObject");
+        Children(Utils.getResourceGO("InvitableFriendCell").GetComponent<InvitableFriendCell>().chk_select.gameObject, "Text", "TextObject");
     }
 
     // The board's scene contents: points 1 (bottom right) to 24 (top right), collection areas 0 and 25, hit areas 27
