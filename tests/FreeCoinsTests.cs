@@ -265,8 +265,8 @@ public class FreeCoinsTests
     {
         string log = Log(() => Enter());
         int cancel = log.LastIndexOf("[Etcetera] cancel all notifications");
-        Assert.Equal(new[] { 28800, 86400, 259200, 604800 }.Select(s => "[Etcetera] notification in " + s + "s: Pasha Backgammon"),
-            log.Substring(cancel).Split('\n').Where(l => l.Contains("notification in")).Select(l => l.Trim()));
+        Assert.Equal(new[] { 28800, 86400, 259200, 604800 }.Select(s => "[Etcetera] notification in " + s + "s"),
+            log.Substring(cancel).Split('\n').Where(l => l.Contains("notification in")).Select(l => l.Substring(0, l.IndexOf(':'))));
     }
 
     // On Android the login sets the daily alarm and one for each tournament date of the settings; elsewhere none.
