@@ -25,9 +25,7 @@ public class BottomNotification : MonoBehaviour
 
     protected virtual void showAnimation()
     {
-        GetComponent<RectTransform>().DOAnchorPosY(110, speed).OnComplete(() => {
-            onShowComplete(this);
-        });
+        GetComponent<RectTransform>().DOAnchorPosY(110, speed);
     }
 
     protected virtual void hideAnimation()

@@ -51,13 +51,8 @@ public class BottomNotificationController : MonoBehaviour
     void show(BottomNotification n)
     {
         back.SetActive(true);
-        n.onShowComplete = shown;
         n.onHideComplete = hidden;
         n.show();
-    }
-
-    void shown(BottomNotification n)
-    {
     }
 
     void hidden(BottomNotification n)

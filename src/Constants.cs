@@ -69,8 +69,5 @@ public static class Constants
 
     public enum POSITION_CHANGE
     {
-        NONE,
-        UP,
-        DOWN
     }
 }

@@ -31,7 +31,7 @@ public class GameManager : MonoBehaviour
 
     public string appName = "Backgammon";
     public string PARTNER_ID = "1";
-    public string ITUNES_URL = "itms-apps://itunes.apple.com/app/id0";
+    public string ITUNES_URL;
     public bool tablet;
 
     public int lastPingPong;

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public class PashaStoreItem : MonoBehaviour
 {
-    public int id;
     public Text lbl_name;
     public Text lbl_price;
     public Text lbl_balance;
@@ -19,7 +18,6 @@ public class PashaStoreItem : MonoBehaviour
     /// </summary>
     public void setup(StoreItem item, int balance, bool inUse)
     {
-        id = item.id;
         lbl_name.text = item.name;
         lbl_price.text = item.price == 0 ? LocalizedString.getText(Lang.Texts.freeItem) : Utils.thousandSeperator(item.price);
         lbl_balance.text = balance.ToString();

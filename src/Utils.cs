@@ -186,8 +186,7 @@ public static class Utils
 
     public static void playSound(AudioClip clip)
     {
-        if (clip != null)
-            AudioSource.PlayClipAtPoint(clip, Camera.main.transform.position);
+        AudioSource.PlayClipAtPoint(clip, Camera.main.transform.position);
     }
 
     public static Color Color(int r, int g, int b)
@@ -218,8 +217,7 @@ public static class Utils
 
     public static void deleteSpriteFromMemCache(Sprite sprite)
     {
-        if (sprite != null)
-            UnityEngine.Object.Destroy(sprite);
+        UnityEngine.Object.Destroy(sprite);
     }
 
     /// <summary>
@@ -284,7 +282,7 @@ public static class Utils
     public static string countryNameByCode(string code)
     {
         JSONNode names = Vars.Instance.countryNames;
-        for (int i = 0; names != null && i < names.Count; i++)
+        for (int i = 0; i < names.Count; i++)
         {
             if (string.Equals(names[i]["code"].Value, code, StringComparison.OrdinalIgnoreCase))
                 return names[i]["name"].Value;

@@ -17,36 +17,14 @@ public class BoardTests
     static User rakip;
     static Room room;
 
-    // Logged in with coins, in the lobby "Acemi", with the table-row prefab as it carries its parts.
-    static void Lobby()
-    {
-        Login();
-        Vars.Instance.showTutorials = false;
-        RoomCell rc = MainScreenManager.Instance.roomCell.GetComponent<RoomCell>();
-        Children(rc.cell, "Image", "PlayerA", "PlayerB", "MatchTo", "Bet", "BetLimit");
-        Children(rc.button.gameObject, "Image", "LockIcon");
-        SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("puan", 5000.0));
-        MainScreenManager.Instance.roomButtonsContainer.roomButtonByName("Acemi").button.onClick.Invoke();
-        Run(2);
-        rakip = SmartFox.AddUser("Rakip", new SFSUserVariable("puan", 3000.0));
-    }
-
-    // Rakip waits at his 3-point table; I join it from the lobby's list. He, the owner, starts: the opening dice, his
-    // first, in "d" with "sg", then as object message 1 to me.
+    // At Rakip's table, the game started with the opening dice.
     static void Game(int his, int mine)
     {
+        Login();
         Lobby();
-        room = SmartFox.AddRoom("t_Rakip_1200", Constants.GROUP_PREFIX + "Acemi", true, 2, new SFSRoomVariable("gp", 3), new SFSRoomVariable("b", 100),
-            new SFSRoomVariable("bl", 400), new SFSRoomVariable("pg", false), new SFSRoomVariable("o", "Rakip"), new SFSRoomVariable("gs", 0));
-        SmartFox.JoinUser(rakip, room);
-        SFSArray list = new SFSArray();
-        list.AddSFSObject(Obj(("id", room.Id), ("msp", 50), ("gs", 0), ("o", "Rakip"), ("pa", "Rakip"), ("pg", false), ("gp", 3), ("b", 100), ("bl", 400)));
-        Server("arooms", Obj(("list", list)));
-        MainScreenManager.Instance.roomCells[0].button.onClick.Invoke();
-        Until(() => B.showComplete);
-        SmartFox.SetRoomVariables(room, new SFSRoomVariable("d", "" + his + mine), new SFSRoomVariable("sg", true));
-        Sfs.DeliverObjectMessage(rakip, Obj(("cmd", 1), ("1", his), ("2", mine), ("myTurn", mine > his)));
-        Run(2);
+        room = RakipsTable();
+        rakip = room.PlayerList.First(u => u.Name == "Rakip");
+        Opening(room, his, mine);
     }
 
     static int[] Slots(string color) => PulManager.Instance.puls.Where(p => p.color == color).Select(p => p.slotNo).OrderBy(n => n).ToArray();
@@ -75,13 +53,6 @@ public class BoardTests
 
     static ISFSObject Message() => Sfs.Sent.OfType<ObjectMessageRequest>().Last().Message;
 
-    // Presses a button of the message popup on top: 0 approves, 1 declines.
-    static void Press(int i)
-    {
-        TopPopup.GetComponent<Popup_NewBlack>().buttonArea.GetComponentsInChildren<Button>()[i].onClick.Invoke();
-        Run(1);
-    }
-
     static void Notified(string title, string message) => Assert.Equal((title, message), (B.notification.title.text, B.notification.message.text));
 
     static SFSObject Sent(string cmd) => (SFSObject)Sfs.LastExtension(cmd).Parameters;
@@ -97,7 +68,9 @@ public class BoardTests
     [Fact]
     public void TheOpponentEntersAndTheFirstDiceAreThrown()
     {
+        Login();
         Lobby();
+        rakip = SmartFox.AddUser("Rakip", new SFSUserVariable("puan", 3000.0));
         GameObject.Find("btn_newGame").GetComponent<Button>().onClick.Invoke();
         Run(1);
         Popup_NewGame p = Popup<Popup_NewGame>();
@@ -214,7 +187,7 @@ public class BoardTests
         Game(3, 6);
         SmartFox.SetRoomVariables(room, new SFSRoomVariable("r", 1));
         Run(1);
-        Press(accept ? 0 : 1);
+        PressPopup(accept ? 0 : 1);
         if (accept)
         {
             SFSObject o = Sent("gameLog");
@@ -283,7 +256,7 @@ public class BoardTests
         {
             Sfs.DeliverObjectMessage(rakip, Obj(("cmd", 91)));
             Run(1);
-            Press(0);
+            PressPopup(0);
             Assert.Equal(92, Message().GetInt("cmd"));
         }
         Run(1);

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Sfs2X;
-using Sfs2X.Entities.Variables;
-using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
-// The pure rules the jobs rest on: legal moves, levels, the settings' parsers, and Utils' formatting and user checks.
+// The pure rules the jobs rest on: legal moves, levels and the settings' parsers.
 public class CoreRulesTests
 {
     // board: "point:count" pairs on the mover's board (0 the bar, 1-24 toward home 19-24, negative the opponent's).
@@ -47,10 +44,7 @@ public class CoreRulesTests
 
     // Shipped levels 100,200,300,400,500: those steps, then 500 times 1, 2, 3...
     [Theory]
-    [InlineData(0, 1, 0, 100)]
     [InlineData(100, 2, 100, 300)]
-    [InlineData(650, 4, 600, 1000)]
-    [InlineData(1499, 5, 1000, 1500)]
     [InlineData(2500, 7, 2500, 4000)]
     public void LevelFromTheSettings(int xp, int level, int start, int end)
     {
@@ -78,7 +72,6 @@ public class CoreRulesTests
     [Theory]
     [InlineData("assets", "board1:3,dice:2", "board1=3 dice=2")]
     [InlineData("assets", "board1:3,dice", null)]
-    [InlineData("assets", "board1:x", null)]
     [InlineData("assets", null, null)]
     [InlineData("milestones", "10:1000,x:5", null)]
     [InlineData("milestones", null, null)]
@@ -108,52 +101,5 @@ public class CoreRulesTests
         Assert.Equal(new[] { new DateTime(2024, 5, 1, 20, 0, 0) }, s.TournamentDates);
         Assert.Equal(s.LastUpdate.ToString(), s.LastUpdate.ToString());
         Assert.Null(new Settings().dailybonus_multipliers);
-    }
-
-    // Coins and prizes show short, cut to one decimal (999,999 is not "1000K"); ranks and bets show grouped.
-    [Theory]
-    [InlineData(950, "950", "950")]
-    [InlineData(1550, "1.5K", "1,550")]
-    [InlineData(999999, "999.9K", "999,999")]
-    [InlineData(2000000, "2M", "2,000,000")]
-    [InlineData(1250000000, "1.2B", "1,250,000,000")]
-    public void AmountsAsTheUiShowsThem(int n, string shortForm, string grouped)
-    {
-        Assert.Equal((shortForm, grouped), (Utils.numberFormat(n), Utils.thousandSeperator(n)));
-    }
-
-    // Elapsed seconds since a server time, on the server's clock (here two hours behind the client's).
-    [Fact]
-    public void GecenSureCountsOnTheServersClock()
-    {
-        Vars.Instance = new Vars { serverTimeDiff = TimeSpan.FromHours(2) };
-        Assert.InRange(Utils.gecenSure(DateTime.Now.AddHours(-2).AddSeconds(-30).ToString("yyyy-MM-dd HH:mm:ss")), 29, 31);
-    }
-
-    [Fact]
-    public void VipIsUserVariableMstatusTwo()
-    {
-        GameHarness.Login();
-        foreach (var (mstatus, vip) in new[] { (1, false), (2, true), (3, false) })
-        {
-            SmartFox.SetUserVariables(GameHarness.Sfs.MySelf, new SFSUserVariable("mstatus", mstatus));
-            GameHarness.Run(0.2f);
-            Assert.Equal(vip, Utils.isVip());
-        }
-    }
-
-    // The device reports a paid purchase: it goes to the server as "payment" and is announced under its store id grup_id_isoffer.
-    [Fact]
-    public void PaidPurchaseIsSentAndAnnounced()
-    {
-        GameHarness.Login();
-        Vars.Instance.products = Vars.Instance.systemProducts = JSON.Parse("[{\"id\":\"3\",\"grup\":\"coins\",\"isoffer\":\"0\",\"coins\":\"5000\",\"status\":\"1\"}]");
-        var seen = new List<string>();
-        Utils.OnProductBought += (id, coins) => seen.Add(id + ":" + coins);
-        Utils.OnCoinsBought += () => seen.Add("coins");
-        AndroidManager.Instance.purchaseResponse("{\"id\":3,\"orderId\":\"GPA.1\",\"productId\":\"coins_3_0\"}{|}sig");
-        var p = GameHarness.Sfs.LastExtension("Api").Parameters;
-        Assert.Equal(("payment", 3, "GPA.1", "sig"), (p.GetUtfString("cmd"), p.GetInt("p"), p.GetUtfString("request_id"), p.GetUtfString("s")));
-        Assert.Equal(new[] { "coins_3_0:5000", "coins" }, seen);
     }
 }

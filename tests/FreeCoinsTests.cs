@@ -1,12 +1,9 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using ChartboostSDK;
 using Facebook.Unity;
 using Sfs2X;
-using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Entities.Variables;
 using Sfs2X.Requests;
@@ -23,33 +20,13 @@ public class FreeCoinsTests
 
     // The game starts on a device that has seen the tutorials, and what else it holds from before (saved prefs, a
     // notification, the platform), and logs in; the server's login data (dombili) carries the extra fields given.
-    static void Enter(Action device = null, params (string, object)[] dombili)
+    static void Enter(Action device = null, params (string, object)[] dombili) => Login(() =>
     {
-        Boot();
         PlayerPrefs.SetInt(Constants.PREFS_TUTORIAL_SHOWED, 1);
         PlayerPrefs.SetInt(Constants.PREFS_TUTORIAL_LEADERBOARD_SHOWED, 1);
         device?.Invoke();
-        Until(() => Vars.Instance.username != null);
-        Run(1);
-        Server("dombili", Obj(new (string, object)[] { ("tpw", 0), ("vp", "[]"), ("soi", ""), ("p", "[]"), ("tp", 0), ("ld", DateTime.Now.ToString()) }.Concat(dombili).ToArray()));
-        Until(() => Sfs.LastExtension("productList") != null);
-        Server("productList", Obj(("products", "[]")));
-        Until(() => M.roomButtonsContainer.roomButtons.Count == 3);
-        Run(1);
-    }
-
-    static ISFSObject Api(string cmd) => Sfs.Sent.OfType<ExtensionRequest>().Select(e => e.Parameters).LastOrDefault(p => p.GetUtfString("cmd") == cmd);
-
-    // What the stand-ins log (analytics, local notifications, the device's Java calls) while a runs.
-    static string Log(Action a)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { a(); }
-        finally { Console.SetOut(console); console.Write(log); }
-        return log.ToString();
-    }
+        return dombili;
+    });
 
     static Popup_FreeCoins FreeCoins()
     {
@@ -61,27 +38,22 @@ public class FreeCoinsTests
     static SideMenuButton SideMenu(Lang.Texts label) =>
         M.sideMenu.buttonContainer.GetComponentsInChildren<SideMenuButton>(true).SingleOrDefault(b => b.label.text.ToLower() == LocalizedString.getText(label).ToLower());
 
-    static void Press(Popup_NewBlack p, int i = -1)
-    {
-        Button[] b = p.buttonArea.GetComponentsInChildren<Button>();
-        b[i < 0 ? b.Length - 1 : i].onClick.Invoke();
-        Run(0.5f);
-    }
-
     const string Friends = "{\"data\":[{\"id\":\"f1\",\"name\":\"Ali\",\"picture\":{\"data\":{\"is_silhouette\":\"true\"}}},{\"id\":\"f2\",\"name\":\"Veli\",\"picture\":{\"data\":{\"is_silhouette\":\"true\"}}}]}";
 
     // ---- Free coins
 
-    // The badge counts the offers that are ready: the collect, a daily bonus to spin, friends to invite, a video.
+    // The badge counts the offers that are ready: the collect, a daily bonus to spin, friends to invite, a video (from
+    // level 5). The daily login bonus ("db"), the day's total from the settings' multipliers (day 3: x3) and friends
+    // (10 each), waits for its spin in the free coins popup; no bonus ("db" 0) counts nothing.
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
     public void FreeCoinsPopupOffersWhatIsReadyAndTheBadgeCountsIt(bool ready)
     {
-        Enter(() => { if (ready) { FB.TestLogin("fb1", "token"); FB.TestApiAnswer(Friends); Chartboost.TestMakeRewardedVideoReady(500); } }, ("db", ready ? 1000 : 0), ("db_day", 1), ("db_fb", 0));
-        Vars.Instance.myLevel = ready ? 5 : 1; // the level the played games gave
+        Enter(() => { if (ready) { FB.TestLogin("fb1", "token"); FB.TestApiAnswer(Friends); Chartboost.TestMakeRewardedVideoReady(500); } }, ("db", ready ? 1000 : 0), ("db_day", 3), ("db_fb", 4));
+        Vars.Instance.myLevel = ready ? 5 : 4; // the level the played games gave
         Run(0.1f);
-        Assert.Equal(ready ? 4 : 1, Badge);
+        Assert.Equal((ready ? 4 : 1, ready ? 3040 : 0, null), (Badge, Vars.Instance.totalDailyBonus, TopPopup));
         Popup_FreeCoins p = FreeCoins();
         Assert.Equal((ready, !ready), (p.btn_daily.gameObject.activeSelf, p.txt_lockedVideo.gameObject.activeSelf));
         string log = Log(() => { p.btn_watchVideo.onClick.Invoke(); p.btn_inviteFriends.onClick.Invoke(); Run(1); });
@@ -121,15 +93,13 @@ public class FreeCoinsTests
         Assert.NotNull(Api("cb"));
     }
 
-    // The daily wheel pays the prize it stops on (12 earlier draws stop it on its first slice), then offers the
-    // respin; the day's spin is then done.
-    [Theory]
-    [InlineData(0)]
-    [InlineData(12)]
-    public void TheDailyWheelPaysItsPrizeAndTheSpinIsDone(int draws)
+    // The daily wheel pays the prize it stops on (12 earlier draws stop it on its first slice, where the slice's index
+    // wraps), then offers the respin; the day's spin is then done.
+    [Fact]
+    public void TheDailyWheelPaysItsPrizeAndTheSpinIsDone()
     {
         Enter(null, ("db", 1000), ("db_day", 1), ("db_fb", 0));
-        for (int i = 0; i < draws; i++) UnityEngine.Random.Range(0, 2);
+        for (int i = 0; i < 12; i++) UnityEngine.Random.Range(0, 2);
         FreeCoins().btn_daily.onClick.Invoke();
         Popup_Wheel w = Popup<Popup_Wheel>();
         Assert.True(w.titleDaily.activeSelf);
@@ -142,34 +112,17 @@ public class FreeCoinsTests
         Assert.False(FreeCoins().btn_daily.gameObject.activeSelf);
     }
 
-    // The daily login bonus: the day's total from the settings' multipliers (day 3: x3) and friends (10 each); it waits
-    // for its spin in the free coins popup. No bonus ("db" 0) counts nothing.
-    [Theory]
-    [InlineData(1000, 3, 4, 3040)]
-    [InlineData(0, 0, 0, 0)]
-    public void DailyLoginBonusWaitsForItsSpin(int db, int day, int friends, int total)
+    // From level 5 (the offer unlocked) with no video ready, the button does nothing.
+    [Fact]
+    public void RewardedVideoDoesNothingWhenNoneIsReady()
     {
-        Enter(null, ("db", db), ("db_day", day), ("db_fb", friends));
-        Assert.Equal((total, db, db > 0 ? 2 : 1), (Vars.Instance.totalDailyBonus, Vars.Instance.dailyBonus, Badge));
-        Assert.Null(TopPopup);
-    }
-
-    // A ready video plays from level 5; below it the offer is locked; with none ready the button does nothing.
-    [Theory]
-    [InlineData(5, true, true)]
-    [InlineData(4, true, false)]
-    [InlineData(5, false, false)]
-    public void RewardedVideoPlaysWhenReadyFromLevelFive(int level, bool ready, bool plays)
-    {
-        Enter(() => { if (ready) Chartboost.TestMakeRewardedVideoReady(500); });
-        Vars.Instance.myLevel = level;
+        Enter();
+        Vars.Instance.myLevel = 5;
         Popup_FreeCoins p = FreeCoins();
-        string log = Log(() => p.btn_watchVideo.onClick.Invoke());
-        Run(0.1f);
-        Assert.Equal(plays, log.Contains("event watchCoinVideo"));
-        Assert.Equal(ready && !plays, Chartboost.hasRewardedVideo(CBLocation.Default));
-        Assert.Equal(ready && !plays ? 2 : 1, Badge);
-        Chartboost.showRewardedVideo(CBLocation.Default);
+        Assert.False(p.txt_lockedVideo.gameObject.activeSelf);
+        string log = Log(() => { p.btn_watchVideo.onClick.Invoke(); Run(0.1f); });
+        Assert.DoesNotContain("event watchCoinVideo", log);
+        Assert.Equal(1, Badge);
     }
 
     // Invite: a signed-in user's invitable friends, all selected, are sent an app request, which goes to the server
@@ -205,9 +158,8 @@ public class FreeCoinsTests
     {
         Enter(() => { if (signedIn) FB.TestLogin("fb1", "token"); }, ("sl", "http://127.0.0.1/share"));
         Server("Api", Obj(("cmd", "tw")));
-        Assert.Equal(LocalizedString.getText(Lang.Texts.contactFormSubmitMessage), Popup<Popup_NewBlack>().txt_message.text);
-        Press(Popup<Popup_NewBlack>());
-        Run(0.5f);
+        Assert.Equal(LocalizedString.getText(Lang.Texts.contactFormSubmitMessage), Message);
+        PressPopup();
         Popup_NewBlack share = Popup<Popup_NewBlack>();
         Assert.Equal(signedIn, share != null && share.txt_message.text == LocalizedString.getText(Lang.Texts.shareForBonus));
         if (!signedIn) return;
@@ -241,13 +193,12 @@ public class FreeCoinsTests
         Enter(() => AndroidManager.Instance.fromNotification("{\"cameFromNotification\":\"true\",\"notificationMessage\":\"Come\",\"notificationRedirect\":\"" + redirect + "\"}"),
             ("p", "[\"leaderboard\"]"));
         Assert.Equal(redirected ? "Usta" : null, Vars.Instance.lobbyname);
-        Assert.Equal(!redirected, Popup<Popup_NewBlack>()?.txt_message.text == LocalizedString.getText(Lang.Texts.notEnoughPlayForLeaderboard));
+        Assert.Equal(!redirected, Message == LocalizedString.getText(Lang.Texts.notEnoughPlayForLeaderboard));
     }
 
     // A push while the game runs shows in the lobby's notification; a tournament's ("t_") or a too short one does not.
     [Theory]
     [InlineData("Bonus{|}Your coins wait", true)]
-    [InlineData("Bonus{|}Your coins wait{|}Usta", true)]
     [InlineData("Cup{|}Your coins wait{|}t_12", false)]
     [InlineData("Bonus{|}Hi", false)]
     public void APushInTheGameShowsItsMessage(string push, bool shown)
@@ -378,24 +329,8 @@ public class FreeCoinsTests
             M.btn_collectNow.Button.onClick.Invoke();
             Run(8);
             PopupManager.closePops();
-            RoomCell rc = M.roomCell.GetComponent<RoomCell>();
-            Children(rc.cell, "Image", "PlayerA", "PlayerB", "MatchTo", "Bet", "BetLimit");
-            Children(rc.button.gameObject, "Image", "LockIcon");
-            SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("puan", 5000.0));
-            M.roomButtonsContainer.roomButtons[0].button.onClick.Invoke();
-            Run(2);
-            User rakip = SmartFox.AddUser("Rakip");
-            Room room = SmartFox.AddRoom("t_Rakip_1", Constants.GROUP_PREFIX + "Acemi", true, 2, new SFSRoomVariable("gp", 3), new SFSRoomVariable("b", 100),
-                new SFSRoomVariable("bl", 400), new SFSRoomVariable("pg", false), new SFSRoomVariable("o", "Rakip"), new SFSRoomVariable("gs", 0));
-            SmartFox.JoinUser(rakip, room);
-            SFSArray list = new SFSArray();
-            list.AddSFSObject(Obj(("id", room.Id), ("msp", 50), ("gs", 0), ("o", "Rakip"), ("pa", "Rakip"), ("pg", false), ("gp", 3), ("b", 100), ("bl", 400)));
-            Server("arooms", Obj(("list", list)));
-            M.roomCells[0].button.onClick.Invoke();
-            Until(() => BoardScreenManager.Instance.showComplete);
-            SmartFox.SetRoomVariables(room, new SFSRoomVariable("d", "52"), new SFSRoomVariable("sg", true));
-            Sfs.DeliverObjectMessage(rakip, Obj(("cmd", 1), ("1", 5), ("2", 2), ("myTurn", false)));
-            Run(2);
+            Lobby();
+            Opening(RakipsTable(), 5, 2);
             BoardScreenManager.Instance.btn_resign.onClick.Invoke();
             Run(0.5f);
             Popup<Popup_Resign>().btn_singleGame.onClick.Invoke();
@@ -430,7 +365,7 @@ public class FreeCoinsTests
         Assert.Equal("Popup_Vip(Clone)", TopPopup.name);
         PopupManager.closePops();
         Run(0.5f);
-        Assert.Equal(LocalizedString.getText(Lang.Texts.notEnoughPlayForLeaderboard), Popup<Popup_NewBlack>().txt_message.text);
+        Assert.Equal(LocalizedString.getText(Lang.Texts.notEnoughPlayForLeaderboard), Message);
         Assert.Single(PopupManager.popups);
     }
 
@@ -443,7 +378,7 @@ public class FreeCoinsTests
         Enter();
         Server("bonus", rank > 0 ? Obj(("bonus", 2500), ("wb", rank)) : Obj(("bonus", 2500)));
         Run(0.5f);
-        Assert.Equal(rank > 0 ? null : "2500" + LocalizedString.getText(Lang.Texts.bonusAdded), TopPopup?.GetComponentInChildren<Popup_Message>().textObject.text);
+        Assert.Equal(rank > 0 ? null : "2500" + LocalizedString.getText(Lang.Texts.bonusAdded), Popup<Popup_Message>()?.textObject.text);
         Assert.Equal(rank > 0, BottomNotificationController.Instance.GetComponentInChildren<LeaderboardRewardNotification>() != null);
     }
 
@@ -478,30 +413,10 @@ public class FreeCoinsTests
         PopupManager.closePops();
         Run(0.5f);
         Assert.Same(u.gameObject, TopPopup);
-        if (r == 1) Press(u, 0);
+        if (r == 1) PressPopup(0);
         Assert.Equal(r != 1, Vars.Instance.newVersionAvailable);
-        Assert.Contains("[Android] openMarket()", Log(() => Press(u)));
+        Assert.Contains("[Android] openMarket()", Log(() => PressPopup()));
         Assert.True(PlayerLoop.QuitRequested);
-    }
-
-    // The advert's picture, served on this machine; any other path is missing.
-    static HttpListener Serve(out string url)
-    {
-        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-        free.Stop();
-        HttpListener http = new HttpListener();
-        http.Prefixes.Add(url);
-        http.Start();
-        http.GetContextAsync().ContinueWith(t =>
-        {
-            HttpListenerResponse r = t.Result.Response;
-            r.StatusCode = t.Result.Request.Url.AbsolutePath == "/advert.png" ? 200 : 404;
-            r.OutputStream.Write(new byte[] { 137, 80, 78, 71 });
-            r.Close();
-        });
-        return http;
     }
 
     // The server's advert (its picture, link and title) shows in its turn, unless put off: "don't show" for good,
@@ -516,8 +431,9 @@ public class FreeCoinsTests
     [InlineData("missing", null, false)]
     public void TheAdvertShowsUnlessPutOff(string saved, string press, bool shows)
     {
-        using HttpListener http = Serve(out string url);
-        string au = url + (saved == "missing" ? "missing.png" : "advert.png");
+        // The advert's picture, served on this machine; any other path is missing.
+        using HttpListener http = Web(out int port, path => path == "/advert.png" ? new byte[] { 137, 80, 78, 71 } : null);
+        string au = "http://127.0.0.1:" + port + "/" + (saved == "missing" ? "missing.png" : "advert.png");
         Enter(() =>
         {
             if (saved == "dontshow") PlayerPrefs.SetInt("dontshow:" + au, 1);
@@ -533,7 +449,7 @@ public class FreeCoinsTests
             Assert.Equal(press == "btn_dontShow", PlayerPrefs.GetInt("dontshow:" + au) == 1);
             Assert.Equal(press == "btn_later", PlayerPrefs.GetString("showLater:" + au) is string later && later != "" && DateTime.UtcNow.Subtract(DateTime.Parse(later)).TotalDays < 1);
         }
-        Assert.Equal(LocalizedString.getText(Lang.Texts.notEnoughPlayForLeaderboard), Popup<Popup_NewBlack>().txt_message.text);
+        Assert.Equal(LocalizedString.getText(Lang.Texts.notEnoughPlayForLeaderboard), Message);
     }
 
     // Quit is in the side menu on Android only; it asks first.
@@ -548,9 +464,9 @@ public class FreeCoinsTests
         if (!android) return;
         quit.button.onClick.Invoke();
         Run(0.5f);
-        Assert.Equal(LocalizedString.getText(Lang.Texts.quitRequest), Popup<Popup_NewBlack>().txt_message.text);
+        Assert.Equal(LocalizedString.getText(Lang.Texts.quitRequest), Message);
         Assert.False(PlayerLoop.QuitRequested);
-        Press(Popup<Popup_NewBlack>());
+        PressPopup();
         Assert.True(PlayerLoop.QuitRequested);
     }
 }

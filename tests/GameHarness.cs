@@ -1,6 +1,10 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using Sfs2X;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
@@ -36,23 +40,62 @@ public static class GameHarness
         Prefabs();
         Scene.Build();
         Board();
+        Rows();
     }
 
     public static Room AddLobby(string name, int order) =>
         SmartFox.AddRoom(name, "default", false, 500, new SFSRoomVariable("lo", order), new SFSRoomVariable("min_bet", 100),
             new SFSRoomVariable("max_bet", 1000), new SFSRoomVariable("ta", 30), new SFSRoomVariable("tb", 12));
 
-    // Boot, then the guest login: the server's post-login data and product list, until the lobby shows.
-    public static void Login(params string[] lobbies)
+    // Boot, then the guest login: the device's part (device, run before the login, gives extra fields of the server's
+    // post-login data), the server's post-login data and product list, until the lobby shows.
+    public static void Login(params string[] lobbies) => Login(null, lobbies);
+
+    public static void Login(Func<(string, object)[]> device, params string[] lobbies)
     {
         Boot(lobbies);
+        var extra = device?.Invoke() ?? new (string, object)[0];
         Until(() => Vars.Instance.username != null);
         Run(1);
-        Server("dombili", Obj(("tpw", 0), ("vp", "[]"), ("soi", ""), ("p", "[]"), ("tp", 0), ("ld", DateTime.Now.ToString())));
+        Server("dombili", Obj(new (string, object)[] { ("tpw", 0), ("vp", "[]"), ("soi", ""), ("p", "[]"), ("tp", 0), ("ld", DateTime.Now.ToString()) }.Concat(extra).ToArray()));
         Until(() => Sfs.LastExtension("productList") != null);
         Server("productList", Obj(("products", "[]")));
         Until(() => MainScreenManager.Instance.roomButtonsContainer.roomButtons.Count == 3 + lobbies.Length);
         Run(1);
+    }
+
+    // In a lobby (its room button pressed) with the coins given, past the tutorials.
+    public static void Lobby(double coins = 5000, string room = "Acemi")
+    {
+        Vars.Instance.showTutorials = false;
+        SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("puan", coins));
+        MainScreenManager.Instance.roomButtonsContainer.roomButtonByName(room).button.onClick.Invoke();
+        Run(2);
+    }
+
+    // Rakip waits at his 3-point table in "Acemi" (with his extra room variables); I join it from the lobby's list, until
+    // the board shows.
+    public static Room RakipsTable(params RoomVariable[] his)
+    {
+        User rakip = SmartFox.AddUser("Rakip", new SFSUserVariable("puan", 3000.0));
+        Room room = SmartFox.AddRoom("t_Rakip_1200", Constants.GROUP_PREFIX + "Acemi", true, 2, new RoomVariable[] { new SFSRoomVariable("gp", 3),
+            new SFSRoomVariable("b", 100), new SFSRoomVariable("bl", 400), new SFSRoomVariable("pg", false), new SFSRoomVariable("o", "Rakip"),
+            new SFSRoomVariable("gs", 0) }.Concat(his).ToArray());
+        SmartFox.JoinUser(rakip, room);
+        SFSArray list = new SFSArray();
+        list.AddSFSObject(Obj(("id", room.Id), ("msp", 50), ("gs", 0), ("o", "Rakip"), ("pa", "Rakip"), ("pg", false), ("gp", 3), ("b", 100), ("bl", 400)));
+        Server("arooms", Obj(("list", list)));
+        MainScreenManager.Instance.roomCells[0].button.onClick.Invoke();
+        Until(() => BoardScreenManager.Instance.showComplete);
+        return room;
+    }
+
+    // He, the owner, starts: the opening dice, his first, in "d" with "sg", then as object message 1 to me.
+    public static void Opening(Room room, int his, int mine)
+    {
+        SmartFox.SetRoomVariables(room, new SFSRoomVariable("d", "" + his + mine), new SFSRoomVariable("sg", true));
+        Sfs.DeliverObjectMessage(room.PlayerList.First(u => u.Name == "Rakip"), Obj(("cmd", 1), ("1", his), ("2", mine), ("myTurn", mine > his)));
+        Run(2);
     }
 
     public static void Server(string cmd, ISFSObject data, Room room = null)
@@ -89,7 +132,56 @@ public static class GameHarness
 
     public static GameObject TopPopup => PopupManager.popups?.LastOrDefault();
 
-    public static T Popup<T>() where T : Component => PopupManager.popups?.Select(p => p ? p.GetComponentInChildren<T>() : null).LastOrDefault(c => c != null);
+    public static string Message => Popup<Popup_NewBlack>()?.txt_message.text;
+
+    // Presses a button of the newest message popup: 0 the first (approve), -1 the last.
+    public static void PressPopup(int i = -1)
+    {
+        Button[] b = Popup<Popup_NewBlack>().buttonArea.GetComponentsInChildren<Button>();
+        b[i < 0 ? b.Length + i : i].onClick.Invoke();
+        Run(1);
+    }
+
+    // The client's last extension request whose "cmd" is cmd (as "Api" and "payment" carry it).
+    public static ISFSObject Api(string cmd) => Sfs.Sent.OfType<ExtensionRequest>().Select(e => e.Parameters).LastOrDefault(p => p.GetUtfString("cmd") == cmd);
+
+    // What the game and the stand-ins log (analytics, notifications, the device's Java calls, caught exceptions) while a runs.
+    public static string Log(Action a)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { a(); }
+        finally { Console.SetOut(console); console.Write(log); }
+        return log.ToString();
+    }
+
+    // A web server on this machine: answer gives the body for a request's path and query (null: 404).
+    public static HttpListener Web(out int port, Func<string, byte[]> answer)
+    {
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        HttpListener http = new HttpListener();
+        http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        http.Start();
+        Task.Run(async () =>
+        {
+            while (http.IsListening)
+            {
+                HttpListenerContext c = await http.GetContextAsync();
+                byte[] b = answer(c.Request.Url.PathAndQuery);
+                c.Response.StatusCode = b == null ? 404 : 200;
+                if (b != null) c.Response.OutputStream.Write(b, 0, b.Length);
+                c.Response.Close();
+            }
+        });
+        return http;
+    }
+
+    // The newest popup's T; a lookup that adds no blank T to a placeholder popup (as GetComponentInChildren would).
+    public static T Popup<T>() where T : Component => PopupManager.popups?.Select(p => p ? p.GetComponentsInChildren<T>().FirstOrDefault() : null).LastOrDefault(c => c != null);
 
     // The prefab contents that the code looks up by name, as the prefab assets carry them.
     static void Prefabs()
@@ -103,6 +195,7 @@ public static class GameHarness
         }
         Children(Utils.getResourceGO("Popups/Popup_NewBlack").GetComponent<Popup_NewBlack>().buttonPrefab, "Image", "Background", "Icon");
         Children(Utils.getResourceGO("Popups/Popup_NewBlack").GetComponent<Popup_NewBlack>().buttonPrefab, "Text", "Text");
+        Utils.getResourceGO("Popups/Popup_NewGame").GetComponent<Popup_NewGame>().drp_matchLength.captionText.text = "1";
         Utils.getResourceGO("Popups/Popup_Wheel").GetComponent<Popup_Wheel>().circles = new Sprite[10];
         Utils.getResourceGO("Popups/Popup_WheelRespin").GetComponent<Popup_WheelRespin>().circles = new Sprite[10];
         // The paged scrollers' page row (a layout group); the board selectors hold a page for each board.
@@ -179,6 +272,21 @@ public static class GameHarness
         foreach (var (side, container) in new[] { ("L", d.positionsLeftContainer), ("R", d.positionsRightContainer), ("C", d.positionsCenterContainer) })
             foreach (string t in new[] { "start_", "turn_", "end_" })
                 Children(container, "", t + side + "_A_1", t + side + "_B_1");
+    }
+
+    // The lobby's table and tournament row prefabs: the row is the cell, with its named stripes (and the table row's
+    // labels), and a lock on the table row's button.
+    static void Rows()
+    {
+        RoomCell rc = MainScreenManager.Instance.roomCell.GetComponent<RoomCell>();
+        TournamentCell tc = MainScreenManager.Instance.tournamentCell.GetComponent<TournamentCell>();
+        rc.cell = rc.gameObject;
+        tc.cell = tc.gameObject;
+        string[] parts = { "PlayerA", "PlayerB", "MatchTo", "Bet", "BetLimit" };
+        Children(rc.cell, "Image", parts);
+        Children(rc.cell, "Text", parts);
+        Children(rc.button.gameObject, "Image", "LockIcon");
+        Children(tc.cell, "Image", parts.Concat(new[] { "Prize", "View" }).ToArray());
     }
 
     public static void Children(GameObject parent, string type, params string[] names)

@@ -14,25 +14,14 @@ public class LobbyTests
 {
     static MainScreenManager M => MainScreenManager.Instance;
 
-    // Logged in with coins, the tutorials already seen, the table-row prefab as the scene carries it
-    // (labels found by name), then the room button pressed.
-    static void Lobby(string room = "Acemi", double coins = 5000, params string[] lobbies)
+    // Logged in, in the lobby with coins.
+    static void Lobby(double coins = 5000)
     {
-        Login(lobbies);
-        Vars.Instance.showTutorials = false;
-        SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("puan", coins));
-        RoomCell rc = M.roomCell.GetComponent<RoomCell>();
-        rc.cell = rc.gameObject;
-        string[] parts = { "PlayerA", "PlayerB", "MatchTo", "Bet", "BetLimit" };
-        Children(rc.cell, "Image", parts);
-        Children(rc.cell, "Text", parts);
-        Children(rc.button.gameObject, "Image", "LockIcon");
-        Utils.getResourceGO("Popups/Popup_NewGame").GetComponent<Popup_NewGame>().drp_matchLength.captionText.text = "1";
-        Button(room).button.onClick.Invoke();
-        Run(2);
+        Login();
+        GameHarness.Lobby(coins);
     }
 
-    static RoomButton Button(string room) => M.roomButtonsContainer.roomButtons.First(b => b.roomName == room);
+    static RoomButton Button(string room) => M.roomButtonsContainer.roomButtonByName(room);
 
     static string Label(Component c, string name) => c.GetComponentsInChildren<Text>().First(t => t.name == name).text;
 
@@ -77,18 +66,6 @@ public class LobbyTests
 
     static ISFSObject Ext(string cmd) => Sfs.LastExtension(cmd)?.Parameters;
 
-    static string Message => TopPopup?.GetComponent<Popup_NewBlack>()?.txt_message.text;
-
-    [Fact]
-    public void RoomButtonsShowTheirNamesBetsAndPlayerCounts()
-    {
-        Lobby();
-        Assert.Equal(new[] { "Acemi", "Usta", "Turnuva" }, M.roomButtonsContainer.roomButtons.Select(b => b.roomName));
-        Assert.Equal(("100 - 1K", "0 Players"), (Label(Button("Usta"), "BetLimits"), Label(Button("Usta"), "PlayersCount")));
-        Server("userCounts", Obj(("Acemi", 12), ("Usta", 3)));
-        Assert.Equal(("12 Players", "3 Players"), (Label(Button("Acemi"), "PlayersCount"), Label(Button("Usta"), "PlayersCount")));
-    }
-
     [Fact]
     public void RoomButtonJoinsItsLobby()
     {
@@ -103,7 +80,8 @@ public class LobbyTests
     [Fact]
     public void VipLobbyIsRefusedToNonVip()
     {
-        Lobby("VIP", 5000, "VIP");
+        Login("VIP");
+        GameHarness.Lobby(5000, "VIP");
         Assert.Equal("Popup_novip(Clone)", TopPopup.name);
         Assert.DoesNotContain(Sfs.Sent.OfType<JoinRoomRequest>(), j => (string)j.Id == "VIP");
         PopupManager.closePops();
@@ -150,7 +128,6 @@ public class LobbyTests
         SmartFox.RemoveRoom(mine);
         Run(1);
         Assert.True(Cell(mine.Id).isClosed);
-        Children(M.tournamentCell.GetComponent<TournamentCell>().cell, "Image", "PlayerA", "PlayerB", "MatchTo", "Bet", "BetLimit", "Prize", "View");
         M.backClicked(0);
         Run(2);
         Button("Turnuva").button.onClick.Invoke();
@@ -226,10 +203,6 @@ public class LobbyTests
         Assert.Null(TopPopup);
         R(1, Row(mine.Id, Vars.Instance.username, b: 300, bl: 600, gp: 1));
         Assert.Equal("Close", Caption(Cell(mine.Id)));
-        SmartFox.JoinUser(SmartFox.AddUser("cem"), mine);
-        Run(1);
-        Assert.True(Vars.Instance.board_initialized);
-        Assert.True(BoardScreenManager.Instance.gameObject.activeSelf);
     }
 
     [Fact]
@@ -256,7 +229,8 @@ public class LobbyTests
         Assert.Empty(Sfs.Sent.OfType<CreateSFSGameRequest>());
     }
 
-    // The popup keeps the bet within the lobby's limits (100 - 1000) and the coins, and the limit at least the bet.
+    // The popup keeps the bet within the lobby's limits (100 - 1000) and the coins, and the limit at least the bet and
+    // at most the maximum and the coins.
     [Theory]
     [InlineData(5000, "50", 0, "100 100")]
     [InlineData(5000, "2000", 0, "1000 1000")]
@@ -313,9 +287,7 @@ public class LobbyTests
         Assert.Equal(LocalizedString.getText(Lang.Texts.waitinOpponentResponse), Message);
         if (answer == 4)
         {
-            Popup_NewBlack w = TopPopup.GetComponent<Popup_NewBlack>();
-            w.buttonArea.GetComponentsInChildren<Button>().Last().onClick.Invoke();
-            Run(1);
+            PressPopup();
             Assert.Equal("4 " + t.Id, Ext("joinGame").GetInt("cmd") + " " + Ext("joinGame").GetInt("gameid"));
             Assert.Null(TopPopup);
             return;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
 using Sfs2X;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
@@ -17,7 +15,6 @@ public class ProfileTests
 {
     static MainScreenManager Main => MainScreenManager.Instance;
     static SFSObject Api => (SFSObject)Sfs.LastExtension("Api").Parameters;
-    static string Message => Popup<Popup_NewBlack>().txt_message.text;
     static string T(Lang.Texts t) => LocalizedString.getText(t);
 
     // A guest from Turkey, past the leaderboard tutorial.
@@ -173,6 +170,7 @@ public class ProfileTests
         Assert.Equal("Mesajınız için teşekkür ederiz.", T(Lang.Texts.yourMessageSended));
     }
 
+    // The selector's pages are 1-based, onPageChanged's index 0-based, so page n is "board" + n; it stops at the ends.
     [Fact]
     public void TheChosenBoardIsSavedAndTheNextGameUsesIt()
     {
@@ -181,9 +179,15 @@ public class ProfileTests
         Run(1);
         Assert.Equal("board1", Vars.Instance.activeBoard);
         s.btn_next.onClick.Invoke();
+        s.btn_next.onClick.Invoke();
+        Run(0.5f);
+        Assert.Equal(("board3", 3, 1f), (Vars.Instance.activeBoard, PlayerPrefs.GetInt("selectedBoard"), s.boardSelecScroller.scrollRect.horizontalNormalizedPosition));
+        s.btn_next.onClick.Invoke();
+        s.btn_prev.onClick.Invoke();
+        Run(0.5f);
+        Assert.Equal(("board2", 2, 0.5f), (Vars.Instance.activeBoard, PlayerPrefs.GetInt("selectedBoard"), s.boardSelecScroller.scrollRect.horizontalNormalizedPosition));
         s.btn_submit.onClick.Invoke();
         Run(0.5f);
-        Assert.Equal(("board2", 2), (Vars.Instance.activeBoard, PlayerPrefs.GetInt("selectedBoard")));
         Assert.Null(Popup<Popup_SelectBoard>());
         Board();
         Assert.Equal("board2(Clone)", BoardScreenManager.Instance.boardAssets.name);
@@ -207,8 +211,7 @@ public class ProfileTests
             f.btn_forfeit.onClick.Invoke();
             Run(0.5f);
             Assert.Equal(T(Lang.Texts.forfeitWarningMessage), Message);
-            Popup<Popup_NewBlack>().buttonArea.GetComponentsInChildren<Button>().First().onClick.Invoke();
-            Run(0.5f);
+            PressPopup(0);
             Assert.Equal(("tw", true, 7, false), (Api.GetUtfString("cmd"), Api.GetBool("forfeit"), Api.GetInt("tid"), Api.ContainsKey("phone")));
             Server("Api", Obj(("cmd", "tw")));
             Assert.Null(Popup<Popup_ContactForm>());
@@ -233,24 +236,7 @@ public class ProfileTests
     // The game's web API on this machine (the settings' host and HTTP port): it records each request and answers with the given text.
     static HttpListener WebApi(string answer, List<string> requests)
     {
-        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        int port = ((IPEndPoint)free.LocalEndpoint).Port;
-        free.Stop();
-        HttpListener http = new HttpListener();
-        http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        http.Start();
-        Task.Run(async () =>
-        {
-            while (http.IsListening)
-            {
-                HttpListenerContext c = await http.GetContextAsync();
-                lock (requests) requests.Add(c.Request.Url.PathAndQuery);
-                byte[] b = System.Text.Encoding.UTF8.GetBytes(answer);
-                c.Response.OutputStream.Write(b, 0, b.Length);
-                c.Response.Close();
-            }
-        });
+        var http = Web(out int port, r => { lock (requests) requests.Add(r); return System.Text.Encoding.UTF8.GetBytes(answer); });
         Vars.Instance.settings.httpPort = "" + port;
         return http;
     }

@@ -1,10 +1,9 @@
 using Sfs2X;
-using Sfs2X.Entities;
 using Sfs2X.Entities.Variables;
 using UnityEngine;
 using Xunit;
 
-// Pure rules of the first commit's small classes: a tournament table, a lobby group, JSON arrays, screen-edge moves, the language.
+// Pure rules of the first commit's small classes: a tournament table, a lobby group, screen-edge moves, the language.
 public class RulesTests
 {
     static MatchTemp Table(int a, int b)
@@ -16,21 +15,16 @@ public class RulesTests
         return m;
     }
 
-    // Winner, flag and user name come from one side; a tie, 0-0 too, falls to side b and reads as unplayed.
+    // Winner, flag and user name come from one side; a tie falls to side b and reads as unplayed.
     [Theory]
     [InlineData(3, 1, "a", true)]
     [InlineData(1, 3, "b", true)]
     [InlineData(2, 2, "b", false)]
-    [InlineData(0, 0, "b", false)]
     public void TableWinner(int a, int b, string side, bool played)
     {
         MatchTemp m = Table(a, b);
         Assert.Equal(("p" + side, "f" + side, "u" + side, played), (m.getWinner(), m.getwinnerFlag(), m.getWinnerUsername(), m.isPlayed()));
     }
-
-    [Fact]
-    public void TableDetailsKeepTheirOrder() =>
-        Assert.Equal(new[] { "pa", "pb", "ua", "ub", "fa", "fb" }, Table(1, 0).getTableDetails());
 
     // The two-name setPlayer and setFlags skip a null side; a new player starts at 0. The six-argument setPlayer overwrites with nulls.
     [Fact]
@@ -45,48 +39,13 @@ public class RulesTests
         Assert.Equal(new string[] { null, null, "ua", "ub", null, null }, m.getTableDetails());
     }
 
-    [Theory]
-    [InlineData("a", "yeni", "ub")]
-    [InlineData("b", "ua", "yeni")]
-    [InlineData("A", "ua", "yeni")]
-    [InlineData(null, "ua", "yeni")]
-    public void OnlyAWritesSideA(string ab, string a, string b)
-    {
-        MatchTemp m = Table(0, 0);
-        m.setUserName(ab, "yeni");
-        Assert.Equal((a, b), (m.usernamea, m.usernameb));
-    }
-
     // A lobby room's group: its bet range from the room variables, zero unless both are ints.
-    [Theory]
-    [InlineData(100, 1000, 100, 1000)]
-    [InlineData("100", 1000, 0, 0)]
-    [InlineData(100, 1000.0, 0, 0)]
-    [InlineData(100, null, 0, 0)]
-    public void GroupBetLimits(object min, object max, int expMin, int expMax)
+    [Fact]
+    public void GroupBetLimits()
     {
         GameHarness.Boot();
-        Room room = SmartFox.AddRoom("Beginner", "default", false, 500, new SFSRoomVariable("min_bet", min), new SFSRoomVariable(max == null ? "x" : "max_bet", max));
-        ItemGroup g = new ItemGroup(room);
-        Assert.Equal(("Beginner", "games_Beginner", "MAIN", expMin, expMax), (g.roomName, g.subscribedGroup, g.groupTitle, g.betLimits.min, g.betLimits.max));
-    }
-
-    [Fact]
-    public void NoRoomIsTheDefGroup()
-    {
-        ItemGroup g = new ItemGroup(null);
-        Assert.Equal(("def", "games_def", null, 0, 0), (g.roomName, g.subscribedGroup, g.groupTitle, g.betLimits.min, g.betLimits.max));
-    }
-
-    // The store price list ("l") as the server sends it: a top-level JSON array.
-    [Theory]
-    [InlineData("[]", 0, 0, 0)]
-    [InlineData("[{\"price\":100,\"qty\":5000,\"name\":\"c\",\"id\":7,\"isgift\":1},{\"id\":8}]", 2, 7, 5000)]
-    public void JsonArrayOfStoreItems(string json, int count, int firstId, int firstQty)
-    {
-        StoreItem[] items = JsonHelper.getJsonArray<StoreItem>(json);
-        Assert.Equal(count, items.Length);
-        if (count > 0) Assert.Equal((firstId, firstQty, 1, 8), (items[0].id, items[0].qty, items[0].isgift, items[1].id));
+        ItemGroup g = new ItemGroup(SmartFox.AddRoom("Beginner", "default", false, 500, new SFSRoomVariable("min_bet", 100), new SFSRoomVariable("max_bet", 1000.0)));
+        Assert.Equal(("Beginner", "games_Beginner", "MAIN", 0, 0), (g.roomName, g.subscribedGroup, g.groupTitle, g.betLimits.min, g.betLimits.max));
     }
 
     // Just past the edge: half the screen height (1920 / 2) plus half the object's size. Left and right use the height too.

@@ -3,22 +3,30 @@ using Facebook.Unity;
 using Sfs2X;
 using Sfs2X.Requests;
 using Sfs2X.Util;
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static GameHarness;
 
 public class StartTests
 {
+    static RoomButton Button(string room) => MainScreenManager.Instance.roomButtonsContainer.roomButtonByName(room);
+
+    static string Label(Component c, string name) => c.GetComponentsInChildren<Text>().First(t => t.name == name).text;
+
+    // The lobby's room buttons show their names, bets and, as the server counts them, players.
     [Fact]
     public void GuestLoginReachesTheLobby()
     {
         GameHarness.Login();
-        Assert.Equal(3, MainScreenManager.Instance.roomButtonsContainer.roomButtons.Count);
+        Assert.Equal(new[] { "Acemi", "Usta", "Turnuva" }, MainScreenManager.Instance.roomButtonsContainer.roomButtons.Select(b => b.roomName));
+        Assert.Equal(("100 - 1K", "0 Players"), (Label(Button("Usta"), "BetLimits"), Label(Button("Usta"), "PlayersCount")));
+        Server("userCounts", Obj(("Acemi", 12), ("Usta", 3)));
+        Assert.Equal(("12 Players", "3 Players"), (Label(Button("Acemi"), "PlayersCount"), Label(Button("Usta"), "PlayersCount")));
     }
 
     static Popup_NewBlack LoginPopup => (Popup_NewBlack)GameManager.Instance.loginPopup;
     static LoginRequest LastLogin => Sfs.Sent.OfType<LoginRequest>().LastOrDefault();
-    static void Press(Popup_NewBlack p) => p.buttonArea.GetComponentsInChildren<Button>().Last().onClick.Invoke();
 
     // The side menu's logout button: the login popup shows on a fresh, unconnected client.
     static string LogoutFromSideMenu()
@@ -43,7 +51,7 @@ public class StartTests
         Popup_NewBlack lost = Popup<Popup_NewBlack>();
         Assert.Equal("Popup_ConnectionLost", lost.name);
         Assert.EndsWith(LocalizedString.getText(Lang.Texts.youHaveExceededIdleTime), lost.txt_message.text);
-        Press(lost);
+        PressPopup();
         Until(() => Sfs != old && Sfs.MySelf != null);
         Run(0.5f);
         Assert.Equal(guest, LastLogin.UserName);
@@ -57,7 +65,7 @@ public class StartTests
         Assert.Equal(LoginPopup.gameObject, TopPopup);
         Assert.Equal(LocalizedString.getText(Lang.Texts.welcomeMessage), LoginPopup.txt_message.text);
         Assert.False(Sfs.IsConnected);
-        Press(LoginPopup);
+        PressPopup();
         Until(() => Sfs.MySelf != null);
         Assert.Equal(guest, LastLogin.UserName);
     }
@@ -81,19 +89,10 @@ public class StartTests
     {
         Boot();
         SmartFox.LoginError = "User is banned";
-        Until(() => TopPopup != null && TopPopup.GetComponentInChildren<Popup_NewBlack>().txt_message.text == "User is banned");
+        Until(() => Message == "User is banned");
         Popup<Popup_NewBlack>().btn_close.onClick.Invoke();
         Run(0.5f);
         Assert.Equal(LoginPopup.gameObject, TopPopup);
-    }
-
-    [Fact]
-    public void UserCountsShowOnTheRoomButtons()
-    {
-        GameHarness.Login();
-        Server("userCounts", Obj(("Acemi", 12), ("Usta", 3)));
-        Text count = MainScreenManager.Instance.roomButtonsContainer.roomButtonByName("Acemi").button.GetComponentsInChildren<Text>().Single(t => t.name == "PlayersCount");
-        Assert.Equal("12 " + LocalizedString.getText(Lang.Texts.players), count.text);
     }
 
     [Fact]

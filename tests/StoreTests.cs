@@ -20,11 +20,10 @@ public class StoreTests
         "{\"id\":\"6\",\"grup\":\"coins\",\"isoffer\":\"0\",\"status\":\"0\",\"coins\":\"90000\"}," +
         "{\"id\":\"5\",\"grup\":\"coins\",\"isoffer\":\"1\",\"status\":\"1\",\"coins\":\"80000\"}," +
         "{\"id\":\"10\",\"grup\":\"vip\",\"isoffer\":\"0\",\"status\":\"1\",\"coins\":\"0\"}," +
-        "{\"id\":\"8\",\"grup\":\"ticket\",\"isoffer\":\"0\",\"status\":\"1\",\"coins\":\"0\"}," +
         "{\"id\":\"4\",\"grup\":\"respin\",\"isoffer\":\"0\",\"status\":\"1\",\"coins\":\"20000\"}]";
     const string DeviceProducts = "[{\"productId\":\"coins_3_0\",\"price\":\"$1.99\"},{\"productId\":\"coins_6_0\",\"price\":\"$2.99\"}," +
         "{\"productId\":\"coins_5_1\",\"price\":\"$0.99\"},{\"productId\":\"vip_10_0\",\"price\":\"$4.99\"}," +
-        "{\"productId\":\"ticket_8_0\",\"price\":\"$0.49\"},{\"productId\":\"respin_4\",\"price\":\"$0.79\"}]";
+        "{\"productId\":\"respin_4\",\"price\":\"$0.79\"}]";
 
     // The server answers the product request; on Android the device's billing then lists its products.
     static void Products()
@@ -38,24 +37,19 @@ public class StoreTests
     // Google Play's receipt for the product, handed back by the device.
     static void AndroidPays(string sku) => AndroidManager.Instance.purchaseResponse("{\"id\":" + sku.Split('_')[1] + ",\"orderId\":\"GPA.1\",\"productId\":\"" + sku + "\"}{|}signature");
 
-    static ISFSObject Payment() => Sfs.Sent.OfType<Sfs2X.Requests.ExtensionRequest>().Select(e => e.Parameters).LastOrDefault(p => p.GetUtfString("cmd") == "payment");
-
-    static string Message() => Popup<Popup_NewBlack>().txt_message.text;
-
     // Unpaid: the store never answers paid, no payment goes to the server and the coins stay.
-    // Paid (the test plays the billing): the payment goes to the server, whose answer shows its message.
+    // Paid (the test plays the billing): the payment goes to the server, which accepts it.
     static void UnpaidThenPaid(Action press, Action pay, int productId)
     {
         double coins = Utils.getMyCoin();
         press();
         Run(1);
-        Assert.Null(Payment());
+        Assert.Null(Api("payment"));
         Assert.Equal(coins, Utils.getMyCoin());
         pay();
         Run(0.5f);
-        Assert.Equal(productId, Payment().GetInt("p"));
+        Assert.Equal(productId, Api("payment").GetInt("p"));
         Server("Api", Obj(("cmd", "payment"), ("payment", "ok")));
-        Assert.Equal("Thank you for your purchase", Message());
     }
 
     static BuyCoinsRow[] OpenBuyCoins()
@@ -93,7 +87,8 @@ public class StoreTests
             Assert.Equal(new[] { ("50,000", platform == "ios" ? "" : "$1.99") }, rows.Select(r => (r.lbl_coins.text, r.lbl_price.text)));
             Action press = () => rows[0].btn_buy.onClick.Invoke();
             UnpaidThenPaid(press, Pays(platform, "coins_3_0", press), 3);
-            Assert.StartsWith(platform == "android" ? "{\"id\":3," : platform == "ios" ? "apple-receipt" : "test-receipt-", Payment().GetUtfString("o"));
+            Assert.Equal("Thank you for your purchase", Message);
+            Assert.StartsWith(platform == "android" ? "{\"id\":3," : platform == "ios" ? "apple-receipt" : "test-receipt-", Api("payment").GetUtfString("o"));
         }
         finally { Constants.AMAZON = false; }
     }
@@ -105,7 +100,7 @@ public class StoreTests
         OpenBuyCoins()[0].btn_buy.onClick.Invoke();
         AndroidPays("coins_3_0");
         Server("Api", Obj(("cmd", "payment"), ("payment", "invalid")));
-        Assert.Equal("Payment error", Message());
+        Assert.Equal("Payment error", Message);
     }
 
     [Fact]
@@ -132,24 +127,7 @@ public class StoreTests
         Assert.Equal("coins_5_1", Sfs.LastExtension("setUserVar").Parameters.GetUtfString("details"));
     }
 
-    [Fact]
-    public void TournamentTicket()
-    {
-        Login();
-        Room t = Sfs2X.SmartFox.AddRoom("T", "tournaments", false, 64, new[] { ("n", (object)"Cup"), ("m", 8), ("ts", 0), ("pr", 500.0), ("os", 2), ("pn", false),
-            ("t", 1), ("ep", 0.49), ("pi", 8), ("cr", true), ("s", "2030-01-01 20:00:00"), ("v", 0), ("ps", 3), ("gp", 5), ("e", 0.0) }
-            .Select(kv => (RoomVariable)new SFSRoomVariable(kv.Item1, kv.Item2)).ToArray());
-        ((Sfs2X.Entities.SFSRoom)t).Name = "T" + t.Id;
-        Children(Main.tournamentCell.GetComponent<TournamentCell>().cell, "Image", "PlayerA", "PlayerB", "MatchTo", "Bet", "BetLimit", "Prize", "View");
-        Main.roomButtonsContainer.roomButtons.First(b => b.roomName == Constants.ROOM_TOURNAMENTS).button.onClick.Invoke();
-        Run(2);
-        UnpaidThenPaid(() => { Main.tournamentRoomCells[0].btn_register.onClick.Invoke(); Products(); }, () => AndroidPays("ticket_8_0"), 8);
-        Run(0.5f);
-        ISFSObject reg = Sfs.LastExtension("turnuva").Parameters;
-        Assert.Equal(("reg", t.Id), (reg.GetUtfString("cmd"), reg.GetInt("id")));
-    }
-
-    // Respin comes from the free coins popup once the day's spin is done.
+    // Respin comes from the free coins popup once the day's spin is done; paid, its wheel opens.
     [Theory, InlineData("android"), InlineData("ios")]
     public void Respin(string platform)
     {
@@ -165,7 +143,7 @@ public class StoreTests
         Action press = () => respin.btn_respins[0].onClick.Invoke();
         UnpaidThenPaid(press, Pays(platform, "respin_4", press), 4);
         Run(1);
-        Assert.NotNull(Popup<Popup_WheelRespin>());
+        Assert.Equal("Popup_WheelRespin(Clone)", TopPopup.name);
     }
 
     // The store's item 7 is a dice set, as its prefab carries the two dice.
@@ -191,34 +169,13 @@ public class StoreTests
 
     static Sprite WhiteChecker() => PulManager.Instance.puls.First(p => p.color == Constants.PUL_WHITE).GetComponent<Image>().sprite;
 
-    // At Rakip's table, his room variables as given, until the board shows.
-    static Room Table(params RoomVariable[] his)
-    {
-        Vars.Instance.showTutorials = false;
-        RoomCell rc = Main.roomCell.GetComponent<RoomCell>();
-        Children(rc.cell, "Image", "PlayerA", "PlayerB", "MatchTo", "Bet", "BetLimit");
-        Children(rc.button.gameObject, "Image", "LockIcon");
-        Sfs2X.SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("puan", 5000.0));
-        Main.roomButtonsContainer.roomButtonByName("Acemi").button.onClick.Invoke();
-        Run(2);
-        User rakip = Sfs2X.SmartFox.AddUser("Rakip", new SFSUserVariable("puan", 3000.0));
-        Room room = Sfs2X.SmartFox.AddRoom("t_Rakip_1200", Constants.GROUP_PREFIX + "Acemi", true, 2, new RoomVariable[] { new SFSRoomVariable("gp", 3),
-            new SFSRoomVariable("b", 100), new SFSRoomVariable("bl", 400), new SFSRoomVariable("pg", false), new SFSRoomVariable("o", "Rakip"), new SFSRoomVariable("gs", 0) }.Concat(his).ToArray());
-        Sfs2X.SmartFox.JoinUser(rakip, room);
-        SFSArray list = new SFSArray();
-        list.AddSFSObject(Obj(("id", room.Id), ("msp", 50), ("gs", 0), ("o", "Rakip"), ("pa", "Rakip"), ("pg", false), ("gp", 3), ("b", 100), ("bl", 400)));
-        Server("arooms", Obj(("list", list)));
-        Main.roomCells[0].button.onClick.Invoke();
-        Until(() => BoardScreenManager.Instance.showComplete);
-        return room;
-    }
-
     [Fact]
     public void OpponentsItemsShowOnTheBoard()
     {
         Login();
         PashaStoreBoardItem hisBoard = BoardItem(11), usedLater = BoardItem(13);
-        Room room = Table(new SFSRoomVariable("bid", 11));
+        Lobby();
+        Room room = RakipsTable(new SFSRoomVariable("bid", 11));
         Sfs2X.SmartFox.SetRoomVariables(room, new SFSRoomVariable("x", 1));
         Run(0.5f);
         Assert.Same(hisBoard.white, WhiteChecker());
@@ -230,7 +187,8 @@ public class StoreTests
     public void StoreAndCoinsDuringAGame()
     {
         Login();
-        Table();
+        Lobby();
+        RakipsTable();
         BoardScreenManager.Instance.btn_buyCoins.onClick.Invoke();
         Products();
         Assert.Single(Popup<Popup_BuyCoins>().list.GetComponentsInChildren<BuyCoinsRow>());

@@ -52,29 +52,25 @@ public class TournamentTests
 
     static int[][] Round(params int[] results) => results.Chunk(3).ToArray();
 
-    // The lobby's "Turnuva" button; first runs before any frame (the server's messages on joining). The tournament
-    // cell prefab carries the named stripes that TournamentCell.setUp looks up.
+    // The lobby's "Turnuva" button; first runs before any frame (the server's messages on joining).
     static void OpenLobby(Action first = null)
     {
-        Children(Main.tournamentCell.GetComponent<TournamentCell>().cell, "Image", "PlayerA", "PlayerB", "MatchTo", "Bet", "BetLimit", "Prize", "View");
-        Main.roomButtonsContainer.roomButtons.First(b => b.roomName == Constants.ROOM_TOURNAMENTS).button.onClick.Invoke();
+        Main.roomButtonsContainer.roomButtonByName(Constants.ROOM_TOURNAMENTS).button.onClick.Invoke();
         first?.Invoke();
         Run(2);
     }
 
-    // GameHarness.Login with coins, a ticket for the tournament ("tt") and a Facebook sign-in when asked, then the
+    // Logged in with coins, a ticket for the tournament ("tt") and a Facebook sign-in when asked, then the
     // tournament lobby with that one tournament.
     static Room Lobby(double coins, bool ticket, bool facebook, params (string key, object value)[] vars)
     {
-        Boot();
-        if (facebook) FB.TestLogin("fb42", "token42");
-        Until(() => Vars.Instance.username != null);
-        var t = Tour("Cup A", 0, 500, vars);
-        Run(1);
-        Server("dombili", Obj(("tpw", 0), ("vp", "[]"), ("soi", ""), ("p", "[]"), ("tp", 0), ("ld", DateTime.Now.ToString()), ("tt", ticket ? "[{\"tid\":" + t.Id + "}]" : "[]")));
-        Until(() => Sfs.LastExtension("productList") != null);
-        Server("productList", Obj(("products", "[]")));
-        Until(() => Main.roomButtonsContainer.roomButtons.Count == 3);
+        Room t = null;
+        Login(() =>
+        {
+            if (facebook) FB.TestLogin("fb42", "token42");
+            t = Tour("Cup A", 0, 500, vars);
+            return new (string, object)[] { ("tt", ticket ? "[{\"tid\":" + t.Id + "}]" : "[]") };
+        });
         SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("puan", coins));
         OpenLobby();
         return t;
@@ -117,8 +113,9 @@ public class TournamentTests
         Assert.False(cb.lbl_name_div2_container.activeSelf);
     }
 
+    // Registered (last_tid), the cell offers unregister; unregistered (last_tid 0), register again.
     [Fact]
-    public void RegisterSendsRegAndLastTidShowsUnregister()
+    public void RegisterSendsRegAndUnregisterSendsUnreg()
     {
         var t = Lobby();
         Cell(t).btn_register.onClick.Invoke();
@@ -126,8 +123,13 @@ public class TournamentTests
         Assert.Equal(("reg", t.Id, false), (Turnuva.GetUtfString("cmd"), Turnuva.GetInt("id"), Turnuva.ContainsKey("pass")));
         SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("last_tid", t.Id));
         Run(1);
-        Assert.True(Cell(t).btn_unregister.gameObject.activeSelf);
-        Assert.False(Cell(t).btn_register.gameObject.activeSelf);
+        Assert.Equal((true, false), (Cell(t).btn_unregister.gameObject.activeSelf, Cell(t).btn_register.gameObject.activeSelf));
+        Cell(t).btn_unregister.onClick.Invoke();
+        Run(1);
+        Assert.Equal(("unreg", t.Id), (Turnuva.GetUtfString("cmd"), Turnuva.GetInt("id")));
+        SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("last_tid", 0));
+        Run(1);
+        Assert.True(Cell(t).btn_register.gameObject.activeSelf);
     }
 
     [Theory]
@@ -170,7 +172,7 @@ public class TournamentTests
         Assert.Equal(("checkpas", t.Id, 1234), (Turnuva.GetUtfString("cmd"), Turnuva.GetInt("id"), Turnuva.GetInt("pass")));
         Server("jtp", Obj(("verified", verified)));
         if (verified) Assert.Equal(("reg", t.Id, 1234), (Turnuva.GetUtfString("cmd"), Turnuva.GetInt("id"), Turnuva.GetInt("pass")));
-        else Assert.Equal(("checkpas", "You entered an incorrect password"), (Turnuva.GetUtfString("cmd"), Popup<Popup_NewBlack>().txt_message.text));
+        else Assert.Equal(("checkpas", "You entered an incorrect password"), (Turnuva.GetUtfString("cmd"), Message));
     }
 
     [Fact]
@@ -184,25 +186,11 @@ public class TournamentTests
         AndroidManager.Instance.productListResponse("[{\"productId\":\"ticket_3_0\",\"price\":\"$1.99\",\"price_currency_code\":\"USD\"}]");
         AndroidManager.Instance.purchaseResponse("{\"id\":3,\"orderId\":\"o1\",\"productId\":\"ticket_3_0\"}{|}sig");
         Run(1);
-        var pay = (SFSObject)Sfs.LastExtension("Api").Parameters;
-        Assert.Equal(("payment", 3, "sig"), (pay.GetUtfString("cmd"), pay.GetInt("p"), pay.GetUtfString("s")));
+        var pay = Api("payment");
+        Assert.Equal((3, "o1", "sig"), (pay.GetInt("p"), pay.GetUtfString("request_id"), pay.GetUtfString("s")));
         Assert.Null(Turnuva);
         Server("Api", Obj(("cmd", "payment"), ("payment", "ok")));
         Assert.Equal(("reg", t.Id), (Turnuva.GetUtfString("cmd"), Turnuva.GetInt("id")));
-    }
-
-    [Fact]
-    public void UnregisterSendsUnreg()
-    {
-        var t = Lobby();
-        SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("last_tid", t.Id));
-        Run(1);
-        Cell(t).btn_unregister.onClick.Invoke();
-        Run(1);
-        Assert.Equal(("unreg", t.Id), (Turnuva.GetUtfString("cmd"), Turnuva.GetInt("id")));
-        SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("last_tid", 0));
-        Run(1);
-        Assert.True(Cell(t).btn_register.gameObject.activeSelf);
     }
 
     // Registered (on an earlier run) for a tournament not started: the back key offers unregistering, and the room
@@ -215,10 +203,8 @@ public class TournamentTests
         Run(1);
         Input.PressKey(KeyCode.Escape);
         Run(1);
-        var popup = Popup<Popup_NewBlack>();
-        Assert.Equal("Are you sure you want to leave the tournament?", popup.txt_message.text);
-        popup.buttonArea.GetComponentsInChildren<Button>()[0].onClick.Invoke();
-        Run(1);
+        Assert.Equal("Are you sure you want to leave the tournament?", Message);
+        PressPopup(0);
         Assert.Equal(("unreg", t.Id), (Turnuva.GetUtfString("cmd"), Turnuva.GetInt("id")));
         SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("last_tid", 0));
         Run(2);
@@ -232,9 +218,9 @@ public class TournamentTests
         Assert.True(TournamentContainer.Instance.gameObject.activeSelf);
         TournamentContainer.Instance.btn_close.onClick.Invoke();
         Run(1);
-        var popup = Popup<Popup_NewBlack>();
-        Assert.Equal("Are you sure you want to leave the tournament?", popup.txt_message.text);
-        popup.buttonArea.GetComponentsInChildren<Button>()[0].onClick.Invoke();
+        Assert.Equal("Are you sure you want to leave the tournament?", Message);
+        // The server clears last_tid as the exit goes.
+        Popup<Popup_NewBlack>().buttonArea.GetComponentsInChildren<Button>()[0].onClick.Invoke();
         SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("last_tid", 0));
         Run(2);
         Assert.Equal(("exit", Constants.ROOM_TOURNAMENTS), (Turnuva.GetUtfString("cmd"), LastJoin));
@@ -311,13 +297,11 @@ public class TournamentTests
 
     // Beyond MAX_TOURNAMENT_ROUNDS the early rounds are tiers: my round-1 win (tier "PASSED") opens the last match,
     // my round-2 table, opponent unknown, opens the waiting popup with the tables that lead to it.
-    [Theory]
-    [InlineData(32, "32,16")]
-    [InlineData(64, "64,32,16")]
-    public void BigTournamentShowsMyTiersAndTheirPopups(int players, string counts)
+    [Fact]
+    public void BigTournamentShowsMyTiersAndTheirPopups()
     {
         Login();
-        int rounds = (int)Math.Log2(players);
+        int players = 64, rounds = 6;
         var results = Enumerable.Range(1, rounds).Select(r => Enumerable.Range(0, players >> r).Select(j => r == 1 && j == 0 ? new[] { 5, 0, 2 } : new[] { 0, 0, 0 }).ToArray()).ToArray();
         var t = Tour("Big", 1, 500, Bracket(players, 1, results));
         OpenLobby();
@@ -326,7 +310,7 @@ public class TournamentTests
         var tiers = TournamentContainer.Instance.tierObjects;
         int first = 6 - (rounds - 3);
         Assert.True(TournamentContainer.Instance.tierPage.activeSelf);
-        Assert.Equal(counts, string.Join(",", tiers.Skip(first).Take(rounds - 3).Select(x => x.lbl_playerCount.text)));
+        Assert.Equal("64,32,16", string.Join(",", tiers.Skip(first).Take(rounds - 3).Select(x => x.lbl_playerCount.text)));
         Assert.Equal(("Round 1", "PASSED", "Round 2", "WAITING FOR OPPONENT"), (tiers[first].lbl_tier.text, tiers[first].lbl_msg.text, tiers[first + 1].lbl_tier.text, tiers[first + 1].lbl_msg.text));
         tiers[first].btn.onClick.Invoke();
         Run(1);

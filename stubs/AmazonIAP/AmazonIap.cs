@@ -24,52 +24,52 @@ namespace com.amazon.device.iap.cpt
 
     public sealed class AmazonUserData
     {
-        public string UserId { get; set; }
-        public string Marketplace { get; set; }
+        public string UserId { get; }
+        public string Marketplace { get; }
     }
     public sealed class ProductData
     {
-        public string Sku { get; set; }
-        public string Price { get; set; }
-        public string Title { get; set; }
+        public string Sku { get; }
+        public string Price { get; }
+        public string Title { get; }
     }
     public sealed class PurchaseReceipt
     {
-        public string ReceiptId { get; set; }
-        public long CancelDate { get; set; }
-        public long PurchaseDate { get; set; }
-        public string Sku { get; set; }
-        public string ProductType { get; set; }
+        public string ReceiptId { get; internal set; }
+        public long CancelDate { get; }
+        public long PurchaseDate { get; internal set; }
+        public string Sku { get; internal set; }
+        public string ProductType { get; internal set; }
     }
     public sealed class GetUserDataResponse
     {
-        public string RequestId { get; set; }
-        public AmazonUserData AmazonUserData { get; set; }
-        public string Status { get; set; }
+        public string RequestId { get; internal set; }
+        public AmazonUserData AmazonUserData { get; internal set; }
+        public string Status { get; internal set; }
     }
     public sealed class GetProductDataResponse
     {
-        public string RequestId { get; set; }
-        public Dictionary<string, ProductData> ProductDataMap { get; set; }
-        public List<string> UnavailableSkus { get; set; }
-        public string Status { get; set; }
+        public string RequestId { get; internal set; }
+        public Dictionary<string, ProductData> ProductDataMap { get; internal set; }
+        public List<string> UnavailableSkus { get; internal set; }
+        public string Status { get; internal set; }
     }
     public sealed class GetPurchaseUpdatesResponse
     {
-        public string RequestId { get; set; }
-        public AmazonUserData AmazonUserData { get; set; }
-        public List<PurchaseReceipt> Receipts { get; set; }
-        public string Status { get; set; }
-        public bool HasMore { get; set; }
+        public string RequestId { get; }
+        public AmazonUserData AmazonUserData { get; }
+        public List<PurchaseReceipt> Receipts { get; }
+        public string Status { get; }
+        public bool HasMore { get; }
     }
     public sealed class PurchaseResponse
     {
-        public string RequestId { get; set; }
-        public AmazonUserData AmazonUserData { get; set; }
-        public PurchaseReceipt PurchaseReceipt { get; set; }
-        public string Status { get; set; }
+        public string RequestId { get; internal set; }
+        public AmazonUserData AmazonUserData { get; internal set; }
+        public PurchaseReceipt PurchaseReceipt { get; internal set; }
+        public string Status { get; internal set; }
     }
-    public sealed class RequestOutput { public string RequestId { get; set; } }
+    public sealed class RequestOutput { public string RequestId { get; internal set; } }
     public sealed class SkuInput { public string Sku { get; set; } }
     public sealed class SkusInput { public List<string> Skus { get; set; } }
 

@@ -18,14 +18,14 @@ namespace DeltaDNA
     public class GameEvent<T> where T : GameEvent<T>
     {
         internal readonly string name;
-        protected GameEvent(string name) { this.name = name; }
+        internal GameEvent(string name) { this.name = name; }
         public T AddParam(string key, object value) => (T)this;
     }
     public class GameEvent : GameEvent<GameEvent> { public GameEvent(string name) : base(name) { } }
 
     public class Transaction<T> : GameEvent<T> where T : Transaction<T>
     {
-        protected Transaction(string name, string type, Product productsReceived, Product productsSpent) : base("transaction " + name) { }
+        internal Transaction(string name, string type, Product productsReceived, Product productsSpent) : base("transaction " + name) { }
         public T SetTransactionId(string transactionId) => (T)this;
         public T SetProductId(string productId) => (T)this;
         public T SetServer(string server) => (T)this;

@@ -57,7 +57,7 @@ namespace Sfs2X.Util
 
     public class ConfigData
     {
-        public string Host { get; set; } = "127.0.0.1";
+        public string Host { get; internal set; } = "127.0.0.1";
     }
 }
 

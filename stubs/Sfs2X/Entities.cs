@@ -35,11 +35,11 @@ namespace Sfs2X.Entities
 
     public class SFSRoom : Room
     {
-        public int Id { get; set; }
+        public int Id { get; internal set; }
         public string Name { get; set; }
         public string GroupId { get; set; } = "default";
         public bool IsGame { get; set; }
-        public int MaxUsers { get; set; }
+        internal int MaxUsers { get; set; }
         public int MaxSpectators { get; set; }
         internal bool AutoRemove;
         public List<User> UserList { get; } = new List<User>();
@@ -55,9 +55,9 @@ namespace Sfs2X.Entities
 
     public class SFSUser : User
     {
-        public int Id { get; set; }
-        public string Name { get; set; }
-        public bool IsItMe { get; set; }
+        public int Id { get; internal set; }
+        public string Name { get; internal set; }
+        public bool IsItMe { get; internal set; }
         // Player id in each joined room: above 0 a player, 0 in a room that is not a game, -1 a spectator.
         internal readonly Dictionary<Room, int> PlayerIds = new Dictionary<Room, int>();
         internal readonly Dictionary<string, UserVariable> Variables = new Dictionary<string, UserVariable>();

@@ -10,10 +10,10 @@ namespace Sfs2X.Requests
 
     public class LoginRequest : IRequest
     {
-        public string UserName, Password, ZoneName;
-        public ISFSObject Parameters;
+        public string UserName, Password;
+        internal string ZoneName;
         public LoginRequest(string userName, string password = "", string zoneName = null, ISFSObject parameters = null)
-        { UserName = userName; Password = password; ZoneName = zoneName; Parameters = parameters; }
+        { UserName = userName; Password = password; ZoneName = zoneName; }
     }
 
     public class JoinRoomRequest : IRequest
@@ -24,7 +24,7 @@ namespace Sfs2X.Requests
 
     public class LeaveRoomRequest : IRequest
     {
-        public Room Room;
+        internal Room Room;
         public LeaveRoomRequest(Room room = null) { Room = room; }
     }
 
@@ -44,30 +44,29 @@ namespace Sfs2X.Requests
     {
         public string Command { get; }
         public ISFSObject Parameters { get; }
-        public Room Room { get; }
-        public ExtensionRequest(string cmd, ISFSObject parameters, Room room = null) { Command = cmd; Parameters = parameters; Room = room; }
+        public ExtensionRequest(string cmd, ISFSObject parameters, Room room = null) { Command = cmd; Parameters = parameters; }
     }
 
     public class PublicMessageRequest : IRequest
     {
-        public string Message;
-        public ISFSObject Parameters;
-        public Room Room;
+        internal string Message;
+        internal ISFSObject Parameters;
+        internal Room Room;
         public PublicMessageRequest(string message, ISFSObject parameters = null, Room targetRoom = null) { Message = message; Parameters = parameters; Room = targetRoom; }
     }
 
     public class ObjectMessageRequest : IRequest
     {
         public ISFSObject Message;
-        public Room Room;
-        public ICollection<User> Recipients;
+        internal Room Room;
+        internal ICollection<User> Recipients;
         public ObjectMessageRequest(ISFSObject obj, Room targetRoom = null, ICollection<User> recipients = null) { Message = obj; Room = targetRoom; Recipients = recipients; }
     }
 
     public class SetRoomVariablesRequest : IRequest
     {
-        public List<RoomVariable> Variables;
-        public Room Room;
+        internal List<RoomVariable> Variables;
+        internal Room Room;
         public SetRoomVariablesRequest(List<RoomVariable> roomVariables, Room room = null) { Variables = roomVariables; Room = room; }
     }
 

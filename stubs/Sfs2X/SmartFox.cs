@@ -11,9 +11,9 @@
 //     message, data = null), LoseConnection(reason) (CONNECTION_LOST with that reason, e.g. ClientDisconnectionReason.IDLE).
 //   static, the zone: Rooms, AddRoom(name, groupId, isGame, maxUsers, vars) (ROOM_ADD to the group's subscribers),
 //     AddUser(name, vars), JoinUser(user, room, spectator = false) (USER_ENTER_ROOM to the clients in the room),
-//     LeaveUser(user, room) (USER_EXIT_ROOM), SetRoomVariables(room, vars) (ROOM_VARIABLES_UPDATE to the clients in the room or
-//     its group), SetUserVariables(user, vars) (USER_VARIABLES_UPDATE to the user's client and those sharing a room with it),
-//     RemoveRoom(room) (ROOM_REMOVE), ServerDown (a connect fails), LoginError (a login fails with that message), ResetServer().
+//     SetRoomVariables(room, vars) (ROOM_VARIABLES_UPDATE to the clients in the room or its group), SetUserVariables(user, vars)
+//     (USER_VARIABLES_UPDATE to the user's client and those sharing a room with it), RemoveRoom(room) (ROOM_REMOVE),
+//     LoginError (a login fails with that message), ResetServer().
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +33,6 @@ namespace Sfs2X
         public static readonly List<SFSRoom> Rooms = new List<SFSRoom>();
         internal static readonly List<SFSUser> Users = new List<SFSUser>();
         internal static List<string> DefaultGroups = new List<string> { "default" };
-        public static bool ServerDown;
         public static string LoginError;
         internal const int FramesPerSecond = 20;
         static readonly List<SmartFox> clients = new List<SmartFox>();
@@ -62,7 +61,6 @@ namespace Sfs2X
         public void Connect(string host, int port)
         {
             Config.Host = host;
-            if (ServerDown) { Q(SFSEvent.CONNECTION, "success", false, "errorMessage", "Connection refused"); return; }
             if (!clients.Contains(this)) clients.Add(this);
             Q(SFSEvent.CONNECTION, "success", true);
         }
@@ -266,8 +264,6 @@ namespace Sfs2X
         public static void JoinUser(User u, Room r, bool spectator = false) =>
             Enter((SFSUser)u, (SFSRoom)r, !r.IsGame ? 0 : spectator ? -1 : FreeId((SFSRoom)r));
 
-        public static void LeaveUser(User u, Room r) => Leave((SFSUser)u, r);
-
         public static void SetRoomVariables(Room r, params RoomVariable[] vars)
         {
             var sr = (SFSRoom)r;
@@ -301,7 +297,6 @@ namespace Sfs2X
             clients.Clear();
             nextId = 0;
             DefaultGroups = new List<string> { "default" };
-            ServerDown = false;
             LoginError = null;
         }
     }

@@ -16,8 +16,8 @@ namespace SimpleJSON
     public class JSONNode
     {
         public virtual JSONNode this[string aKey] { get => null; set { } }
-        public virtual JSONNode this[int aIndex] { get => null; set { } }
-        public virtual string Value { get => ""; set { } }
+        public virtual JSONNode this[int aIndex] => null;
+        public virtual string Value => "";
         public virtual int Count => 0;
         public virtual void Add(string aKey, JSONNode aItem) { }
         public virtual void Add(JSONNode aItem) => Add("", aItem);
@@ -137,11 +137,7 @@ namespace SimpleJSON
     public class JSONArray : JSONNode
     {
         readonly List<JSONNode> list = new List<JSONNode>();
-        public override JSONNode this[int aIndex]
-        {
-            get => aIndex < 0 || aIndex >= list.Count ? new JSONLazy(this, null) : list[aIndex];
-            set { if (aIndex < 0 || aIndex >= list.Count) list.Add(value); else list[aIndex] = value; }
-        }
+        public override JSONNode this[int aIndex] => aIndex < 0 || aIndex >= list.Count ? new JSONLazy(this, null) : list[aIndex];
         public override int Count => list.Count;
         public override void Add(string aKey, JSONNode aItem) => list.Add(aItem);
         public override string ToString() => "[" + string.Join(",", list.Select(n => n?.ToString() ?? "null")) + "]";
@@ -166,7 +162,7 @@ namespace SimpleJSON
         internal string v;
         internal bool q;
         public JSONData(string v, bool q) { this.v = v; this.q = q; }
-        public override string Value { get => v; set { v = value; q = true; } }
+        public override string Value => v;
         public override string ToString() => q ? Quote(v) : v;
     }
 
@@ -178,8 +174,8 @@ namespace SimpleJSON
         public JSONLazy(JSONNode parent, string key) { this.parent = parent; this.key = key; }
         void Set(JSONNode n) { if (key == null) parent.Add(n); else parent.Add(key, n); }
         public override JSONNode this[string aKey] { get => new JSONLazy(this, aKey); set { var o = new JSONObject(); o.Add(aKey, value); Set(o); } }
-        public override JSONNode this[int aIndex] { get => new JSONLazy(this, null); set { var a = new JSONArray(); a.Add(value); Set(a); } }
-        public override string Value { get => ""; set => Set(new JSONData(value, true)); }
+        public override JSONNode this[int aIndex] => new JSONLazy(this, null);
+        public override string Value => "";
         public override void Add(JSONNode aItem) { var a = new JSONArray(); a.Add(aItem); Set(a); }
         public override void Add(string aKey, JSONNode aItem) { var o = new JSONObject(); o.Add(aKey, aItem); Set(o); }
         public override JSONArray AsArray { get { var a = new JSONArray(); Set(a); return a; } }

@@ -17,7 +17,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         [SerializeField] RuntimeAnimatorController controller;
-        public RuntimeAnimatorController runtimeAnimatorController { get => controller; set => controller = value; }
+        public RuntimeAnimatorController runtimeAnimatorController => controller;
         public void Play(string stateName, int layer, float normalizedTime) { }
     }
 
@@ -25,7 +25,7 @@ namespace UnityEngine
     {
         internal static Camera cam;
         public static Camera main => Alive(cam) ? cam : cam = new GameObject("Main Camera", true).AddComponent<Camera>();
-        public float aspect { get; set; } = (float)Screen.width / Screen.height;
+        public float aspect { get; } = (float)Screen.width / Screen.height;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
     }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
         string _name = "";
         public virtual string name { get => _name; set => _name = value; }
         public int GetInstanceID() => id;
-        public override string ToString() => name + " (" + GetType().FullName + ")";
 
         internal static bool Alive(Object o) => (object)o != null && !o.dead;
         public static implicit operator bool(Object exists) => Alive(exists);

@@ -72,7 +72,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime => PlayerLoop.FrameTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
     }
 
     public class WWW : IDisposable

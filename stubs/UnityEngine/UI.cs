@@ -76,8 +76,8 @@ namespace UnityEngine.UI
         Graphic target;
         public bool interactable { get; set; } = true;
         public virtual bool IsInteractable() => interactable;
-        public Graphic targetGraphic { get => target ?? (go.placeholder ? target = go.GetComponent<Image>() : null); set => target = value; }
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        public Graphic targetGraphic => target ?? (go.placeholder ? target = go.GetComponent<Image>() : null);
+        public Image image => targetGraphic as Image;
         public SpriteState spriteState { get; set; }
     }
 
@@ -91,29 +91,29 @@ namespace UnityEngine.UI
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
     public class Dropdown : Selectable
     {
         public class DropdownEvent : UnityEvent<int> { }
         [SerializeField] Text caption;
-        public Text captionText { get => caption; set => caption = value; }
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+        public Text captionText => caption;
+        public DropdownEvent onValueChanged { get; } = new DropdownEvent();
     }
 
     public class InputField : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
         string t = "";
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
         public string text { get => t; set { value ??= ""; if (value == t) return; t = value; onValueChanged.Invoke(value); } }
     }
 
     public class ScrollRect : UIBehaviour
     {
         [SerializeField] RectTransform contentRect;
-        public RectTransform content { get => contentRect; set => contentRect = value; }
+        public RectTransform content => contentRect;
         public float horizontalNormalizedPosition { get; set; }
         public float verticalNormalizedPosition { get; set; }
     }
@@ -155,7 +155,7 @@ namespace UnityEngine.UI.Extensions
     public class TextPic : Text
     {
         public class HrefClickEvent : UnityEvent<string> { }
-        public HrefClickEvent onHrefClick { get; set; } = new HrefClickEvent();
+        public HrefClickEvent onHrefClick { get; } = new HrefClickEvent();
     }
 
     public class UI_ScrollRectOcclusion : MonoBehaviour { }
