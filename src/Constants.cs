@@ -69,5 +69,8 @@ public static class Constants
 
     public enum POSITION_CHANGE
     {
+        NONE,
+        UP,
+        DOWN
     }
 }
