@@ -26,7 +26,8 @@ public class Vars
     public bool relogin;
     public bool guestClicked;
     public string username;
-    public string myName;
+    // The name shown for me, as the board and the chat show it: my SmartFox user name.
+    public string myName { get { return username; } }
     public string androidUniqueID;
     public string pushRegisterId;
     public DateTime login_date;

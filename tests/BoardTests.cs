@@ -283,6 +283,12 @@ public class BoardTests
         Sfs.DeliverPublicMessage(rakip, room, "emoji_3");
         Run(0.5f);
         Assert.Same(emojis[3], B.img_emojiB.sprite);
+        LocalizedTextSwitcher[] phrases = PashaStore.Instance.actualItemPackage.getPharses();
+        for (int i = 0; i < phrases.Length; i++)
+            (phrases[i].name, phrases[i].EN) = ("pharse_" + i, "Good luck " + i);
+        Sfs.DeliverPublicMessage(rakip, room, "pharse_1");
+        Run(0.5f);
+        Assert.Equal("Good luck 1", B.chatContainer.GetComponentsInChildren<Chat_Cell>().Last().text.text);
     }
 
     [Fact]

@@ -125,8 +125,32 @@ public class FreeCoinsTests
         Assert.Equal(1, Badge);
     }
 
+    // The login-days view (the game's code has no caller for it): today (day 3) is revealed after the days before it,
+    // with its multiplier; the days after stay as they were; then it calls back.
+    [Fact]
+    public void LoginDaysRevealTheDaysUpToToday()
+    {
+        Boot();
+        GameObject view = new GameObject();
+        Image[] days = Enumerable.Range(0, 7).Select(i =>
+        {
+            GameObject d = new GameObject();
+            d.transform.SetParent(view.transform, false);
+            Image image = d.AddComponent<Image>();
+            d.AddComponent<LoginBonusDay>();
+            return image;
+        }).ToArray();
+        bool done = false;
+        view.AddComponent<LoginDays>().setToday(3, () => done = true);
+        Run(2);
+        Sprite completed = Utils.loadSprite("Day_Completed"), current = Utils.loadSprite("Day_Current");
+        Assert.Equal(new[] { completed, completed, current, null }, days.Take(4).Select(d => d.sprite));
+        Assert.Equal(("3x", true, false, true), (days[2].GetComponent<LoginBonusDay>().txt_multiplier.text,
+            days[2].GetComponent<LoginBonusDay>().txt_multiplier.gameObject.activeSelf, days[0].GetComponent<LoginBonusDay>().txt_multiplier.gameObject.activeSelf, done));
+    }
+
     // Invite: a signed-in user's invitable friends, all selected, are sent an app request, which goes to the server
-    // ("Api" invites) and is kept for a week; a guest has no invite.
+    // ("Api" invites) and is kept for a week; then none left to invite says so; a guest has no invite.
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
@@ -147,6 +171,10 @@ public class FreeCoinsTests
         Assert.Equal(("request1", "f1,f2"), (invites.GetUtfString("r"), to.GetUtfString(0) + "," + to.GetUtfString(1)));
         Assert.Contains("f2", PlayerPrefs.GetString("invites"));
         Assert.Null(TopPopup);
+        FB.TestApiAnswer("{\"data\":[]}");
+        SideMenu(Lang.Texts.inviteFriends_menubtn).button.onClick.Invoke();
+        Run(0.5f);
+        Assert.Equal(LocalizedString.getText(Lang.Texts.youHaveNoInvitableFriends), Popup<Popup_InviteFriends>().lbl_message.text);
     }
 
     // Share: after the prize claim's form the winner shares on Facebook ("FbPost" with the share link), once; a guest

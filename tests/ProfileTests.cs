@@ -60,7 +60,7 @@ public class ProfileTests
         Run(3);
         Assert.Contains("/picture?u=" + Vars.Instance.username + "&t=&s=180", web);
         Assert.NotSame(Utils.loadSprite("noPicture"), a.my_picture.sprite);
-        Assert.Equal(("50", "25K", "Turkey", "p1", "p3"), (a.myRank.text, a.my_Reward.text, a.btn_country.label.text, a.first_username.text, a.third_username.text));
+        Assert.Equal(("50", "25K", "Turkey", "p1", "p3", Sfs.MySelf.Name), (a.myRank.text, a.my_Reward.text, a.btn_country.label.text, a.first_username.text, a.third_username.text, a.my_username.text));
         Assert.Equal("4:p4,5:p5,6:p6,7:p7,8:p8,9:p9,10:p10,48:o1,49:o2,50:u1,51:u2",
             string.Join(",", a.top10_scrollContent.GetComponentsInChildren<LeaderboardNewCell>().Select(c => c.rank.text + ":" + c.username.text)));
         // 12 games this week: the first milestone (10) is passed, the next is 25.
