@@ -120,11 +120,7 @@ public class LobbyTests
     public void SfsRoomEventsUpdateTheLists()
     {
         Lobby();
-        Popup_NewGame p = NewGame();
-        p.btn_createNewGame.onClick.Invoke();
-        Run(1);
-        Room mine = Sfs.LastJoinedRoom;
-        R(1, Row(mine.Id, Vars.Instance.username));
+        Room mine = MyListedTable();
         SmartFox.RemoveRoom(mine);
         Run(1);
         Assert.True(Cell(mine.Id).isClosed);
@@ -183,6 +179,16 @@ public class LobbyTests
     {
         NewGameButton();
         return Popup<Popup_NewGame>();
+    }
+
+    // My new table, created from the popup and listed by the server.
+    static Room MyListedTable()
+    {
+        NewGame().btn_createNewGame.onClick.Invoke();
+        Run(1);
+        Room mine = Sfs.LastJoinedRoom;
+        R(1, Row(mine.Id, Vars.Instance.username));
+        return mine;
     }
 
     [Fact]
@@ -378,11 +384,7 @@ public class LobbyTests
     public void OwnerClosesTheirTable()
     {
         Lobby();
-        Popup_NewGame p = NewGame();
-        p.btn_createNewGame.onClick.Invoke();
-        Run(1);
-        Room mine = Sfs.LastJoinedRoom;
-        R(1, Row(mine.Id, Vars.Instance.username));
+        Room mine = MyListedTable();
         Press(Cell(mine.Id));
         Assert.Equal("ExitGame", Sfs.LastExtension().Command);
         Server("eg", Obj(("r", 1)));
