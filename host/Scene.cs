@@ -1,11 +1,14 @@
 using UnityEngine;
 
 // The scene's root objects with the game's managers that the code expects in the scene, as the
-// scene file would hold them. GameManager comes first: the others read it as they wake.
+// scene file would hold them. GameManager comes before the others: they read it as they wake. Only
+// AndroidManager, which reads nothing, comes before it, so that its Start claims its Instance before
+// GameManager's Start reads it.
 public static class Scene
 {
     public static void Build()
     {
+        Add<AndroidManager>();
         Add<GameManager>();
         Add<MainScreenManager>();
         Add<BoardScreenManager>();
@@ -15,7 +18,7 @@ public static class Scene
         Add<PashaStore>();
         Add<BottomNotificationController>();
         Add<ChatGiftPanel>();
-        Add<AndroidManager>();
+        Add<AmazonManager>();
         Add<GA>();
         GameObject ddna = new GameObject();
         ddna.name = "DeltaDNAManager";

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Entities.Variables;
@@ -649,6 +650,8 @@ public class BoardScreenManager : MonoBehaviour
     {
         Vars.Instance.exit_clicked = true;
         GameManager.Instance.sfs.Send(new LeaveRoomRequest());
+        // initGame stopped hearing user variables for the game.
+        GameManager.Instance.sfs.AddEventListener(SFSEvent.USER_VARIABLES_UPDATE, SmartFoxEvents.Instance.onUserVarsUpdate);
         // The lobby is joined afresh, its table list shown again.
         if (Vars.Instance.tournament_room == null)
             MainScreenManager.Instance.unsubscribeGroup(false);

@@ -37,6 +37,10 @@ public class GameManager : MonoBehaviour
     public int lastPingPong;
     public int trefresh_tmr;
     int idle;
+    // The client that a login was sent on, and whether as the guest: a login is under way, or done, until the client is
+    // replaced or the login fails.
+    SmartFox loginSent;
+    bool guestLoginSent;
 
     Dictionary<string, Sprite> images = new Dictionary<string, Sprite>();
 
@@ -135,6 +139,8 @@ public class GameManager : MonoBehaviour
         SFSObject data = new SFSObject();
         data.PutUtfString("v", Utils.getVersion());
         data.PutInt("o", Utils.GetPlatformCode());
+        loginSent = sfs;
+        guestLoginSent = !FB.IsLoggedIn;
         if (FB.IsLoggedIn)
         {
             sfs.Send(new LoginRequest(AccessToken.CurrentAccessToken.UserId, AccessToken.CurrentAccessToken.TokenString, Vars.Instance.settings.Zone, data));
@@ -158,6 +164,7 @@ public class GameManager : MonoBehaviour
 
     public void onLoginError(BaseEvent evt)
     {
+        loginSent = null;
         PopupManager.closeLoading();
         PopupManager.popup_message((string)evt.Params["errorMessage"], MainScreenManager.Instance.gameObject);
     }
@@ -178,14 +185,27 @@ public class GameManager : MonoBehaviour
         loginPopup = p;
         p.showHeader(false);
         p.addButton(LocalizedString.getText(Lang.Texts.loginAsGuest), loginAsGuest);
-        p.showFacebookButton(loginWithFacebook);
+        p.showFacebookButton(facebookClicked);
         p.btn_facebook.GetComponentInChildren<Text>().text = LocalizedString.getText(Lang.Texts.connectToFacebook);
     }
 
+    // While a login is under way or done, the guest waits for the lobby, and Facebook switches a guest to the Facebook user.
     void loginAsGuest()
     {
         Vars.Instance.guestClicked = true;
-        login();
+        if (loginSent != sfs)
+            login();
+    }
+
+    void facebookClicked()
+    {
+        if (loginSent != sfs)
+            loginWithFacebook();
+        else if (guestLoginSent)
+        {
+            loginPopup.remove();
+            MainScreenManager.Instance.logoutAndLogin();
+        }
     }
 
     void login()

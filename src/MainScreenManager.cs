@@ -198,6 +198,8 @@ public class MainScreenManager : MonoBehaviour
     public void updateLater()
     {
         Vars.Instance.newVersionAvailable = false;
+        PopupManager.popups.Find(p => p.name == PopupManager.POPUP_UPDATE).name = "pop";
+        PopupManager.closePops();
     }
 
     public void sideMenuOpened()

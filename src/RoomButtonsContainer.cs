@@ -34,7 +34,8 @@ public class RoomButtonsContainer : MonoBehaviour
         foreach (Room room in Vars.Instance.defaultRooms)
         {
             GameObject loader = Utils.addGameObject("RoomButtonAssetLoader", gameObject);
-            loader.GetComponent<RoomButtonAssetLoader>().StartloadRoomButtonAsset(room, string.Empty, 1);
+            int version = Vars.Instance.settings.roomAssetVersions?.FirstOrDefault(v => v.Key == room.Name).Value ?? 1;
+            loader.GetComponent<RoomButtonAssetLoader>().StartloadRoomButtonAsset(room, Vars.Instance.settings.assets_url + room.Name, version);
         }
     }
 

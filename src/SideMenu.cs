@@ -45,6 +45,8 @@ public class SideMenu : MonoBehaviour
     public void openCloseClicked()
     {
         isMenuOpen = !isMenuOpen;
+        if (isMenuOpen)
+            MainScreenManager.Instance.sideMenuOpened();
         buttonContainer.rectTransform().DOAnchorPos(new Vector2(isMenuOpen ? 0 : -buttonContainer.width(), 0), 0.3f);
     }
 }

@@ -123,7 +123,9 @@ public static class Tween {
             .SetDelay(delay).OnComplete(
                 () => {
                     obj.SetActive(false);
-                    oncomplete();
+                    if (oncomplete != null) {
+                        oncomplete();
+                    }
                 });
     }
 

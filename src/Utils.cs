@@ -112,7 +112,7 @@ public static class Utils
 
     public static void LogEvent_GA(string category, string action, string label, long value)
     {
-        Debug.Log("GA " + category + " / " + action + " / " + label + " / " + value);
+        GoogleAnalyticsV4.getInstance().LogEvent(category, action, label, value);
     }
 
     /// <summary>
@@ -387,8 +387,8 @@ public static class Utils
 
     public static string profilePictureUrl(User user, int size = 180)
     {
-        string ut = user.ContainsVariable("ut") ? user.GetVariable("ut").GetStringValue() : string.Empty;
-        return profilePictureUrl(ut, user.Name, size);
+        string ut = user != null && user.ContainsVariable("ut") ? user.GetVariable("ut").GetStringValue() : string.Empty;
+        return profilePictureUrl(ut, user?.Name, size);
     }
 
     /// <summary>

@@ -227,17 +227,33 @@ public class BoardTests
         Run(1);
     }
 
+    // The lobby, the board and the lobby again show without an exception; back in the lobby, the coins follow the server.
     [Fact]
     public void TheEndOfTheMatch()
     {
-        Game(6, 3);
+        string log = Log(() => Game(6, 3));
         ILoseTheMatch();
         Popup_GameResults p = Popup<Popup_GameResults>();
         Assert.Equal(("YOU LOST", "You lost 100 coins!"), (p.txt_title.text, p.txt_message.text));
         Assert.Equal(("0", "3", 1490), (B.lbl_scoreA.text, B.lbl_scoreB.text, Vars.Instance.myRating));
-        p.btn_exit.onClick.Invoke();
-        Run(3);
+        log += Log(() => { p.btn_exit.onClick.Invoke(); Run(3); });
         Assert.Equal((false, "Acemi", true), (B.gameObject.activeSelf, Sfs.LastJoinedRoom.Name, MainScreenManager.Instance.roomListContainer.activeSelf));
+        Assert.DoesNotContain("NullReferenceException", log);
+        SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("puan", 5500.0));
+        Run(0.5f);
+        Assert.Equal(5500, Vars.Instance.myCoins);
+    }
+
+    // He leaves a game under way (gs 5): it ends as his resignation.
+    [Fact]
+    public void TheOpponentLeaves()
+    {
+        Game(3, 6);
+        SmartFox.SetRoomVariables(room, new SFSRoomVariable("gs", 5));
+        SmartFox.LeaveUser(rakip, room);
+        Run(1);
+        Assert.Equal(LocalizedString.getText(Lang.Texts.opponentResigned), GameHarness.Message);
+        Assert.False(Vars.Instance.gameStarted);
     }
 
     [Theory, InlineData(true), InlineData(false)]

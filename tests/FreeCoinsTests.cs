@@ -206,7 +206,7 @@ public class FreeCoinsTests
     [InlineData("", false)]
     public void PushRegistrationIdGoesToTheServer(string regId, bool sent)
     {
-        string log = Log(() => Enter(() => AndroidManager.Instance.gcmRegisterId(regId)));
+        string log = Log(() => Enter(() => Device.gcmRegisterId(regId)));
         Assert.Contains("[Android] getGcmRegisterId()", log);
         Assert.Equal(sent, Sfs.Sent.OfType<ExtensionRequest>().Any(e => e.Command == "setUserVar" && e.Parameters.GetUtfString("regid") == regId));
     }
@@ -218,7 +218,7 @@ public class FreeCoinsTests
     [InlineData("U", false)]
     public void OpeningFromANotificationGoesToItsLobby(string redirect, bool redirected)
     {
-        Enter(() => AndroidManager.Instance.fromNotification("{\"cameFromNotification\":\"true\",\"notificationMessage\":\"Come\",\"notificationRedirect\":\"" + redirect + "\"}"),
+        Enter(() => Device.fromNotification("{\"cameFromNotification\":\"true\",\"notificationMessage\":\"Come\",\"notificationRedirect\":\"" + redirect + "\"}"),
             ("p", "[\"leaderboard\"]"));
         Assert.Equal(redirected ? "Usta" : null, Vars.Instance.lobbyname);
         Assert.Equal(!redirected, Message == LocalizedString.getText(Lang.Texts.notEnoughPlayForLeaderboard));
@@ -232,7 +232,7 @@ public class FreeCoinsTests
     public void APushInTheGameShowsItsMessage(string push, bool shown)
     {
         Enter();
-        AndroidManager.Instance.pushNotificationReceived(push);
+        Device.pushNotificationReceived(push);
         Run(1);
         Assert.Equal(shown, M.notification.gameObject.activeSelf);
         Assert.Equal(shown ? "Your coins wait" : "", M.notification.message.text);
@@ -365,8 +365,8 @@ public class FreeCoinsTests
             Run(1.5f);
         });
         foreach (string e in new[] { "[DeltaDNA] start", "[Answers] login Guest", "[Answers] App Start", "[Answers] First Login", "[Flurry] Login",
-            "[GoogleAnalytics] screen Lobby", "GA App / Login / Guest", "event freeCoinsScreenSeen", "event dailyLoginSpinPressed", "event collectBonus",
-            "[Answers] Popups", "GA Popups / Show Popup / Popup_Wheel", "event gameStarted", "event resigned" })
+            "[GoogleAnalytics] screen Lobby", "[GoogleAnalytics] event App / Login / Guest", "event freeCoinsScreenSeen", "event dailyLoginSpinPressed", "event collectBonus",
+            "[Answers] Popups", "[GoogleAnalytics] event Popups / Show Popup / Popup_Wheel", "event gameStarted", "event resigned" })
             Assert.Contains(e, log);
     }
 
@@ -375,7 +375,7 @@ public class FreeCoinsTests
     static void DeviceProducts()
     {
         Server("productList", Obj(("products", "[]")));
-        AndroidManager.Instance.productListResponse("[]");
+        Device.productListResponse("[]");
         Run(0.5f);
     }
 
@@ -421,13 +421,13 @@ public class FreeCoinsTests
     {
         string log = Log(() => { Enter(() => PlayerPrefs.SetInt("openAppCount", opened)); Run(1); });
         Assert.Equal(answer != null, log.Contains("[Android] showRateUsDialog(Rate us"));
-        if (answer != null) AndroidManager.Instance.rateDialogClicked(answer);
+        if (answer != null) Device.rateDialogClicked(answer);
         Assert.Equal(market, Log(() => Run(1.5f)).Contains("[Android] openMarket()"));
         Assert.Equal(count, PlayerPrefs.GetInt("openAppCount"));
     }
 
-    // "pr" 1 offers an update (later or update), anything else forces it (update only); nothing else closes it, and
-    // update opens the store and quits.
+    // "pr" 1 offers an update (later or update), anything else forces it (update only); nothing else closes it: later
+    // closes the offer, update opens the store and quits.
     [Theory]
     [InlineData(1, "Later,Update")]
     [InlineData(0, "Update")]
@@ -441,8 +441,13 @@ public class FreeCoinsTests
         PopupManager.closePops();
         Run(0.5f);
         Assert.Same(u.gameObject, TopPopup);
-        if (r == 1) PressPopup(0);
-        Assert.Equal(r != 1, Vars.Instance.newVersionAvailable);
+        if (r == 1)
+        {
+            PressPopup(0);
+            Assert.Equal((false, null), (Vars.Instance.newVersionAvailable, TopPopup));
+            return;
+        }
+        Assert.True(Vars.Instance.newVersionAvailable);
         Assert.Contains("[Android] openMarket()", Log(() => PressPopup()));
         Assert.True(PlayerLoop.QuitRequested);
     }

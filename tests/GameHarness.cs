@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
+using com.amazon.device.iap.cpt;
 using Sfs2X;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
@@ -18,17 +19,23 @@ public static class GameHarness
 {
     public static SmartFox Sfs => GameManager.Instance.sfs;
 
+    // The device answers the scene's AndroidManager, found by its name.
+    public static AndroidManager Device => GameObject.Find("AndroidManager").GetComponent<AndroidManager>();
+
     // A fresh scene, server and game state; the lobby rooms are on the server before the start.
     public static void Boot(params string[] lobbies)
     {
         PlayerLoop.Reset();
         SmartFox.ResetServer();
-        Facebook.Unity.FB.LogOut();
+        Facebook.Unity.FB.TestLogin(null, null);
         Facebook.Unity.FB.TestApiAnswer(null);
         foreach (Type t in typeof(GameManager).Assembly.GetTypes())
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !t.ContainsGenericParameters)
                     f.SetValue(null, null);
+        // The Amazon plugin outlives the scene: the last scene's AmazonManager stops listening.
+        foreach (FieldInfo f in typeof(AmazonIapV2Impl).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(AmazonIapV2Impl.Instance, null);
         Vars.Instance = new Vars();
         PopupManager.popups = null;
         PopupManager.activeGameObject = null;
@@ -48,7 +55,7 @@ public static class GameHarness
             new SFSRoomVariable("max_bet", 1000), new SFSRoomVariable("ta", 30), new SFSRoomVariable("tb", 12));
 
     // Boot, then the guest login: the device's part (device, run before the login, gives extra fields of the server's
-    // post-login data), the server's post-login data and product list, until the lobby shows.
+    // post-login data), then the lobby.
     public static void Login(params string[] lobbies) => Login(null, lobbies);
 
     public static void Login(Func<(string, object)[]> device, params string[] lobbies)
@@ -57,10 +64,16 @@ public static class GameHarness
         var extra = device?.Invoke() ?? new (string, object)[0];
         Until(() => Vars.Instance.username != null);
         Run(1);
+        EnterLobby(3 + lobbies.Length, extra);
+    }
+
+    // The server's post-login data and product list, until the lobby shows its rooms.
+    public static void EnterLobby(int rooms, params (string, object)[] extra)
+    {
         Server("dombili", Obj(new (string, object)[] { ("tpw", 0), ("vp", "[]"), ("soi", ""), ("p", "[]"), ("tp", 0), ("ld", DateTime.Now.ToString()) }.Concat(extra).ToArray()));
         Until(() => Sfs.LastExtension("productList") != null);
         Server("productList", Obj(("products", "[]")));
-        Until(() => MainScreenManager.Instance.roomButtonsContainer.roomButtons.Count == 3 + lobbies.Length);
+        Until(() => MainScreenManager.Instance.roomButtonsContainer.roomButtons.Count == rooms);
         Run(1);
     }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net;
 using Sfs2X;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
@@ -66,10 +67,25 @@ public class LobbyTests
 
     static ISFSObject Ext(string cmd) => Sfs.LastExtension(cmd)?.Parameters;
 
+    // "Acemi"'s art, at version 3 in the settings' assets, is downloaded (the bundle's button with its named parts); "Usta" at
+    // version 1 keeps the bundled art. The downloaded button shows and joins its lobby.
     [Fact]
     public void RoomButtonJoinsItsLobby()
     {
-        Lobby();
+        bool asked = false;
+        using HttpListener http = Web(out int port, path => { asked |= path == "/Acemi"; return path == "/Acemi" ? new byte[1] : null; });
+        Login(() =>
+        {
+            Vars.Instance.settings.assets = "Acemi:3,Usta:1";
+            Vars.Instance.settings.assets_url = "http://127.0.0.1:" + port + "/";
+            RoomButton art = ((GameObject)Resources.Load(Vars.Instance.settings.assets_url + "Acemi", typeof(GameObject))).GetComponent<RoomButton>();
+            Children(art.gameObject, "Text", "RoomName", "BetLimits");
+            art.GetComponentInChildren<Text>().text = "Acemi";
+            Children(art.button.gameObject, "Text", "PlayersCount");
+            return null;
+        });
+        GameHarness.Lobby();
+        Assert.Equal((true, "RoomButton_Acemi(Clone)", 1f, "Usta(Clone)"), (asked, Button("Acemi").name, Button("Acemi").GetComponent<CanvasGroup>().alpha, Button("Usta").name));
         Assert.Equal("Acemi", Sfs.Sent.OfType<JoinRoomRequest>().Last().Id);
         Assert.Equal(("Acemi", "games_Acemi", "Acemi"), (Vars.Instance.lobbyname, M.selectedGroup.subscribedGroup, M.roomTitleBar.title.text));
         Assert.Equal((30, 12), (Vars.Instance.defhamleA, Vars.Instance.defhamleB));

@@ -107,7 +107,7 @@ public class PopupTests
     {
         Login();
         SideMenu menu = MainScreenManager.Instance.sideMenu;
-        menu.btn_menu.onClick.Invoke();
+        Assert.Contains("[Flurry] SideMenuOpen", Log(() => menu.btn_menu.onClick.Invoke()));
         Assert.True(menu.isMenuOpen);
         menu.GetComponentsInChildren<SideMenuButton>().Single(b => b.label.text == LocalizedString.getText(Lang.Texts.leaderboard).capitalize()).button.onClick.Invoke();
         Run(0.5f);

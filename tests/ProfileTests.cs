@@ -71,6 +71,10 @@ public class ProfileTests
         a.btn_rewards.onClick.Invoke();
         Run(0.5f);
         Assert.NotNull(Popup<Popup_SeasonRewards>());
+        // The guest's login button logs out, which refreshes the top bar's profile panel, and asks for the Facebook login.
+        Main.topBarProfile.GetComponent<UserProfileInfo>();
+        Run(0.5f);
+        Assert.Contains("[Facebook] login", Log(() => { a.btn_login.onClick.Invoke(); Run(1); }));
     }
 
     const string Member = "{\"name\":\"Ali Veli\",\"username\":\"ali\",\"first_name\":\"Ali\",\"last_name\":\"Veli\",\"email\":\"ali@x.tr\",\"gender\":\"male\"," +
@@ -102,7 +106,7 @@ public class ProfileTests
         Assert.Equal(("updateinfo", "DE", false), (Api.GetUtfString("cmd"), Api.GetUtfString("c"), Api.ContainsKey("fn")));
         // The edit tab (a guest's): a one-letter first name and too big a picture (over 30000 characters): both are named and nothing is sent.
         m.inp_firstName.text = "A";
-        AndroidManager.Instance.imagePicked(Convert.ToBase64String(new byte[22600]) + "{|}" + m.edit_user_picture.name);
+        Device.imagePicked(Convert.ToBase64String(new byte[22600]) + "{|}" + m.edit_user_picture.name);
         int sent = Sfs.Sent.Count;
         m.btn_submit.onClick.Invoke();
         Run(0.5f);
@@ -111,7 +115,7 @@ public class ProfileTests
         // The device picks the picture and the date.
         m.inp_firstName.text = "Ayşe";
         string picture = Convert.ToBase64String(new byte[300]);
-        AndroidManager.Instance.imagePicked(picture + "{|}" + m.edit_user_picture.name);
+        Device.imagePicked(picture + "{|}" + m.edit_user_picture.name);
         m.birthdaySelected(new DateTime(1991, 7, 8));
         m.btn_submit.onClick.Invoke();
         Run(0.5f);

@@ -40,6 +40,26 @@ public class StartTests
         return guest;
     }
 
+    // At the first start the game logs in by itself while the login popup shows: its guest button then waits for the
+    // lobby, and its Facebook button switches the guest to the Facebook user.
+    [Fact]
+    public void FirstStartLoginPopupSendsNoSecondLoginAndFacebookSwitchesTheGuest()
+    {
+        Boot();
+        Until(() => Sfs.MySelf != null && LoginPopup != null);
+        LoginPopup.buttonArea.GetComponentsInChildren<Button>()[0].onClick.Invoke();
+        Run(1);
+        Assert.Single(Sfs.Sent.OfType<LoginRequest>());
+        Assert.Equal(LoginPopup.gameObject, TopPopup);
+        FB.TestLogin("fb42", "token42");
+        LoginPopup.btn_facebook.onClick.Invoke();
+        Until(() => Sfs.MySelf?.Name == "fb42");
+        Assert.Equal("token42", LastLogin.Password);
+        Run(2);
+        EnterLobby(3);
+        Assert.Null(TopPopup);
+    }
+
     [Fact]
     public void ConnectionLostPopupResumesAndLogsInAgain()
     {

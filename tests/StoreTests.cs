@@ -30,12 +30,12 @@ public class StoreTests
     {
         Server("productList", Obj(("products", ServerProducts)));
         if (Utils.isAndroid())
-            AndroidManager.Instance.productListResponse(DeviceProducts);
+            Device.productListResponse(DeviceProducts);
         Run(0.5f);
     }
 
     // Google Play's receipt for the product, handed back by the device.
-    static void AndroidPays(string sku) => AndroidManager.Instance.purchaseResponse("{\"id\":" + sku.Split('_')[1] + ",\"orderId\":\"GPA.1\",\"productId\":\"" + sku + "\"}{|}signature");
+    static void AndroidPays(string sku) => Device.purchaseResponse("{\"id\":" + sku.Split('_')[1] + ",\"orderId\":\"GPA.1\",\"productId\":\"" + sku + "\"}{|}signature");
 
     // Unpaid: the store never answers paid, no payment goes to the server and the coins stay.
     // Paid (the test plays the billing): the payment goes to the server, which accepts it.
@@ -59,17 +59,12 @@ public class StoreTests
         return Popup<Popup_BuyCoins>().list.GetComponentsInChildren<BuyCoinsRow>();
     }
 
-    // The platform the game runs on; the Amazon build is an Android build with AmazonManager in its scene.
+    // The platform the game runs on; the Amazon build is an Android build.
     static void Platform(string platform)
     {
         if (platform == "ios")
             Application.platform = RuntimePlatform.IPhonePlayer;
         Constants.AMAZON = platform == "amazon";
-        if (Constants.AMAZON)
-        {
-            new GameObject().AddComponent<AmazonManager>();
-            Run(0.1f);
-        }
     }
 
     // The billing pays: Android's device hands back the receipt; on iOS and Amazon the store pays the next purchase.

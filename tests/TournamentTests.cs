@@ -183,8 +183,8 @@ public class TournamentTests
         Run(1);
         Server("productList", Obj(("products", "[{\"id\":3,\"grup\":\"ticket\",\"isoffer\":\"0\",\"status\":1,\"coins\":0}]")));
         // The device lists the product, then the store's receipt comes back.
-        AndroidManager.Instance.productListResponse("[{\"productId\":\"ticket_3_0\",\"price\":\"$1.99\",\"price_currency_code\":\"USD\"}]");
-        AndroidManager.Instance.purchaseResponse("{\"id\":3,\"orderId\":\"o1\",\"productId\":\"ticket_3_0\"}{|}sig");
+        Device.productListResponse("[{\"productId\":\"ticket_3_0\",\"price\":\"$1.99\",\"price_currency_code\":\"USD\"}]");
+        Device.purchaseResponse("{\"id\":3,\"orderId\":\"o1\",\"productId\":\"ticket_3_0\"}{|}sig");
         Run(1);
         var pay = Api("payment");
         Assert.Equal((3, "o1", "sig"), (pay.GetInt("p"), pay.GetUtfString("request_id"), pay.GetUtfString("s")));

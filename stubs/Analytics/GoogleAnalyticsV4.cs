@@ -11,5 +11,6 @@ public class GoogleAnalyticsV4 : MonoBehaviour
     public static GoogleAnalyticsV4 getInstance() => instance;
 
     public void LogScreen(string title) => Console.WriteLine("[GoogleAnalytics] screen " + title);
+    public void LogEvent(string category, string action, string label, long value) => Console.WriteLine("[GoogleAnalytics] event " + category + " / " + action + " / " + label + " / " + value);
     public void SetUserIDOverride(string userID) => Console.WriteLine("[GoogleAnalytics] user " + userID);
 }

@@ -43,6 +43,7 @@ namespace Facebook.Unity
     public static class FB
     {
         static string apiAnswer;
+        static AccessToken testUser;
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
         public static void Init(InitDelegate onInitComplete) => onInitComplete?.Invoke();
@@ -50,6 +51,7 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             Console.WriteLine("[Facebook] login");
+            AccessToken.CurrentAccessToken = testUser;
             callback?.Invoke(IsLoggedIn ? new Result { RawResult = "{}" } : new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
         }
 
@@ -67,8 +69,9 @@ namespace Facebook.Unity
             callback?.Invoke(IsLoggedIn ? new Result { RequestID = "request1", To = to, RawResult = "{}" } : new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
         }
 
-        // Stand-in only: a test signs in a user; later logins answer with this token.
-        public static void TestLogin(string userId, string token) => AccessToken.CurrentAccessToken = new AccessToken { UserId = userId, TokenString = token };
+        // Stand-in only: a test signs in a user (null: nobody), who signs in again at later logins, after a logout too.
+        public static void TestLogin(string userId, string token) =>
+            AccessToken.CurrentAccessToken = testUser = userId == null ? null : new AccessToken { UserId = userId, TokenString = token };
 
         // Stand-in only: a test gives the raw JSON that FB.API answers from now on (null: back to the error).
         public static void TestApiAnswer(string rawJson) => apiAnswer = rawJson;

@@ -63,7 +63,7 @@ namespace Sfs2X.Entities
         internal readonly Dictionary<string, UserVariable> Variables = new Dictionary<string, UserVariable>();
 
         public bool IsPlayer => PlayerIds.Values.Any(p => p > 0);
-        public bool IsJoinedInRoom(Room room) => room != null && PlayerIds.ContainsKey(room);
+        public bool IsJoinedInRoom(Room room) => room != null && room.UserList.Contains(this);
         public bool IsPlayerInRoom(Room room) => room != null && PlayerIds.TryGetValue(room, out var p) && p > 0;
         public bool ContainsVariable(string name) => Variables.ContainsKey(name);
         public UserVariable GetVariable(string varName) => Variables.TryGetValue(varName, out var v) ? v : null;

@@ -10,7 +10,8 @@
 //     (EXTENSION_RESPONSE "cmd", "params", "room"), DeliverObjectMessage(sender, message), DeliverPublicMessage(sender, room,
 //     message, data = null), LoseConnection(reason) (CONNECTION_LOST with that reason, e.g. ClientDisconnectionReason.IDLE).
 //   static, the zone: Rooms, AddRoom(name, groupId, isGame, maxUsers, vars) (ROOM_ADD to the group's subscribers),
-//     AddUser(name, vars), JoinUser(user, room, spectator = false) (USER_ENTER_ROOM to the clients in the room),
+//     AddUser(name, vars), JoinUser(user, room, spectator = false) (USER_ENTER_ROOM to the clients in the room), LeaveUser(user, room)
+//     (USER_EXIT_ROOM to the clients in the room; the leaver keeps his player id until they have handled it),
 //     SetRoomVariables(room, vars) (ROOM_VARIABLES_UPDATE to the clients in the room or its group), SetUserVariables(user, vars)
 //     (USER_VARIABLES_UPDATE to the user's client and those sharing a room with it), RemoveRoom(room) (ROOM_REMOVE),
 //     LoginError (a login fails with that message), ResetServer().
@@ -101,6 +102,7 @@ namespace Sfs2X
                 Apply(e.Type, e.Params);
                 if (listeners.TryGetValue(e.Type, out var l))
                     foreach (var d in l.ToArray()) d(e);
+                if (e.Type == SFSEvent.USER_EXIT_ROOM && e.Params["user"] is SFSUser u && e.Params["room"] is Room r && !r.UserList.Contains(u)) u.PlayerIds.Remove(r);
             }
         }
 
@@ -233,9 +235,10 @@ namespace Sfs2X
         static void Leave(SFSUser u, Room room, SmartFox except = null)
         {
             var r = (SFSRoom)room;
-            To(InRoom(r).Where(c => c != except), SFSEvent.USER_EXIT_ROOM, "user", u, "room", r);
+            var told = InRoom(r).Where(c => c != except).ToList();
+            To(told, SFSEvent.USER_EXIT_ROOM, "user", u, "room", r);
             r.UserList.Remove(u);
-            u.PlayerIds.Remove(r);
+            if (told.Count == 0) u.PlayerIds.Remove(r);
             if (r.AutoRemove && r.UserList.Count == 0) RemoveRoom(r);
         }
 
@@ -263,6 +266,8 @@ namespace Sfs2X
 
         public static void JoinUser(User u, Room r, bool spectator = false) =>
             Enter((SFSUser)u, (SFSRoom)r, !r.IsGame ? 0 : spectator ? -1 : FreeId((SFSRoom)r));
+
+        public static void LeaveUser(User u, Room r) => Leave((SFSUser)u, r);
 
         public static void SetRoomVariables(Room r, params RoomVariable[] vars)
         {

@@ -91,9 +91,10 @@ namespace UnityEngine
 
     public class AssetBundle : Object
     {
-        public string[] GetAllAssetNames() => new string[0];
+        // One asset, named after the bundle's URL, and as blank as the art that Resources loads from that path.
+        public string[] GetAllAssetNames() => new[] { name };
         public Object LoadAsset(string name) => LoadAsset(name, typeof(GameObject));
-        public Object LoadAsset(string name, Type type) => Resources.Blank(name, type);
+        public Object LoadAsset(string name, Type type) => Resources.Load(name, type);
         public void Unload(bool unloadAllLoadedObjects) { }
         public Object mainAsset => Resources.Blank(name, typeof(GameObject));
     }

@@ -208,8 +208,15 @@ namespace UnityEngine
             return (T)(object)Blank(typeof(T));
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) =>
-            Tree(includeInactive, true).SelectMany(g => g.comps.OfType<T>()).ToArray();
+        // A placeholder that holds no T holds, as a prefab would, blank children carrying T for the code to read by index
+        // (engine components only: the game's own are made by the code itself, as for lists).
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var r = Tree(includeInactive, true).SelectMany(g => g.comps.OfType<T>()).ToArray();
+            if (r.Length > 0 || !placeholder || typeof(T).Namespace?.StartsWith("UnityEngine") != true || !typeof(Component).IsAssignableFrom(typeof(T))) return r;
+            for (int i = 0; i < Placeholders.N; i++) Placeholders.Blank(typeof(T), typeof(T).Name + i, this);
+            return Tree(includeInactive, true).SelectMany(g => g.comps.OfType<T>()).ToArray();
+        }
     }
 
     public class Component : Object
@@ -338,7 +345,8 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    // Serialized reference fields that the scene/prefab would have set: each still-null one gets a blank placeholder.
+    // Serialized fields that the scene/prefab would have set: each still-null reference gets a blank placeholder, an array of
+    // plain values its default elements.
     static class Placeholders
     {
         // Covers the highest fixed index that src uses on such array/list fields.
@@ -372,6 +380,7 @@ namespace UnityEngine
                         v = l;
                     }
                     else if (IsObj(t)) v = Blank(t, f.Name, c.go);
+                    else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), N);
                     if (v != null) f.SetValue(c, v);
                 }
             }
