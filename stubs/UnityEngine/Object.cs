@@ -215,7 +215,7 @@ namespace UnityEngine
             var r = Tree(includeInactive, true).SelectMany(g => g.comps.OfType<T>()).ToArray();
             if (r.Length > 0 || !placeholder || typeof(T).Namespace?.StartsWith("UnityEngine") != true || !typeof(Component).IsAssignableFrom(typeof(T))) return r;
             for (int i = 0; i < Placeholders.N; i++) Placeholders.Blank(typeof(T), typeof(T).Name + i, this);
-            return Tree(includeInactive, true).SelectMany(g => g.comps.OfType<T>()).ToArray();
+            return GetComponentsInChildren<T>(includeInactive);
         }
     }
 
