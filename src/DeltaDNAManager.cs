@@ -206,7 +206,7 @@ public class DeltaDNAManager : MonoBehaviour {
 
         var clientEvent = new GameEvent("leaderboardSessionTime")
             .AddParam("sessionTime", TimeSpanToString(sessionTime))
-            .AddParam("sessionTimeInMinutes", sessionTime.Minutes);
+            .AddParam("sessionTimeInMinutes", (int)sessionTime.TotalMinutes);
 
         DDNA.Instance.RecordEvent(clientEvent);
     }
@@ -224,7 +224,7 @@ public class DeltaDNAManager : MonoBehaviour {
 
         var clientEvent = new GameEvent("gameSessionLength")
             .AddParam("sessionTime", TimeSpanToString(sessionTime))
-            .AddParam("sessionTimeInMinutes", sessionTime.Minutes);
+            .AddParam("sessionTimeInMinutes", (int)sessionTime.TotalMinutes);
 
         DDNA.Instance.RecordEvent(clientEvent);
     }
@@ -333,9 +333,9 @@ public class DeltaDNAManager : MonoBehaviour {
         string transactionName = "Android Purchase";
         string transactionContext = "PURCHASE";
         string itemId = PA.id.ToString();
-        // Takes the text before the first underscore minus one more character. With no underscore,
-        // IndexOf returns -1, the length becomes -2 and Substring throws.
-        string itemName = PA.productId.Substring(0, PA.productId.IndexOf("_")-1);
+        // Takes the text before the first underscore. With no underscore, IndexOf returns -1 and
+        // Substring throws.
+        string itemName = PA.productId.Substring(0, PA.productId.IndexOf("_"));
         int itemQuantity = 1;
         string localizedCurrencyCode = string.Empty;
 
@@ -349,10 +349,8 @@ public class DeltaDNAManager : MonoBehaviour {
                 localizedCurrencyCode = (string)Vars.Instance.systemProducts[i]["price_currency_code"];
 
                 string lc = Vars.Instance.systemProducts[i]["price"].Value;
-                // Drops the first character of the stored price string, then strips every
-                // non-digit, so a value like "$4.99" becomes 499. The price is therefore sent in
-                // minor units, and any separator is lost too.
-                lc = lc.Substring(1, lc.Length - 1);
+                // Strips every non-digit, so a value like "$4.99" or "4,99 €" becomes 499. The price
+                // is therefore sent in minor units, and any separator is lost too.
                 lc = System.Text.RegularExpressions.Regex.Replace(lc, "[^0-9]", string.Empty);
 
                 // If the product is not found, or the digits do not parse, localizedPrice stays 0
@@ -386,7 +384,7 @@ public class DeltaDNAManager : MonoBehaviour {
         // Takes the second underscore-separated segment of the product id. An id with no
         // underscore makes index 1 out of range and throws.
         string itemId = args.purchasedProduct.definition.id.Split('_')[1];
-        string itemName = args.purchasedProduct.definition.id.Substring(0, args.purchasedProduct.definition.id.IndexOf("_")-1);
+        string itemName = args.purchasedProduct.definition.id.Substring(0, args.purchasedProduct.definition.id.IndexOf("_"));
         int itemQuantity = 1;
 
         string localizedCurrencyCode = args.purchasedProduct.metadata.isoCurrencyCode;

@@ -74,8 +74,8 @@ public class Popup_RespinSelector : MonoBehaviour {
 				}
 			}
 		}
-		// Removes the trailing comma; with no active products only "[" is removed, leaving "]".
-		products = products.Substring(0, products.Length - 1);
+		// Removes the trailing comma; with no active products "[" stays, giving "[]".
+		products = products.TrimEnd(',');
 		products += "]";
 		Debug.Log("### JSON " + products);
 		if (Popup_RespinSelector.productResponseCallback != null)
@@ -150,9 +150,7 @@ public class Popup_RespinSelector : MonoBehaviour {
 
 			for (int i = 0; i < _items.Count; i++)
 			{
-				// The check lets i equal Count, so a button text list shorter than _items would
-				// index out of range.
-				if (btn_txt_respins.Count >= i)
+				if (btn_txt_respins.Count > i)
 				{
 					btn_txt_respins[i].text = _items[i].Price;
 				}
@@ -193,7 +191,7 @@ public class Popup_RespinSelector : MonoBehaviour {
 
 		for (int i = 0; i < _items.Count; i++)
 		{
-			if (btn_txt_respins.Count >= i)
+			if (btn_txt_respins.Count > i)
 			{
 				btn_txt_respins[i].text = _items[i].Price;
 			}
@@ -229,7 +227,7 @@ public class Popup_RespinSelector : MonoBehaviour {
 
 		for (int i = 0; i < _items.Count; i++)
 		{
-			if (btn_txt_respins.Count >= i)
+			if (btn_txt_respins.Count > i)
 			{
 				btn_txt_respins[i].text = _items[i].Price;
 			}
@@ -259,9 +257,7 @@ public class Popup_RespinSelector : MonoBehaviour {
 	public void RespinClicked(int ID)
 	{
 		Debug.Log("bought ID: " + ID);
-		// Loops over the button text count but indexes _items, which must have at least as many
-		// entries.
-		for (var i = 0; i < btn_txt_respins.Count; i++)
+		for (var i = 0; i < _items.Count; i++)
 		{
 			if (_items[i].ID == "respin_" + ID)
 			{

@@ -21,7 +21,7 @@ public class StoreTests
         "{\"id\":\"5\",\"grup\":\"coins\",\"isoffer\":\"1\",\"status\":\"1\",\"coins\":\"80000\"}," +
         "{\"id\":\"10\",\"grup\":\"vip\",\"isoffer\":\"0\",\"status\":\"1\",\"coins\":\"0\"}," +
         "{\"id\":\"4\",\"grup\":\"respin\",\"isoffer\":\"0\",\"status\":\"1\",\"coins\":\"20000\"}]";
-    const string DeviceProducts = "[{\"productId\":\"coins_3_0\",\"price\":\"$1.99\"},{\"productId\":\"coins_6_0\",\"price\":\"$2.99\"}," +
+    const string DeviceProducts = "[{\"productId\":\"coins_3_0\",\"price\":\"1,99 €\",\"price_currency_code\":\"EUR\"},{\"productId\":\"coins_6_0\",\"price\":\"$2.99\"}," +
         "{\"productId\":\"coins_5_1\",\"price\":\"$0.99\"},{\"productId\":\"vip_10_0\",\"price\":\"$4.99\"}," +
         "{\"productId\":\"respin_4\",\"price\":\"$0.79\"}]";
 
@@ -79,9 +79,12 @@ public class StoreTests
         {
             Platform(platform);
             BuyCoinsRow[] rows = OpenBuyCoins();
-            Assert.Equal(new[] { ("50,000", platform == "ios" ? "" : "$1.99") }, rows.Select(r => (r.lbl_coins.text, r.lbl_price.text)));
+            Assert.Equal(new[] { ("50,000", platform == "ios" ? "" : "1,99 €") }, rows.Select(r => (r.lbl_coins.text, r.lbl_price.text)));
             Action press = () => rows[0].btn_buy.onClick.Invoke();
-            UnpaidThenPaid(press, Pays(platform, "coins_3_0", press), 3);
+            string log = Log(() => UnpaidThenPaid(press, Pays(platform, "coins_3_0", press), 3));
+            // Analytics records the purchase: item 3 of the coins, at the store's price.
+            if (platform != "amazon")
+                Assert.Contains("[DeltaDNA] item 3 coins\n[DeltaDNA] price " + (platform == "ios" ? "0 " : "199 EUR"), log);
             Assert.Equal("Thank you for your purchase", Message);
             Assert.StartsWith(platform == "android" ? "{\"id\":3," : platform == "ios" ? "apple-receipt" : "test-receipt-", Api("payment").GetUtfString("o"));
         }

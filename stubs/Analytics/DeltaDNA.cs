@@ -39,7 +39,7 @@ namespace DeltaDNA
 
     public class Product
     {
-        public Product AddItem(string name, string type, int amount) => this;
-        public Product SetRealCurrency(string type, int amount) => this;
+        public Product AddItem(string name, string type, int amount) { Console.WriteLine("[DeltaDNA] item " + name + " " + type); return this; }
+        public Product SetRealCurrency(string type, int amount) { Console.WriteLine("[DeltaDNA] price " + amount + " " + type); return this; }
     }
 }
