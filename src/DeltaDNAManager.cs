@@ -349,8 +349,10 @@ public class DeltaDNAManager : MonoBehaviour {
                 localizedCurrencyCode = (string)Vars.Instance.systemProducts[i]["price_currency_code"];
 
                 string lc = Vars.Instance.systemProducts[i]["price"].Value;
-                // Strips every non-digit, so a value like "$4.99" or "4,99 €" becomes 499. The price
-                // is therefore sent in minor units, and any separator is lost too.
+                // Drops a leading currency symbol, then strips every non-digit, so a value like "$4.99"
+                // or "4,99 €" becomes 499. The price is therefore sent in minor units, and any
+                // separator is lost too.
+                lc = lc.Substring(char.IsDigit(lc[0]) ? 0 : 1);
                 lc = System.Text.RegularExpressions.Regex.Replace(lc, "[^0-9]", string.Empty);
 
                 // If the product is not found, or the digits do not parse, localizedPrice stays 0
