@@ -313,11 +313,11 @@ public class TournamentCell : MonoBehaviour
         lbl_name_div2_container.SetActive(true);
         if (canRegister == true)
         {
-            btn_register.interactable = true;
+            btn_register.interactable = Vars.Instance.joined_tournament < 1;
         }
         else
         {
-            btn_register.interactable = true;
+            btn_register.interactable = Vars.Instance.joined_tournament < 1;
         }
         // Non-positive remaining time shows a fixed "00:00" rather than a negative span.
         if (time.TotalSeconds <= 0)
@@ -344,6 +344,7 @@ public class TournamentCell : MonoBehaviour
         // The cell is reparented before any early return below, so the row is placed even when no
         // data is filled in.
         cell.transform.SetParent(parent.transform,false);
+        hasTicket = false;
         bigIcon.sprite = cupSilver;
         winnerContainer.SetActive(false);
         try
@@ -606,6 +607,7 @@ public class TournamentCell : MonoBehaviour
         {
             return;
         }
+        hasTicket = false;
         checkForRemainingSeconds(true);
         lbl_winner.text = string.Empty;
         if (Vars.Instance.board_initialized || GameManager.Instance.sfs.LastJoinedRoom == null)

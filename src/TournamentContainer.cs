@@ -537,16 +537,16 @@ public class TournamentContainer : MonoBehaviour {
 							next_match.setFlags(null,arr_tables[round_no ][j + 1][rObj.GetInt("a") > rObj.GetInt("b") ? 4 : 5]);
 							next_match.setUserName("b", arr_tables[round_no ][j + 1][rObj.GetInt("a") > rObj.GetInt("b") ? 2 : 3]);
 							arr_results_last = troom.GetVariable("r_" + (round_no + 1)).GetSFSArrayValue();
-							rObj = arr_results_last.GetSFSObject((arr_tables_index-1));
-							next_match.setScore(rObj.GetInt("a"), rObj.GetInt("b"));
+							ISFSObject rObj_next = arr_results_last.GetSFSObject((arr_tables_index-1));
+							next_match.setScore(rObj_next.GetInt("a"), rObj_next.GetInt("b"));
 							checkMyTier (next_match, (int)ppower);
 
 							if(next_table != null){
-								
+								next_table.setPlayer (null, arr_tables[round_no ][j + 1][rObj.GetInt("a") > rObj.GetInt("b") ? 0 : 1]);
 								next_table.setFlags (null, arr_tables[round_no ][j + 1][rObj.GetInt("a") > rObj.GetInt("b") ? 4 : 5]);				
 								next_table.setUserName("b", arr_tables[round_no ][j + 1][rObj.GetInt("a") > rObj.GetInt("b") ? 2 : 3]);
 
-								next_table.setScore(rObj.GetInt("a"), rObj.GetInt("b"));
+								next_table.setScore(rObj_next.GetInt("a"), rObj_next.GetInt("b"));
 
 							}
 						}

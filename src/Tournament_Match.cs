@@ -156,7 +156,7 @@ public class Tournament_Match : MonoBehaviour {
     }
 
     /// <summary>
-    /// Lines are redrawn only when there is a winner; a tie keeps both sides in the normal colour.
+    /// Lines are drawn only when there is a winner; a tie removes them and keeps both sides in the normal colour.
     /// </summary>
     void updateColors() {
         if (_scoreA > _scoreB) {
@@ -176,6 +176,7 @@ public class Tournament_Match : MonoBehaviour {
             lbl_scoreA.color = color_normal;
             lbl_playerB.color = color_normal;
             lbl_scoreB.color = color_normal;
+            addLines();
         }
     }
 

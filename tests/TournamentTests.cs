@@ -111,6 +111,12 @@ public class TournamentTests
         Assert.Equal("4/8", ca.lbl_players.text);
         Assert.Equal("Start: 1:00:56", ca.lbl_name_div2.text);
         Assert.False(cb.lbl_name_div2_container.activeSelf);
+        // The refresh restarts the row's countdown timer rather than adding a second one.
+        Assert.Single(GameManager.Instance.timer.timers, x => x.timerName == a.Id.ToString());
+        // Registered in another tournament, the countdown keeps this row's register button off.
+        SmartFox.SetUserVariables(Sfs.MySelf, new SFSUserVariable("last_tid", cb.room.Id));
+        Run(2);
+        Assert.False(Cell(a).btn_register.interactable);
     }
 
     // Registered (last_tid), the cell offers unregister; unregistered (last_tid 0), register again.
