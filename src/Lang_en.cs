@@ -50,7 +50,7 @@ public class Lang_en : Lang
 		hash [Texts.backgammonX3] = "Backgammon (x3)";
 		hash [Texts.entireMatch] = "Entire match";
 		// The line break splits the thanks and the wish onto separate lines of the dialog.
-		hash [Texts.thankYouVeryMuch] = "Thank you very much your payment!\n>Good luck!";
+		hash [Texts.thankYouVeryMuch] = "Thank you very much your payment!\nGood luck!";
 		// Leading space for the same reason: the coin amount is placed before it.
 		hash [Texts.bonusAdded] = " bonus coins added\nGood luck!";
 		hash [Texts.error] = "ERROR";

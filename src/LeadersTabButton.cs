@@ -76,8 +76,8 @@ public class LeadersTabButton : MonoBehaviour, IPointerDownHandler, IPointerUpHa
     }
 
     /// <summary>
-    /// Unlocking only hides the info icon; background, icon and label colour stay until selected()
-    /// is called.
+    /// Unlocking hides the info icon and restores the label colour; background and icon stay until
+    /// selected() is called.
     /// </summary>
     public void locked(bool b)
     {
@@ -89,6 +89,10 @@ public class LeadersTabButton : MonoBehaviour, IPointerDownHandler, IPointerUpHa
             icon.sprite = lockedIcon;
 
             label.color = lockedLabelColor;
+        }
+        else
+        {
+            label.color = normalLabelColor;
         }
     }
 

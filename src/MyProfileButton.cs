@@ -60,12 +60,11 @@ public class MyProfileButton : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        // Releasing restores the base look even on a selected tab; setSelected reapplies the
-        // selected look.
+        // Releasing restores the tab's own look: selected or base.
         if (img_pressed != null)
-            img.sprite = img_base;
+            img.sprite = selected ? img_selected : img_base;
 
-        text.color = color_base;
+        text.color = selected ? color_selected : color_base;
     }
 
 }

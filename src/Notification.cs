@@ -39,6 +39,7 @@ public class Notification : MonoBehaviour {
 
         transform.DOMoveX(MainScreen.width - Utils.sizeOf(gameObject).width / 2 , Vars.Instance.animation_notification_duration).SetEase(Ease.InOutQuint);
 
+        CancelInvoke("close");
         Invoke("close", 4);
     }
 

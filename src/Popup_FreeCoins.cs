@@ -170,8 +170,7 @@ public class Popup_FreeCoins : MonoBehaviour
 	public void startTimer(TimeSpan timeSpan)
 	{
 		totalDuration = timeSpan;
-		// Ticks once a second starting now, and keeps running after the countdown ends because
-		// CancelInvoke is never called.
+		// Ticks once a second starting now, until the countdown ends.
 		InvokeRepeating("onTick", 0, 1f);
 	}
 
@@ -185,10 +184,11 @@ public class Popup_FreeCoins : MonoBehaviour
 		// Hours are not wrapped into days, so a 25-hour span shows as 1:00:00.
 		txt_freecoins.text = string.Format("{0:0}:{1:00}:{2:00}", duration.Hours, duration.Minutes, duration.Seconds);
 
-		// Once time runs out the shared timer is deleted and the label reverts, but the collect
-		// button keeps no listener until init runs again.
+		// Once time runs out the ticks stop, the shared timer is deleted and the label reverts, but
+		// the collect button keeps no listener until init runs again.
 		if (duration.TotalSeconds <= 0)
 		{
+			CancelInvoke("onTick");
 			GameManager.Instance.timer.deleteTimer("collectBonus");
 			txt_freecoins.text = Utils.toUpperCase(LocalizedString.getText(Lang.Texts.freeCoins));
 		}

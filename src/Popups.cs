@@ -552,7 +552,7 @@ public class Popup_Wheel : MonoBehaviour
     bool spinStarted = false;
     public void spinTo(int a = 0)
     {
-        int ra = UnityEngine.Random.Range(0, prizes.Length - 1);
+        int ra = UnityEngine.Random.Range(0, prizes.Length);
         int.TryParse(prizes[ra], out a);
 
         if (a == 0)

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Shows the rating tier sprite. The sprite index is the first threshold the rating is below: under
-/// 0 gives 0, 0 to 1498 gives 1, up to 1798 gives 4, and above 1799 gives 5.
+/// 0 gives 0, 0 to 1498 gives 1, up to 1798 gives 4, and 1799 and above gives 5.
 /// </summary>
 public class RatingIcon : MonoBehaviour {
 
@@ -15,9 +15,6 @@ public class RatingIcon : MonoBehaviour {
     int rating;
     bool ratingSetted;
 
-    /// <summary>
-    /// Exactly 1799 matches neither test in changeIcon, so the sprite stays as it was.
-    /// </summary>
     int[] ratings = new int[] { 0, 1499, 1599, 1699, 1799 };
 
     // Use this for initialization
@@ -44,7 +41,7 @@ public class RatingIcon : MonoBehaviour {
             return;
         }
 
-        if (r > ratings[ratings.Length-1]) {
+        if (r >= ratings[ratings.Length-1]) {
             icon.sprite = ratingIcons[ratingIcons.Length - 1];
         }
 
@@ -77,7 +74,7 @@ public class RatingIcon : MonoBehaviour {
                 return;
             }
 
-            if (rating > ratings[ratings.Length - 1])
+            if (rating >= ratings[ratings.Length - 1])
             {
                 icon.sprite = ratingIcons[ratingIcons.Length - 1];
             }

@@ -63,7 +63,7 @@ public class RatingIndicator : MonoBehaviour {
             return;
         }
 
-        if (r > ratings[ratings.Length - 1])
+        if (r >= ratings[ratings.Length - 1])
         {
             icon.sprite = ratingIcons[ratingIcons.Length - 1];
         }

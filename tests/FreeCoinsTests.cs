@@ -93,13 +93,13 @@ public class FreeCoinsTests
         Assert.NotNull(Api("cb"));
     }
 
-    // The daily wheel pays the prize it stops on (12 earlier draws stop it on its first slice, where the slice's index
+    // The daily wheel pays the prize it stops on (14 earlier draws stop it on its first slice, where the slice's index
     // wraps), then offers the respin; the day's spin is then done.
     [Fact]
     public void TheDailyWheelPaysItsPrizeAndTheSpinIsDone()
     {
         Enter(null, ("db", 1000), ("db_day", 1), ("db_fb", 0));
-        for (int i = 0; i < 12; i++) UnityEngine.Random.Range(0, 2);
+        for (int i = 0; i < 14; i++) UnityEngine.Random.Range(0, 2);
         FreeCoins().btn_daily.onClick.Invoke();
         Popup_Wheel w = Popup<Popup_Wheel>();
         Assert.True(w.titleDaily.activeSelf);
