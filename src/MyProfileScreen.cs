@@ -173,7 +173,8 @@ public class MyProfileScreen : MonoBehaviour
     void searchCountry()
     {
         string search = inp_countrySearch.text;
-        string country = (string)Vars.Instance.info_member["country"];
+        string country = changedCountry;
+        CancelInvoke("addCountryCell");
 
         foreach (CountryListCell c in countryCells)
             Destroy(c.gameObject);
@@ -339,7 +340,8 @@ public class MyProfileScreen : MonoBehaviour
         string birthday = null;
 
         try {
-            birthday = string.Format("{0:yyyy-MM-dd}", selectedBirthdayDate);
+            if (selectedBirthdayDate != System.DateTime.MinValue)
+                birthday = string.Format("{0:yyyy-MM-dd}", selectedBirthdayDate);
         }
         catch (System.Exception) { }
 

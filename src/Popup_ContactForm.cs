@@ -187,9 +187,8 @@ public class Popup_ContactForm : MonoBehaviour
     void searchCountry()
     {
         var searchQuery = inp_country_search.text;
-        // The highlight here follows the member's stored country, not changedCountry, so a newly
-        // picked country is not marked in search results.
-        var selected = (string)Vars.Instance.info_member["country"];
+        var selected = changedCountry;
+        CancelInvoke("addCountryCell");
 
         foreach(var item in countryCells)
         {
@@ -306,6 +305,7 @@ public class Popup_ContactForm : MonoBehaviour
         }
         countryCells = new List<CountryListCell>();
         count = 0;
+        CancelInvoke("addCountryCell");
         // Flags that only the country changed; the flag is read elsewhere.
         Vars.Instance.onlyCountryUpdated = true;
         changedCountry = code;

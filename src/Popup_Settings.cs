@@ -337,9 +337,8 @@ public class Popup_Settings : MonoBehaviour
         string date = null;
         try
         {
-            // selectedBirthdayDate is never null, so date is always set. When no date was picked
-            // it formats DateTime.MinValue.
-            date = string.Format("{0:yyyy-MM-dd}", selectedBirthdayDate);
+            if (selectedBirthdayDate != DateTime.MinValue)
+                date = string.Format("{0:yyyy-MM-dd}", selectedBirthdayDate);
         }
         catch (Exception e) { }
 
@@ -584,12 +583,13 @@ public class Popup_Settings : MonoBehaviour
 
     /// <summary>
     /// Rebuilds the list with names starting with the search text, ignoring case. An empty search
-    /// shows every country. Matching highlights the server country, not changedCountry.
+    /// shows every country. Matching highlights changedCountry.
     /// </summary>
     void searchCountry()
     {
         string inputsearch = inp_countrySearch.text;
-        string currentcountry = (string)Vars.Instance.info_member["country"];
+        string currentcountry = changedCountry;
+        CancelInvoke("addCountryCell");
         foreach (CountryListCell c in countryCells)
         {
             Destroy(c.gameObject);

@@ -112,9 +112,12 @@ public class ProfileTests
         Run(0.5f);
         Assert.Equal(T(Lang.Texts.feedbackFailed) + "\n(First Name, Picture)", Message);
         Assert.Equal(sent, Sfs.Sent.Count);
-        // The device picks the picture and the date.
+        // The device picks the picture; with no date picked, the birthday goes empty; then the date.
         m.inp_firstName.text = "Ayşe";
         string picture = Convert.ToBase64String(new byte[300]);
+        Device.imagePicked(picture + "{|}" + m.edit_user_picture.name);
+        m.btn_submit.onClick.Invoke();
+        Assert.Equal("", Api.GetUtfString("bd"));
         Device.imagePicked(picture + "{|}" + m.edit_user_picture.name);
         m.birthdaySelected(new DateTime(1991, 7, 8));
         m.btn_submit.onClick.Invoke();
@@ -124,6 +127,18 @@ public class ProfileTests
         Server("updateinfook", Obj());
         Run(0.5f);
         Assert.DoesNotContain(PopupManager.popups, p => p && p.name == "Popup_Loading(Clone)");
+    }
+
+    [Fact]
+    public void TheSettingsEditSendsAnEmptyBirthdayUntilADateIsPicked()
+    {
+        Start();
+        Info();
+        Popup_Settings s = PopupManager.popup_settings(Main.gameObject);
+        Run(1.5f);
+        Device.imagePicked(Convert.ToBase64String(new byte[300]) + "{|}" + s.edit_user_picture.name);
+        s.btn_submit.onClick.Invoke();
+        Assert.Equal(("Ali", "TR", ""), (Api.GetUtfString("fn"), Api.GetUtfString("c"), Api.GetUtfString("bd")));
     }
 
     // The server asks me back to my unfinished game with Rakip.
@@ -221,9 +236,17 @@ public class ProfileTests
             Assert.Null(Popup<Popup_ContactForm>());
             return;
         }
-        // Another country from the list: its name and calling code.
+        // A country picked, and a search typed, while the list is still being built: the list holds only the matches.
         f.btn_changeCountry.onClick.Invoke();
-        Until(() => f.countryCells.Count == Vars.Instance.countryNames.Count);
+        Run(0.1f);
+        f.countryCells[0].chk_select.GetComponent<Button>().onClick.Invoke();
+        Run(0.1f);
+        f.btn_changeCountry.onClick.Invoke();
+        Run(0.1f);
+        f.inp_country_search.text = "united";
+        Run(0.5f);
+        Assert.Equal("United Arab Emirates,United Kingdom,United States", string.Join(",", f.countryListScroller.GetComponentsInChildren<CountryListCell>().Select(c => c.countryName)));
+        // Another country from the list: its name and calling code.
         f.countryCells.Single(c => c.countryName == "United Kingdom").chk_select.GetComponent<Button>().onClick.Invoke();
         Assert.Equal(("United Kingdom", "+44", true), (f.lbl_country.text, f.txt_phone_prefix.text, f.panel_form.activeSelf));
         f.inp_address.text = "1 High St";
