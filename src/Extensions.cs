@@ -52,14 +52,14 @@ public static class Extensions
     public static void outOfLeft(this GameObject obj)
     {
 
-        obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(-Screen.height / 2 - obj.GetComponent<RectTransform>().sizeDelta.x / 2, 0);
+        obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(-Screen.width / 2 - obj.GetComponent<RectTransform>().sizeDelta.x / 2, 0);
     }
 
 
     public static void outOfRight(this GameObject obj)
     {
 
-        obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(Screen.height / 2 + obj.GetComponent<RectTransform>().sizeDelta.x / 2, 0);
+        obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(Screen.width / 2 + obj.GetComponent<RectTransform>().sizeDelta.x / 2, 0);
     }
 
 }

@@ -15,6 +15,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.Events;
@@ -727,8 +728,8 @@ public class MainScreenManager : MonoBehaviour
             userName = GameManager.Instance.sfs.MySelf.Name;
             #endregion
             string subject = popup.inp_subject.text + " (v" + Utils.getVersion() + " " + Utils.GetPlatform() + ")";
-            // Fields go into the XML unescaped; only the whole string is URL-escaped.
-            string xml = "<request> <fb_id>" + userName + "</fb_id> <name>" + popup.inp_name.text + "</name> <email>" + popup.inp_email.text + "</email> <subject>" + subject + "</subject> <message>" + popup.inp_message.text + "</message> </request>";
+            // Fields are XML-escaped, then the whole string is URL-escaped.
+            string xml = "<request> <fb_id>" + SecurityElement.Escape(userName) + "</fb_id> <name>" + SecurityElement.Escape(popup.inp_name.text) + "</name> <email>" + SecurityElement.Escape(popup.inp_email.text) + "</email> <subject>" + SecurityElement.Escape(subject) + "</subject> <message>" + SecurityElement.Escape(popup.inp_message.text) + "</message> </request>";
             string urlStr = "cmd=feedback&data=" + WWW.EscapeURL(xml);
 
             PopupManager.closePops();
@@ -1624,7 +1625,7 @@ public class MainScreenManager : MonoBehaviour
             Tween.anim_TournamentContainer_right(delay, null);
             this.tournamentBackground.DOFade(0f, 0.3f).SetDelay<Tweener>(delay).OnComplete(delegate
             {
-                this.tournamentBackground.gameObject.SetActive(true);
+                this.tournamentBackground.gameObject.SetActive(false);
             });
         }
         else
@@ -1852,7 +1853,7 @@ public class MainScreenManager : MonoBehaviour
         Tween.anim_RoomListContainer_right(delay, new TweenCallback(roomListRemoved));
         Tween.anim_TournamentContainer_right(delay, null);
         this.tournamentBackground.DOFade(0f, 0.3f).SetDelay(delay).OnComplete(() => {
-            this.tournamentBackground.gameObject.SetActive(true);
+            this.tournamentBackground.gameObject.SetActive(false);
         });
 
         checkChartboost();
@@ -1950,7 +1951,7 @@ public class MainScreenManager : MonoBehaviour
         Tween.anim_RoomListContainer_center(delay + 0.1f, new TweenCallback(this.roomListShown));
         Tween.anim_TournamentContainer_right(delay, null);
         this.tournamentBackground.DOFade(0f, 0.3f).SetDelay(delay).OnComplete(() => {
-            this.tournamentBackground.gameObject.SetActive(true);
+            this.tournamentBackground.gameObject.SetActive(false);
         });
     }
 
@@ -2818,9 +2819,7 @@ public class MainScreenManager : MonoBehaviour
     void clearClosedTournamentRooms()
     {
         PopupManager.popup_loading(this.gameObject);
-        // Bounded by roomCells.Count but indexes tournamentRoomCells, so the two list sizes must
-        // agree or indexing fails.
-        for (int i = 0; i < roomCells.Count; i++)
+        for (int i = 0; i < tournamentRoomCells.Count; i++)
         {
             TournamentCell rc = tournamentRoomCells[i];
             if (!rc.cell.GetComponentInChildren<Button>().IsInteractable())
@@ -2960,11 +2959,11 @@ public class MainScreenManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Removing while iterating forward skips the element that follows each removal.
+    /// Iterates backwards so a removal does not skip the element that follows it.
     /// </summary>
     void removeClosedRooms()
     {
-        for (int i = 0; i < roomCells.Count; i++)
+        for (int i = roomCells.Count - 1; i >= 0; i--)
         {
             RoomCell rc = roomCells[i];
             if (rc.isClosed)
@@ -4620,9 +4619,7 @@ public class MainScreenManager : MonoBehaviour
         {
             return;
         }
-        // This log line reads startupPopups.Count before the null check below, so a null list
-        // throws here.
-        Debug.Log("CHECK IF WE SHOULD SHOW STARTPOPUPS " + startupPopups + " | " + startupPopups.Count + " | " + Vars.Instance.redirectFromNotification);
+        Debug.Log("CHECK IF WE SHOULD SHOW STARTPOPUPS " + startupPopups + " | " + startupPopups?.Count + " | " + Vars.Instance.redirectFromNotification);
         if (startupPopups == null || startupPopups.Count == 0 || Vars.Instance.redirectFromNotification)
         {
             startupPopupsShowing = false;

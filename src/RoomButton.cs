@@ -103,7 +103,7 @@ public class RoomButtonAssetLoader : MonoBehaviour
     public void StartloadRoomButtonAsset(Sfs2X.Entities.Room room,string url,int version)
     {
         this.room = room;
-        this.loading.gameObject.SetActive(false);
+        this.loading.gameObject.SetActive(true);
         // Versions above 1 are downloaded through the manager; lower versions use bundled art.
         if(version > 1)
         {

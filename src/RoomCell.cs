@@ -155,6 +155,8 @@ public class RoomCell : MonoBehaviour
             this.active = true;
             this.isClosed = false;
             cell.GetComponent<CanvasGroup>().alpha = 1f;
+            flagA.gameObject.SetActive(true);
+            flagB.gameObject.SetActive(true);
             id = room.Id;
             maxSpectators = room.MaxSpectators;
             gameStatus = room.GetVariable(SfsVars.gamestatus).GetIntValue();
@@ -164,6 +166,7 @@ public class RoomCell : MonoBehaviour
             {
                 button.gameObject.SetActive(true);
                 button.interactable = true;
+                button.GetComponent<CanvasGroup>().alpha = 1f;
 
                 btn_close.SetActive(playerA_fb_id.ToString() == fbid);
                 btn_join.SetActive(playerA_fb_id.ToString() != fbid);
@@ -248,6 +251,8 @@ public class RoomCell : MonoBehaviour
             this.active = true;
             this.isClosed = false;
             cell.GetComponent<CanvasGroup>().alpha = 1f;
+            flagA.gameObject.SetActive(true);
+            flagB.gameObject.SetActive(true);
             id = dataObj.GetInt("id");
             maxSpectators = dataObj.GetInt("msp");
             gameStatus = dataObj.GetInt("gs");
@@ -344,6 +349,8 @@ public class RoomCell : MonoBehaviour
             this.active = true;
             this.isClosed = false;
             cell.GetComponent<CanvasGroup>().alpha = 1f;
+            flagA.gameObject.SetActive(true);
+            flagB.gameObject.SetActive(true);
             id = room.Id;
             maxSpectators = room.MaxSpectators;
             gameStatus = room.GetVariable(SfsVars.gamestatus).GetIntValue();
@@ -450,6 +457,8 @@ public class RoomCell : MonoBehaviour
             this.active = true;
             this.isClosed = false;
             cell.GetComponent<CanvasGroup>().alpha = 1f;
+            flagA.gameObject.SetActive(true);
+            flagB.gameObject.SetActive(true);
             id = dataObj.GetInt("id");
             maxSpectators = dataObj.GetInt("msp");
             gameStatus = dataObj.GetInt("gs");
@@ -595,9 +604,9 @@ public class RoomCell : MonoBehaviour
             {
                 cell.GetComponent<CanvasGroup>().alpha = 0.3f;
             }
-            // The button is hidden through alpha only and stays active, so it may still take
-            // clicks on a disabled cell.
+            // The button is hidden and deactivated, so a disabled cell takes no clicks.
             button.GetComponent<CanvasGroup>().alpha = 0f;
+            button.gameObject.SetActive(false);
             lbl_playerA.text = string.Empty;
             flagA.gameObject.SetActive(false);
             flagB.gameObject.SetActive(false);

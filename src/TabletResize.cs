@@ -18,7 +18,7 @@ public class TabletResize : MonoBehaviour {
 	public bool ali;
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
 
 		originalWidth = GetComponent<RectTransform>().rect.width * Screen.width / 1920;
 		originalHeight = GetComponent<RectTransform>().rect.height * Screen.height / 1080;
@@ -28,7 +28,7 @@ public class TabletResize : MonoBehaviour {
 		originalWidth = GetComponent<RectTransform>().rect.width;
 		originalHeight = GetComponent<RectTransform>().rect.height;
 
-		// Offsets are captured once at Start, so refresh always works from these base values and
+		// Offsets are captured once at Awake, so refresh always works from these base values and
 		// repeated calls do not add up.
 		originalLeft = GetComponent<RectTransform>().offsetMin.x;
 		originalRight = GetComponent<RectTransform>().offsetMax.x;

@@ -63,7 +63,7 @@ public class Tutorials : MonoBehaviour {
         transform.localPosition = new Vector3(0, 0, 0);
     }
 
-    void OnEnabled() {
+    void OnEnable() {
         transform.localPosition = new Vector3(0, 0, 0);
     }
 

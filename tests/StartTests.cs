@@ -1,6 +1,8 @@
 using System.Linq;
 using Facebook.Unity;
 using Sfs2X;
+using Sfs2X.Entities;
+using Sfs2X.Entities.Variables;
 using Sfs2X.Requests;
 using Sfs2X.Util;
 using UnityEngine;
@@ -113,6 +115,23 @@ public class StartTests
         Popup<Popup_NewBlack>().btn_close.onClick.Invoke();
         Run(0.5f);
         Assert.Equal(LoginPopup.gameObject, TopPopup);
+    }
+
+    // The server asks me back to my unfinished game before the lobby shows: the start rejoins it and the startup popups
+    // run on without an exception.
+    [Fact]
+    public void UnfinishedGameAtTheStartIsRejoined()
+    {
+        Boot();
+        Until(() => Vars.Instance.username != null);
+        User rakip = SmartFox.AddUser("Rakip");
+        Room g = SmartFox.AddRoom("t_Rakip_1200", Constants.GROUP_PREFIX + "Acemi", true, 2, new SFSRoomVariable("gp", 3), new SFSRoomVariable("b", 100),
+            new SFSRoomVariable("bl", 400), new SFSRoomVariable("o", "Rakip"), new SFSRoomVariable("gs", 0));
+        SmartFox.JoinUser(rakip, g);
+        Server("jg", Obj(("t", g.Name)));
+        string log = Log(() => { EnterLobby(3); Until(() => BoardScreenManager.Instance.showComplete); });
+        Assert.Same(g, Vars.Instance.room);
+        Assert.DoesNotContain("NullReferenceException", log);
     }
 
     [Fact]
