@@ -48,12 +48,12 @@ public class RulesTests
         Assert.Equal(("Beginner", "games_Beginner", "MAIN", 0, 0), (g.roomName, g.subscribedGroup, g.groupTitle, g.betLimits.min, g.betLimits.max));
     }
 
-    // Just past the edge: half the screen height (1920 / 2) plus half the object's size. Left and right use the height too.
+    // Just past the edge: half the screen height (1920 / 2), or for left and right half its width (1080 / 2), plus half the object's size.
     [Theory]
     [InlineData("bottom", 0, -1010)]
     [InlineData("top", 0, 1010)]
-    [InlineData("left", -1060, 0)]
-    [InlineData("right", 1060, 0)]
+    [InlineData("left", -640, 0)]
+    [InlineData("right", 640, 0)]
     public void OutOfTheScreen(string edge, float x, float y)
     {
         GameObject g = new GameObject();
