@@ -110,6 +110,8 @@ public class DiceAnimations : MonoBehaviour {
 	/// so only die B's arrival calls OnAnimationEnd.
 	/// </summary>
 	public void playAnimation(){				
+		swapped = false;
+		animationPlayed = false;
 		diceA.gameObject.SetActive (true);
 		diceB.gameObject.SetActive (true);	
 			
@@ -149,11 +151,11 @@ public class DiceAnimations : MonoBehaviour {
 	}
 	public bool swapped=false;
 	/// <summary>
-	/// Moves the dice according to the current flag, then flips it. A true flag sends A to B's end
-	/// marker and B to A's.
+	/// Moves the dice according to the current flag, then flips it. A false flag sends A to B's end
+	/// marker and B to A's. playAnimation clears the flag for each roll.
 	/// </summary>
 	public void swapDices(){		
-		if (swapped) {
+		if (!swapped) {
 			diceA.gameObject.rectTransform().DOAnchorPos(findPosition("end","b").anchoredPosition, 0.3f, false).SetEase (Ease.OutSine);
 			diceB.gameObject.rectTransform().DOAnchorPos(findPosition("end","a").anchoredPosition, 0.3f, false).SetEase (Ease.OutSine);
 
@@ -192,7 +194,7 @@ public class DiceAnimations : MonoBehaviour {
 	}
 	public void playLeft(int z1,int z2){
 		
-		this.callback = callback;
+		callback = null;
 
 		dice1Value = z1;
 		dice2Value = z2;
@@ -235,7 +237,7 @@ public class DiceAnimations : MonoBehaviour {
 	}
 	/// <summary>
 	/// reclickEnable is restored on every call. The rest runs only while animationPlayed is false,
-	/// and this class only ever sets it to true.
+	/// which playAnimation resets for each roll.
 	/// </summary>
 	public void OnAnimationEnd(){
 		Vars.Instance.reclickEnable = true;
@@ -256,6 +258,12 @@ public class DiceAnimations : MonoBehaviour {
 			Invoke ("firstDicesPlayed", 0.5f);
 		} else {
 			Invoke ("callCallback", 0.3f);
+		}
+	}
+
+	void callCallback(){
+		if (callback != null) {
+			callback ();
 		}
 	}
 
@@ -283,8 +291,10 @@ public class DiceAnimations : MonoBehaviour {
 		btn_swap.gameObject.SetActive (false);
 		if (i == dice1Value) {
 			diceA.setAsPlayed (true);
+			dice1Played = true;
 		} else {
 			diceB.setAsPlayed (true);
+			dice2Played = true;
 		}
 	}
 	/// <summary>
@@ -294,8 +304,10 @@ public class DiceAnimations : MonoBehaviour {
 	public void setDiceNotPlayed(int i){		
 		if (i == dice1Value) {			
 			diceA.setAsPlayed (false); 
+			dice1Played = false;
 		} else {
 			diceB.setAsPlayed (false); 
+			dice2Played = false;
 		}
 	}
 }

@@ -93,9 +93,18 @@ public class Movements	{
 			}
 		}
 		
-		if (bestmove.isSolitude() && arrhamleler.Count == 0)
+		// When no move uses both dice, only the moves that use bestmove's (the larger) die are kept.
+		if (bestmove.isSolitude() && min_hamle == 1)
 		{
-			arrhamleler.Add(bestmove);
+			int dice_best = calcDice(bestmove.getFrom(0), bestmove.getTo(0));
+			for (i = arrhamleler.Count - 1; i >= 0; i--)
+			{
+				arr = arrhamleler[i].ToString().Trim().Split("/"[0]);
+				if (calcDice(int.Parse(arr[0]), int.Parse(arr[1])) != dice_best)
+				{
+					arrhamleler.RemoveAt(i);
+				}
+			}
 		}
 		
 		for (i = 0; i < arrhamleler.Count; i++)

@@ -237,6 +237,7 @@ public class Pul : MonoBehaviour,IDragHandler, IBeginDragHandler, IEndDragHandle
         PulManager.Instance.isDragging = false;
         if (!canInteract())
         {
+            disableClick = false;
             PulManager.Instance.reArrangeSlotPuls(PulManager.Instance.getSlot(startSlotNo), true);
             return;
         }

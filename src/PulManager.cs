@@ -319,6 +319,7 @@ public class PulManager : MonoBehaviour
                     pul.slotNo = pul.startSlotNo;
                 }
             }
+            pulsOfSlot = pulsOfSlot.Where(x => x.slotNo == slot.slotNo).ToList();
         }
 
         if (slot.slotNo==0)
@@ -448,7 +449,7 @@ public class PulManager : MonoBehaviour
         {
             return;
         }
-        if (slot.count==0)
+        if (slot.count==1)
 		{
 			slot.color="none";
 		}
@@ -515,6 +516,7 @@ public class PulManager : MonoBehaviour
 		    pul.order = to.count;
 
 		    reArrangeAllSlots(animated);
+		    movingPul = null;
 
 		    if (animated)
 		    {

@@ -108,6 +108,48 @@ public class BoardTests
         Assert.False(Vars.Instance.myTurn);
     }
 
+    // He changes his board while I hold a checker: it drops where I take it. Lifting a point's lone checker leaves the point no one's.
+    [Fact]
+    public void ACheckerHeldWhileHisBoardChanges()
+    {
+        Game(3, 6);
+        new GameObject().AddComponent<PashaStoreBoardItem>().transform.SetParent(PashaStore.Instance.actualItemPackage.getItemByID(13).transform, false);
+        Pul p = Pick(24);
+        Server("vp", Obj(("c", "u"), ("pid", 13), ("s", "Rakip")));
+        Drop(p, 18);
+        Assert.Equal((18, 1f), (p.slotNo, p.transform.localScale.y));
+        Pick(18);
+        Assert.Equal("none", PulManager.Instance.getSlotColor(18));
+    }
+
+    // Each right roll calls back once, the left roll not; the swap button swaps the dice at its first press after each roll; a die marked played reads played.
+    [Fact]
+    public void TheDiceOfTheOlderAnimator()
+    {
+        Boot();
+        DiceAnimations d = new GameObject().AddComponent<DiceAnimations>();
+        foreach (var (side, container) in new[] { ("L", d.positionsLeftContainer), ("R", d.positionsRightContainer) })
+            foreach (string t in new[] { "start_", "turn_", "end_" })
+                Children(container, "", t + side + "_A_1", t + side + "_B_1");
+        foreach (RectTransform r in d.positionsRightContainer.GetComponentsInChildren<RectTransform>())
+            r.anchoredPosition = new Vector2(r.name.EndsWith("B_1") ? 100 : 0, 0);
+        Run(0.1f);
+        int calls = 0;
+        for (int i = 0; i < 2; i++)
+        {
+            d.playRight(2, 4, () => calls++);
+            Run(2);
+            d.btn_swap.onClick.Invoke();
+            Run(1);
+            Assert.Equal(100f, d.diceA.gameObject.rectTransform().anchoredPosition.x);
+        }
+        d.setDicePlayed(4);
+        Assert.Equal((false, true), (d.dicePlayed(2), d.dicePlayed(4)));
+        d.playLeft(2, 4);
+        Run(2);
+        Assert.Equal(2, calls);
+    }
+
     [Fact]
     public void TheOpponentsMove()
     {

@@ -31,6 +31,8 @@ public class CoreRulesTests
     [InlineData("10:1 24:1", 1, 2, "15/14 14/12|15/13 13/12")]
     // Only the longest moves are kept: 24/22 alone runs into the blocks.
     [InlineData("1:1 10:1 4:-2 6:-2", 3, 2, "24/22 15/12|15/12 12/10|15/13 13/10")]
+    // When only one die can be played, either alone, it is the larger.
+    [InlineData("1:1 9:-2", 3, 5, "24/19")]
     // Doubles give four legs, fewer when the way is blocked.
     [InlineData("1:1", 2, 2, "24/22 22/20 20/18 18/16")]
     [InlineData("1:1 7:-2", 2, 2, "24/22 22/20")]
