@@ -1,6 +1,6 @@
 using UnityEngine;
-using SmartFox2X.Entities.Variables;
-using SmartFox2X.Entities.Data;
+using Sfs2X.Entities.Variables;
+using Sfs2X.Entities.Data;
 using UnityEngine.UI;
 
 /// <summary>

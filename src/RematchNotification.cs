@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using SmartFox2X.Entities.Data;
+using Sfs2X.Entities.Data;
 using UnityEngine.UI;
 
 /// <summary>

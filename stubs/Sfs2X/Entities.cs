@@ -87,6 +87,4 @@ namespace Sfs2X.Entities.Managers
 
 // Named only in using lines. A namespace reaches another assembly only through a type in it, hence the empty markers.
 namespace Sfs2X.Entities.Invitation { internal class Marker { } }
-namespace SmartFox2X.Entities.Data { internal class Marker { } }
-namespace SmartFox2X.Entities.Variables { internal class Marker { } }
 namespace SandboxNetwork { internal class Marker { } }
