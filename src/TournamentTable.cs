@@ -238,15 +238,15 @@ public class TournamentTable : MonoBehaviour {
 		return ret;
 	}
 
-	public void setScore(int i, int i2){
-		_scoreA = i;
-		_scoreB = i2;
+	public void setScore(int scoreA, int scoreB){
+		_scoreA = scoreA;
+		_scoreB = scoreB;
 	}
-	public void setPlayer(string namea, string nameb, string flagnameA, string flagnameB, int i, int i2){
+	public void setPlayer(string namea, string nameb, string flagnameA, string flagnameB, int scoreA, int scoreB){
 		_playera = namea;
 		_playerb = nameb;
-		_scoreA = i;
-		_scoreB = i2;
+		_scoreA = scoreA;
+		_scoreB = scoreB;
 		_flagnameA = flagnameA;
 		_flagnameB = flagnameB;
 		pictureA.sprite = Utils.loadSprite("noPicture");

@@ -82,15 +82,15 @@ public class Tournament_Match : MonoBehaviour {
         return details;
     }
 
-    public void setScore(int i, int i2) {
-        lbl_scoreA.text = i.ToString();
-        lbl_scoreB.text = i2.ToString();
-        _scoreA = i;
-        _scoreB = i2;
+    public void setScore(int scoreA, int scoreB) {
+        lbl_scoreA.text = scoreA.ToString();
+        lbl_scoreB.text = scoreB.ToString();
+        _scoreA = scoreA;
+        _scoreB = scoreB;
         updateColors();
     }
 
-    public void setPlayer(string namea, string nameb, string flagnameA, string flagnameB, int i, int i2) {
+    public void setPlayer(string namea, string nameb, string flagnameA, string flagnameB, int scoreA, int scoreB) {
         _playera = namea;
         _playerb = nameb;
         lbl_playerA.text = namea;
@@ -98,15 +98,15 @@ public class Tournament_Match : MonoBehaviour {
         // Names shorter than two characters or null show "-", but the raw value is still stored.
         if (namea == null || namea.Length < 2) { lbl_playerA.text = "-"; }
         if (nameb == null || nameb.Length < 2) { lbl_playerB.text = "-"; }
-        lbl_scoreA.text = i.ToString();
-        lbl_scoreB.text = i2.ToString();
+        lbl_scoreA.text = scoreA.ToString();
+        lbl_scoreB.text = scoreB.ToString();
         // A 0-0 score shows "-" on both sides as not yet played.
-        if (i == 0 && i2 == 0) {
+        if (scoreA == 0 && scoreB == 0) {
             lbl_scoreA.text = "-";
             lbl_scoreB.text = "-";
         }
-        _scoreA = i;
-        _scoreB = i2;
+        _scoreA = scoreA;
+        _scoreB = scoreB;
         _flagnameA = flagnameA;
         _flagnameB = flagnameB;
         if (flagnameA != null) {
