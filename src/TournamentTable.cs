@@ -134,13 +134,11 @@ public class TournamentTable : MonoBehaviour {
 	/// Ties go to player B, because a win needs a strictly higher A score.
 	/// </summary>
 	public string getWinner(){
-		string str = _scoreA > _scoreB ? _playera : _playerb;
-		return str;
+		return _scoreA > _scoreB ? _playera : _playerb;
 	}
 
 	public string getwinnerFlag (){
-		string str = _scoreA > _scoreB ? _flagnameA : _flagnameB;
-		return str;
+		return _scoreA > _scoreB ? _flagnameA : _flagnameB;
 	}
 	public void setAsLastMatch(){
 		lastMatch = true;
@@ -206,8 +204,7 @@ public class TournamentTable : MonoBehaviour {
 
 
 	public string getWinnerUsername(){
-		string str = _scoreA > _scoreB ? _usernamea : _usernameb;
-		return str;
+		return _scoreA > _scoreB ? _usernamea : _usernameb;
 	}
 
 
@@ -215,7 +212,7 @@ public class TournamentTable : MonoBehaviour {
 	/// The order must match the setup's arr_tables rows: names, usernames, then flags.
 	/// </summary>
 	public List<string> getTableDetails(){
-		List<string> ret = new List<string>{
+		return new List<string>{
 			_playera,
 			_playerb,
 			_usernamea,
@@ -223,11 +220,10 @@ public class TournamentTable : MonoBehaviour {
 			_flagnameA,
 			_flagnameB
 		};
-		return ret;
 	}
 
 	public string[] getTableDetailsArray(){
-		string[] ret = new string[]{
+		return new string[]{
 			_playera,
 			_playerb,
 			_usernamea,
@@ -235,7 +231,6 @@ public class TournamentTable : MonoBehaviour {
 			_flagnameA,
 			_flagnameB
 		};
-		return ret;
 	}
 
 	public void setScore(int scoreA, int scoreB){

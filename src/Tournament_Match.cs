@@ -40,8 +40,7 @@ public class Tournament_Match : MonoBehaviour {
     /// A tie falls through to player B, because only a strictly higher A score picks A.
     /// </summary>
     public string getWinner() {
-        string winner = _scoreA > _scoreB ? _playera : _playerb;
-        return winner;
+        return _scoreA > _scoreB ? _playera : _playerb;
     }
 
     public void setAsLastMatch() {
@@ -64,8 +63,7 @@ public class Tournament_Match : MonoBehaviour {
     }
 
     public string getWinnerUsername() {
-        string winner = _scoreA > _scoreB ? _usernamea : _usernameb;
-        return winner;
+        return _scoreA > _scoreB ? _usernamea : _usernameb;
     }
 
     /// <summary>
