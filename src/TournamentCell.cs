@@ -237,9 +237,9 @@ public class TournamentCell : MonoBehaviour
     /// Zero-pads to two digits for the countdown clock: 7 becomes "07", 12 stays "12". Negative
     /// single digits such as -5 have length 2 and pass through.
     /// </summary>
-    public string pad(int it)
+    public string pad(int number)
     {
-        var str = it.ToString();
+        var str = number.ToString();
         if (str.Length == 1) str = "0" + str;
         return str;
     }
@@ -300,16 +300,16 @@ public class TournamentCell : MonoBehaviour
         // table. Example: 90061 seconds gives 1 day and "1:01:01".
         var time = TimeSpan.FromSeconds(Vars.Instance.tournamentSeconds[roomId]);
        
-            string s2 = LocalizedString.getText(Lang.Texts.startdate) + ": ";
+            string startText = LocalizedString.getText(Lang.Texts.startdate) + ": ";
             if (time.Days > 0)
             {
                 // "{s}" in the localized day text becomes "s" only for more than one day.
-                s2 += time.Days + " " + LocalizedString.getText(Lang.Texts.day).Replace("{s}", time.Days > 1 ? "s" : string.Empty) + " ";
+                startText += time.Days + " " + LocalizedString.getText(Lang.Texts.day).Replace("{s}", time.Days > 1 ? "s" : string.Empty) + " ";
             }
             // Hours are not padded, unlike minutes and seconds.
-            s2 += time.Hours + ":" + pad(time.Minutes) + ":" + pad(time.Seconds);
+            startText += time.Hours + ":" + pad(time.Minutes) + ":" + pad(time.Seconds);
         
-        lbl_name_div2.text = s2;
+        lbl_name_div2.text = startText;
         lbl_name_div2_container.SetActive(true);
         if (canRegister == true)
         {

@@ -25,8 +25,8 @@ public class TournamentWinner : MonoBehaviour {
         }
     }
 
-    public void setPrize(double par) {
-        lbl_prize.text = LocalizedString.getText(Lang.Texts.tournament_prize) + ": " + Utils.numberFormat((int)par);
+    public void setPrize(double prize) {
+        lbl_prize.text = LocalizedString.getText(Lang.Texts.tournament_prize) + ": " + Utils.numberFormat((int)prize);
     }
 
     public void showWinner(string winnerName, string winnerUsername, bool showPopup) {
