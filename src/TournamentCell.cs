@@ -267,7 +267,7 @@ public class TournamentCell : MonoBehaviour
         if (b)
         {
             totalSeconds = Vars.Instance.tournamentSeconds[roomId];
-            var timer = GameManager.Instance.timer.addTimer(roomId.ToString(), onTick, gameObject, false, true);
+            GameManager.Instance.timer.addTimer(roomId.ToString(), onTick, gameObject, false, true);
             // Called once immediately so the label shows before the first tick.
             addStartTime();
 
