@@ -616,22 +616,22 @@ public class MainScreenManager : MonoBehaviour
     /// "0" and "1" raise the count to 90, which stops the prompt; "1" also opens the store after 1
     /// s. "2" resets the count so the prompt comes back later.
     /// </summary>
-    public void rateDialogClicked(string i)
+    public void rateDialogClicked(string click)
     {
-        if (i == "0")
+        if (click == "0")
         {
             Vars.Instance.openAppCount = 90;
             Utils.saveOpenAppCount();
         }
 
-        if (i == "1")
+        if (click == "1")
         {
             Vars.Instance.openAppCount = 90;
             Utils.saveOpenAppCount();
             Invoke("goToMarket", 1f);
         }
 
-        if (i == "2")
+        if (click == "2")
         {
             Vars.Instance.openAppCount = 0;
             Utils.saveOpenAppCount();
@@ -789,12 +789,12 @@ public class MainScreenManager : MonoBehaviour
             {
                 int number = int.Parse(msg.Split('_')[1]);
                 LocalizedTextSwitcher[] phs = PashaStore.Instance.actualItemPackage.getPharses();
-                foreach (LocalizedTextSwitcher s0 in phs)
+                foreach (LocalizedTextSwitcher phrase in phs)
                 {
-                    int n = int.Parse(s0.name.Split('_')[1]);
+                    int n = int.Parse(phrase.name.Split('_')[1]);
                     if (n == number)
                     {
-                        s = s0.txt;
+                        s = phrase.txt;
                         break;
                     }
                 }
@@ -807,7 +807,7 @@ public class MainScreenManager : MonoBehaviour
 
         return s;
     }
-    public void pushNotificationReceived(string str, string str2, string lobby)
+    public void pushNotificationReceived(string title, string message, string lobby)
     {
 
         if (lobby != null && lobby.StartsWith("t_"))
@@ -816,7 +816,7 @@ public class MainScreenManager : MonoBehaviour
         }
         else
         {
-            this.notification.show(str, str2, "right");
+            this.notification.show(title, message, "right");
         }
         
     }
@@ -980,14 +980,14 @@ public class MainScreenManager : MonoBehaviour
     public void collectBonusSuccessful(int bonus, int seconds, int count)
     {
         Debug.Log("Collect Bonus Successful: " + bonus + " - " + seconds + " - " + count);
-        int bonusX = bonus;
+        int particleCount = bonus;
         if (bonus > 1000)
         {
-            bonusX = bonus / 1000;
+            particleCount = bonus / 1000;
         }
         else
         {
-            bonusX = bonus / 100;
+            particleCount = bonus / 100;
         }
 
         Vars.Instance.collectBonusSeconds = seconds;
@@ -1004,7 +1004,7 @@ public class MainScreenManager : MonoBehaviour
         }
 
         this.collectNowRunning = true;
-        CollectCoinsParticles.run(bonusX, collectAnimationCompleted);
+        CollectCoinsParticles.run(particleCount, collectAnimationCompleted);
 
         btn_collectNow.startTimer(TimeSpan.FromSeconds(seconds));
         setCollectBonusSlots();
@@ -1351,9 +1351,9 @@ public class MainScreenManager : MonoBehaviour
 
     private void getDefaultRoomList()
     {
-        Room[] df = GameManager.Instance.sfs.RoomManager.GetRoomListFromGroup("default").ToArray();
-        Array.Sort(df, new RoomOrderSorter());
-        Vars.Instance.defaultRooms = df;
+        Room[] rooms = GameManager.Instance.sfs.RoomManager.GetRoomListFromGroup("default").ToArray();
+        Array.Sort(rooms, new RoomOrderSorter());
+        Vars.Instance.defaultRooms = rooms;
         if (!Vars.Instance.loggedIn)
         {
             this.createRoomButtons();
@@ -2177,7 +2177,7 @@ public class MainScreenManager : MonoBehaviour
     public void regTournament(Room room)
     {
         this.clickedTournamentRoom = room;
-        int ticket = (int)this.clickedTournamentRoom.GetVariable("e").GetDoubleValue();
+        int entryFee = (int)this.clickedTournamentRoom.GetVariable("e").GetDoubleValue();
         int vip = this.clickedTournamentRoom.GetVariable("v").GetIntValue();
         double ep = this.clickedTournamentRoom.GetVariable("ep").GetDoubleValue();
         int pi = 0;
@@ -2185,7 +2185,7 @@ public class MainScreenManager : MonoBehaviour
         {
             pi = this.clickedTournamentRoom.GetVariable("pi").GetIntValue();
         }
-        if (ticket > Utils.getMyCoin())
+        if (entryFee > Utils.getMyCoin())
         {
             PopupManager.popup_message(LocalizedString.getText(Lang.Texts.youDontHaveCoins), gameObject);
             return;
@@ -2483,18 +2483,18 @@ public class MainScreenManager : MonoBehaviour
     /// </summary>
     public void onRoomRemoved(BaseEvent evt)
     {
-        Room roomrfs = (Room)evt.Params["room"];
-        int gs = 0;
-        if (roomrfs.ContainsVariable(SfsVars.gamestatus))
+        Room room = (Room)evt.Params["room"];
+        int gameStatus = 0;
+        if (room.ContainsVariable(SfsVars.gamestatus))
         {
-            gs = roomrfs.GetVariable(SfsVars.gamestatus).GetIntValue();
+            gameStatus = room.GetVariable(SfsVars.gamestatus).GetIntValue();
         }
         foreach (RoomCell rc in roomCells)
         {
-            if (rc.getId() == roomrfs.Id)
+            if (rc.getId() == room.Id)
             {
                 roomOrder++;
-                rc.disable(roomOrder, gs);
+                rc.disable(roomOrder, gameStatus);
                 break;
             }
         }
@@ -3435,9 +3435,9 @@ public class MainScreenManager : MonoBehaviour
     /// characters, and the check runs before each add, so it can go slightly over. Corrupt stored
     /// invites are deleted.
     /// </summary>
-    private void CallAppRequestAsFriendSelector(bool b)
+    private void CallAppRequestAsFriendSelector(bool showPopup)
     {
-        Vars.Instance.checkFriendsShowPopup = b;
+        Vars.Instance.checkFriendsShowPopup = showPopup;
         if (Utils.isGuest())
         {
             popupClosed(String.Empty);
@@ -3448,10 +3448,10 @@ public class MainScreenManager : MonoBehaviour
         JSONArray invites = new JSONArray();
         try
         {
-            string invitess = PlayerPrefs.GetString("invites");
-            if (invitess != null && invitess != String.Empty)
+            string savedInvites = PlayerPrefs.GetString("invites");
+            if (savedInvites != null && savedInvites != String.Empty)
             {
-                invites = JSON.Parse(invitess).AsArray;
+                invites = JSON.Parse(savedInvites).AsArray;
                 JSONArray friendlist = new JSONArray();
                 for (int i = 0; i < invites.Count; i++)
                 {
@@ -3490,10 +3490,10 @@ public class MainScreenManager : MonoBehaviour
             Vars.Instance.totalInvitableFriends = FaceBookData["data"].Count;
             Dictionary<string, string> query = new Dictionary<string, string>();
             JSONArray invites = new JSONArray();
-            string invitess = PlayerPrefs.GetString("invites");
-            if (invitess != null && invitess != String.Empty)
+            string savedInvites = PlayerPrefs.GetString("invites");
+            if (savedInvites != null && savedInvites != String.Empty)
             {
-                invites = JSON.Parse(invitess).AsArray;
+                invites = JSON.Parse(savedInvites).AsArray;
                 JSONArray friendlist = new JSONArray();
                 for (int i = 0; i < invites.Count; i++)
                 {
@@ -3901,10 +3901,10 @@ public class MainScreenManager : MonoBehaviour
     /// </summary>
     private void clearTournamentCells()
     {
-        bool b = true;
-        while (b)
+        bool inactiveFound = true;
+        while (inactiveFound)
         {
-            b = false;
+            inactiveFound = false;
 
             for (int i = 0; i < this.tournamentRoomCells.Count; i++)
             {
@@ -3913,7 +3913,7 @@ public class MainScreenManager : MonoBehaviour
                     TournamentCell cell = this.tournamentRoomCells[i];
                     if (!cell.isActive())
                     {
-                        b = true;
+                        inactiveFound = true;
                     }
                 }
                 catch (Exception e)
@@ -3951,10 +3951,10 @@ public class MainScreenManager : MonoBehaviour
         }
         // Same fixed-point loop as clearTournamentCells, but it shows cells instead of removing
         // them. It ends only when show() makes isActive() true for every cell.
-        bool b = true;
-        while (b)
+        bool inactiveFound = true;
+        while (inactiveFound)
         {
-            b = false;
+            inactiveFound = false;
 
             for (int i = 0; i < this.tournamentRoomCells.Count; i++)
             {
@@ -3963,7 +3963,7 @@ public class MainScreenManager : MonoBehaviour
                     TournamentCell cell = this.tournamentRoomCells[i];
                     if (!cell.isActive())
                     {
-                        b = true;
+                        inactiveFound = true;
                     }
                 }
                 catch (Exception e)
@@ -4147,10 +4147,10 @@ public class MainScreenManager : MonoBehaviour
     /// Needs at least 1 coin and the bet limit. Private tables send a join request and wait for
     /// approval, and only one pending request is allowed.
     /// </summary>
-    public void joinGame(int gameid, int betlim, bool privateg)
+    public void joinGame(int gameid, int betLimit, bool isPrivate)
     {
         double myCoins = Utils.getMyCoin();
-        if (myCoins < 1 || myCoins < betlim)
+        if (myCoins < 1 || myCoins < betLimit)
         {
             PopupManager.popup_notEnoughCoins(LocalizedString.getText(Lang.Texts.youDontHaveCoins), buyNowClicked, null, gameObject);
             return;
@@ -4164,7 +4164,7 @@ public class MainScreenManager : MonoBehaviour
         {
             exitGameRoom();
         }
-        if (privateg)
+        if (isPrivate)
         {
             if (Vars.Instance.joinrequest_gameid > 0)
             {
@@ -4258,7 +4258,7 @@ public class MainScreenManager : MonoBehaviour
         Chartboost.showRewardedVideo(CBLocation.Default);
     }
 
-    private void rewardedVideoCompleted(CBLocation arg1, int arg2)
+    private void rewardedVideoCompleted(CBLocation location, int reward)
     {
         checkChartboost();
     }
@@ -4308,10 +4308,10 @@ public class MainScreenManager : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.S))
         {
-            int anFeature = Utils.GetPlatformCode();
+            int platformCode = Utils.GetPlatformCode();
             SFSObject data = new SFSObject();
             data.PutUtfString("v", Utils.getVersion());
-            data.PutInt("o", anFeature);
+            data.PutInt("o", platformCode);
             Utils.sendExtRequest("setUserVar", data);
         }
 
@@ -4453,19 +4453,19 @@ public class MainScreenManager : MonoBehaviour
     /// A container is shown again only if it sits within ±10 of its centred anchor, so off-screen
     /// panels stay hidden.
     /// </summary>
-    public void showMainScreenElements(bool b)
+    public void showMainScreenElements(bool visible)
     {
-        topBar.SetActive(b);
-        bottomBar.SetActive(b);
-        if (b)
+        topBar.SetActive(visible);
+        bottomBar.SetActive(visible);
+        if (visible)
         {
             roomListContainer.SetActive(roomListContainer.rectTransform().anchoredPosition.y < 10 && roomListContainer.rectTransform().anchoredPosition.y > -10);
             this.roomButtonsContainer.gameObject.SetActive(this.roomButtonsContainer.gameObject.rectTransform().anchoredPosition.x < 10 && this.roomButtonsContainer.gameObject.rectTransform().anchoredPosition.x > -10);
         }
         else
         {
-            roomListContainer.SetActive(b);
-            this.roomButtonsContainer.gameObject.SetActive(b);
+            roomListContainer.SetActive(visible);
+            this.roomButtonsContainer.gameObject.SetActive(visible);
         }
     }
     /// <summary>
