@@ -8,16 +8,13 @@ public class NewGameParams {
 	public bool isPrivate;
 	public bool noSpectator;
 
-    /// <summary>
-    /// The spec argument is stored as noSpectator, so true means spectators are barred.
-    /// </summary>
-    public NewGameParams(int bet, int betlimit, int matchLength, bool prv, bool spec)
+    public NewGameParams(int bet, int betLimit, int matchLength, bool isPrivate, bool noSpectator)
     {
             this.bet = bet;
-            this.betLimit = betlimit;
+            this.betLimit = betLimit;
             this.matchLength = matchLength;
-            this.isPrivate = prv;
-            this.noSpectator = spec;
+            this.isPrivate = isPrivate;
+            this.noSpectator = noSpectator;
     }
 
 

@@ -47,8 +47,8 @@ public class Popup_JoinRequest : MonoBehaviour {
     /// When true, the popup is an overlay, so closing it pops the last popup. Otherwise it closes
     /// its parent Popup_NewBlack.
     /// </summary>
-    public void init(bool b) {
-        this.overlay = b;
+    public void init(bool overlay) {
+        this.overlay = overlay;
     }
 
     /// <summary>

@@ -65,14 +65,14 @@ public class Popup_NewGame : MonoBehaviour {
 		GetComponent<Popup>().show();
 	}
 
-	public void addListener(System.Action<Popup_NewGame> par) {
+	public void addListener(System.Action<Popup_NewGame> onCreate) {
 		btn_createNewGame.onClick.RemoveAllListeners();
 		// The bet is clamped before the callback reads the values from this popup. Any earlier
 		// listener is removed, so only one handler remains.
 		btn_createNewGame.onClick.AddListener(delegate {
 			checkBetLimit();
             
-			par(this);
+			onCreate(this);
 		});
 	}
 
@@ -158,17 +158,17 @@ public class Popup_NewGame : MonoBehaviour {
 	/// Empty text counts as 0. Non-numeric text makes int.Parse throw.
 	/// </summary>
 	public int bet() {
-		int f = 0;
+		int value = 0;
 		if (inp_bet.text!=null && (inp_bet.text!=string.Empty))
-			f = int.Parse(inp_bet.text);
-		return f;
+			value = int.Parse(inp_bet.text);
+		return value;
 	}
 	
 	public int betLimit() {
-		int f = 0;
+		int value = 0;
 		if (inp_betlimit.text!=null && (inp_betlimit.text!=string.Empty))
-			f = int.Parse(inp_betlimit.text);
-		return f;
+			value = int.Parse(inp_betlimit.text);
+		return value;
 	}
 	
 	/// <summary>

@@ -7,7 +7,7 @@ public class RoomButton : MonoBehaviour
 {
     public UnityEngine.UI.Button button;
 	public string roomName;
-	private string Title;
+	private string titleText;
 	public Image        background_pattern;
     public Image        list_dark;
     public Image        list_light;
@@ -16,11 +16,11 @@ public class RoomButton : MonoBehaviour
 	{
 		get
 		{
-			return BetLimits;
+			return betLimitsText;
 		}
 		set
 		{
-			this.BetLimits = value;
+			this.betLimitsText = value;
             this.refreshBetlimits();
 		}
 	}
@@ -28,15 +28,15 @@ public class RoomButton : MonoBehaviour
 	{
 		get
 		{
-			return Title;
+			return titleText;
 		}
 		set
 		{
-			this.Title = value;
+			this.titleText = value;
 			this.refreshName();
 		}
     }
-	private string BetLimits;   
+	private string betLimitsText;   
     private bool       locked;
     public bool isLocked
     { 
@@ -81,14 +81,14 @@ public class RoomButton : MonoBehaviour
     {
         // Requires a child Text named "RoomName". Without one, FirstOrDefault gives null and the
         // next line throws.
-        Text name = GetComponentsInChildren<Text>().FirstOrDefault(textObject => textObject.name == "RoomName");
-        name.text = this.Title;
+        Text label = GetComponentsInChildren<Text>().FirstOrDefault(textObject => textObject.name == "RoomName");
+        label.text = this.titleText;
 
     }
 	private void refreshBetlimits()
 	{
-		Text name = GetComponentsInChildren<Text>().FirstOrDefault(textObject => textObject.name == "BetLimits");
-		name.text = this.BetLimits;
+		Text label = GetComponentsInChildren<Text>().FirstOrDefault(textObject => textObject.name == "BetLimits");
+		label.text = this.betLimitsText;
 		
 	}
 

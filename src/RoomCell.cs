@@ -542,11 +542,11 @@ public class RoomCell : MonoBehaviour
     /// Marks the table as taken by a second player: the join button is hidden and active is
     /// cleared, so the cell no longer reports itself as open.
     /// </summary>
-    public void setPlayerB(SFSObject dataObj ,int order, string playerB, string PlayerBCountry)
+    public void setPlayerB(SFSObject dataObj ,int order, string playerB, string playerBCountry)
     {
         this.order = order;
         lbl_playerB.text = playerB;
-        flagB.setFlagImage(PlayerBCountry);
+        flagB.setFlagImage(playerBCountry);
         button.gameObject.SetActive(false);
         lbl_playerB.gameObject.SetActive(true);
         flagB.gameObject.SetActive(true);

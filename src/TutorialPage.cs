@@ -18,8 +18,8 @@ public class TutorialPage : MonoBehaviour {
         canvas = GetComponent<CanvasGroup>();
         canvas.alpha = 0f;
         gameObject.SetActive(false);
-        btn_next = GetComponentsInChildren<Button>().FirstOrDefault(textObject => textObject.name == "btn_next");
-        btn_skip = GetComponentsInChildren<Button>().FirstOrDefault(textObject => textObject.name == "btn_skip");
+        btn_next = GetComponentsInChildren<Button>().FirstOrDefault(button => button.name == "btn_next");
+        btn_skip = GetComponentsInChildren<Button>().FirstOrDefault(button => button.name == "btn_skip");
         // Either button may be missing, so a page can have only next, only skip or neither.
         if (btn_next != null) {
             btn_next.onClick.AddListener(nextClicked);

@@ -33,12 +33,12 @@ public class Tutorials : MonoBehaviour {
         }
     }
 
-    public void onNextClicked(System.Action par) {
-        nextClickedAction = par;
+    public void onNextClicked(System.Action action) {
+        nextClickedAction = action;
     }
 
-    public void onComplete(UnityAction par) {
-        completeAction = par;
+    public void onComplete(UnityAction action) {
+        completeAction = action;
     }
 
     /// <summary>
@@ -55,11 +55,11 @@ public class Tutorials : MonoBehaviour {
         gameObject.SetActive(false);
     }
 
-    public void activate(GameObject gameobject, System.Action onFinish) {
+    public void activate(GameObject parent, System.Action onFinish) {
         this.onFinish = onFinish;
         deactivate = false;
         gameObject.SetActive(true);
-        GameManager.Instance.tutorials.transform.SetParent(gameobject.transform);
+        GameManager.Instance.tutorials.transform.SetParent(parent.transform);
         transform.localPosition = new Vector3(0, 0, 0);
     }
 
