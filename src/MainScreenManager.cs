@@ -3242,7 +3242,7 @@ public class MainScreenManager : MonoBehaviour
         string result = "[";
         for (int i = 0; i < Vars.Instance.products.Count; i++)
         {
-            if ((int)Vars.Instance.products[i]["status"].AsInt == 1)
+            if (Vars.Instance.products[i]["status"].AsInt == 1)
             {
                 result += "'" + (string)Vars.Instance.products[i]["grup"] + "_" + (string)Vars.Instance.products[i]["id"] + "_" + (string)Vars.Instance.products[i]["isoffer"] + "',";
                 list2.Add((string)Vars.Instance.products[i]["grup"] + "_" + (string)Vars.Instance.products[i]["id"] + "_" + (string)Vars.Instance.products[i]["isoffer"]);

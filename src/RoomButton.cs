@@ -122,7 +122,7 @@ public class RoomButtonAssetLoader : MonoBehaviour
         {
             prefab = Utils.GetRoomAssets(roomName);
         }
-        RoomButton btn = Instantiate(prefab) as RoomButton;
+        RoomButton btn = Instantiate(prefab);
         btn.transform.SetParent(this.transform, false);
         btn.transform.localScale = new Vector3(1f, 1f, 1f);
         btn.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 0.5f);

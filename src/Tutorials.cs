@@ -177,7 +177,7 @@ public class Tutorials : MonoBehaviour {
     /// children.
     /// </summary>
     public GameObject addObjectToPage(string n, GameObject container) {
-        GameObject gO = (GameObject)Instantiate(container);
+        GameObject gO = Instantiate(container);
         TutorialPage page = pages.FirstOrDefault(textObject => textObject.name == activePart + "_" + n);
         gO.transform.SetParent(page.transform);
         gO.transform.localScale = container.transform.localScale;
