@@ -95,7 +95,6 @@ public class MainScreenManager : MonoBehaviour
     public Text txt_coins;
     public Button btn_store;
     public Image black;
-    private int aaa = 0;
     public bool isTournamentShown = false;
     public Image mileStoneBadge;
     private Feedback feedback;
@@ -518,7 +517,6 @@ public class MainScreenManager : MonoBehaviour
         if (Vars.Instance.storePrices == null)
         {
             SFSObject vpObj = new SFSObject();
-            vpObj = new SFSObject();
             vpObj.PutUtfString("c", "l");
             Utils.sendExtRequest("vp", vpObj);
         }
@@ -1489,8 +1487,7 @@ public class MainScreenManager : MonoBehaviour
     {
         if (Vars.Instance.showTutorials)
         {
-            GameObject canvas = btn_newGame;
-            GameObject newGame = GameManager.Instance.tutorials.addObjectToPage("NewGame", canvas);
+            GameObject newGame = GameManager.Instance.tutorials.addObjectToPage("NewGame", btn_newGame);
 
 
 
@@ -2048,7 +2045,7 @@ public class MainScreenManager : MonoBehaviour
     {
         Room r = (Room)evt.Params["room"];
 
-        this.addTournamentRoomCell((Room)evt.Params["room"]);
+        this.addTournamentRoomCell(r);
 
     }
     public void onTournamentRoomStatusChanged(BaseEvent evt)
@@ -2355,7 +2352,6 @@ public class MainScreenManager : MonoBehaviour
         }
         else
         {
-            Room r = (Room)evt.Params["room"];
             onRoomRemoved(evt);
         }
 
@@ -2679,10 +2675,9 @@ public class MainScreenManager : MonoBehaviour
                 }
             }
 
-            GameObject d1 = this.roomButtonsContainer.gameObject;
 
 
-            GameObject main2 = GameManager.Instance.tutorials.addObjectToPage("MainRoom2", d1);
+            GameObject main2 = GameManager.Instance.tutorials.addObjectToPage("MainRoom2", this.roomButtonsContainer.gameObject);
             RoomButton[] roomButtons2 = main2.GetComponentsInChildren<RoomButton>();
             roomButtons2[0].button.onClick.AddListener(tutorialMainRoomClicked);
 
