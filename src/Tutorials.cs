@@ -33,12 +33,12 @@ public class Tutorials : MonoBehaviour {
         }
     }
 
-    public void onNextClicked(System.Action par) {
-        nextClickedAction = par;
+    public void onNextClicked(System.Action action) {
+        nextClickedAction = action;
     }
 
-    public void onComplete(UnityAction par) {
-        completeAction = par;
+    public void onComplete(UnityAction action) {
+        completeAction = action;
     }
 
     /// <summary>
@@ -55,11 +55,11 @@ public class Tutorials : MonoBehaviour {
         gameObject.SetActive(false);
     }
 
-    public void activate(GameObject gameobject, System.Action onFinish) {
+    public void activate(GameObject parent, System.Action onFinish) {
         this.onFinish = onFinish;
         deactivate = false;
         gameObject.SetActive(true);
-        GameManager.Instance.tutorials.transform.SetParent(gameobject.transform);
+        GameManager.Instance.tutorials.transform.SetParent(parent.transform);
         transform.localPosition = new Vector3(0, 0, 0);
     }
 
@@ -177,7 +177,7 @@ public class Tutorials : MonoBehaviour {
     /// children.
     /// </summary>
     public GameObject addObjectToPage(string n, GameObject container) {
-        GameObject gO = (GameObject)Instantiate(container);
+        GameObject gO = Instantiate(container);
         TutorialPage page = pages.FirstOrDefault(textObject => textObject.name == activePart + "_" + n);
         gO.transform.SetParent(page.transform);
         gO.transform.localScale = container.transform.localScale;
