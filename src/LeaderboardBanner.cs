@@ -22,24 +22,24 @@ public class LeaderboardBanner : MonoBehaviour
         SimpleJSON.JSONNode data = Vars.Instance.leaderboard_weekly;
         // The top three fill the fixed podium slots; ranks four to ten get cells built at runtime.
         for (int i = 0; i < 3; i++) {
-            name_top10[i].text = (string)data[i]["name"];
-            coins_top10[i].text = Utils.numberFormat(double.Parse((string)data[i]["puan"]));
-            string pictureUrl = Utils.profilePictureUrl((string) data[i]["ut"], (string) data[i]["username"], 180);
+            name_top10[i].text = data[i]["name"];
+            coins_top10[i].text = Utils.numberFormat(double.Parse(data[i]["puan"]));
+            string pictureUrl = Utils.profilePictureUrl(data[i]["ut"], data[i]["username"], 180);
             GameManager.Instance.downloadImage(pictureUrl, pic_top10[i], false, false);
-            flags_top10[i].setFlagImage((string)data[i]["country"]);
+            flags_top10[i].setFlagImage(data[i]["country"]);
         }
 
         for (int i = 3; i < 10; i++) {
             GameObject go = Utils.addGameObject("LeaderboardBannerCell", scroller_top10);
             LeaderboardCell lc = go.GetComponent<LeaderboardCell>();
             lc.rank.text = (i + 1).ToString();
-            lc.username.text = (string)data[i]["name"];
-            lc.coins.text = Utils.numberFormat(double.Parse((string)data[i]["puan"]));
+            lc.username.text = data[i]["name"];
+            lc.coins.text = Utils.numberFormat(double.Parse(data[i]["puan"]));
             // Naming the image after its one-based rank, such as pic_top10_4, tells the cell
             // pictures apart in the hierarchy.
             lc.image.name = "pic_top10_" + (i + 1).ToString();
-            lc.flag.setFlagImage((string)data[i]["country"]);
-            string pictureUrl = Utils.profilePictureUrl((string)data[i]["ut"], (string)data[i]["username"], 180);
+            lc.flag.setFlagImage(data[i]["country"]);
+            string pictureUrl = Utils.profilePictureUrl(data[i]["ut"], data[i]["username"], 180);
             GameManager.Instance.downloadImage(pictureUrl, lc.image, false, false);
         }
     }

@@ -203,15 +203,15 @@ public class LeaderboardScreen : MonoBehaviour
         {
             previousMax = i == 0 ? 0 : Vars.Instance.settings.Milestones[i - 1].Key;
 
-            barMax = (float)Vars.Instance.settings.Milestones[i].Key;
+            barMax = Vars.Instance.settings.Milestones[i].Key;
             actualProgress = n - previousMax;
 
             if (i < Vars.Instance.settings.Milestones.Count - 1)
             {
-                nextMilestoneNumber = (float)Vars.Instance.settings.Milestones[i + 1].Key;
+                nextMilestoneNumber = Vars.Instance.settings.Milestones[i + 1].Key;
             } else
             {
-                nextMilestoneNumber = (float)Vars.Instance.settings.Milestones[i].Key;
+                nextMilestoneNumber = Vars.Instance.settings.Milestones[i].Key;
             }
 
             // An exact hit counts that milestone as reached and stops here, so barMax equals n;
@@ -363,7 +363,7 @@ public class LeaderboardScreen : MonoBehaviour
         {
             if(Vars.Instance.leaderboardMyWorldRank <= item.Key)
             {
-                assets.my_Reward.text = Utils.numberFormat((double)item.Value);
+                assets.my_Reward.text = Utils.numberFormat(item.Value);
                 break;
             }
         }
@@ -376,7 +376,7 @@ public class LeaderboardScreen : MonoBehaviour
 
         // Reads user variable "c" as the country code and lowercases it for flag lookup; this
         // throws if the variable is absent.
-        string country = ((Sfs2X.Entities.Variables.Variable)GameManager.Instance.sfs.MySelf.GetVariable("c")).GetStringValue().ToLower();
+        string country = GameManager.Instance.sfs.MySelf.GetVariable("c").GetStringValue().ToLower();
 
         assets.my_flag.setFlagImage(country);
         assets.btn_country_flag.setFlagImage(country);

@@ -644,11 +644,11 @@ public class MyProfileScreen : MonoBehaviour
             lbl_vipdate.text = "-";
         }
         // Fields are read as server-sent strings; coins must parse as an int.
-        lbl_losses.text = (string)Vars.Instance.info_member["loses"];
-        lbl_coins.text = Utils.thousandSeperator(int.Parse((string)Vars.Instance.info_member["coins"]));
+        lbl_losses.text = Vars.Instance.info_member["loses"];
+        lbl_coins.text = Utils.thousandSeperator(int.Parse(Vars.Instance.info_member["coins"]));
         lbl_winsrate.text = (string)Vars.Instance.info_member["wins_rate"] + "%";
-        lbl_totalgames.text = (string)Vars.Instance.info_member["total_games"];
-        lbl_wins.text = (string)Vars.Instance.info_member["wins"];
+        lbl_totalgames.text = Vars.Instance.info_member["total_games"];
+        lbl_wins.text = Vars.Instance.info_member["wins"];
         lbl_rating.text = "" + Vars.Instance.myRating;
     }
 
@@ -658,7 +658,7 @@ public class MyProfileScreen : MonoBehaviour
         inp_firstName.text = Vars.Instance.info_member["first_name"].Value;
         inp_lastName.text = Vars.Instance.info_member["last_name"].Value;
         try {
-            string bday = (string)Vars.Instance.info_member["birthday"].Value;
+            string bday = Vars.Instance.info_member["birthday"].Value;
             System.DateTime bdate = System.DateTime.ParseExact(bday,"yyyy-MM-dd",null);
             inp_birthday.GetComponentInChildren<Text>().text = string.Format("{0:dd/MM/yyyy}", bdate);
         }
@@ -668,7 +668,7 @@ public class MyProfileScreen : MonoBehaviour
         string email = null;
 
         try {
-            gender = (string)Vars.Instance.info_member["gender"].Value;
+            gender = Vars.Instance.info_member["gender"].Value;
             if (gender == "male")
                 chk_male.setSelected(true);
             else if(gender == "female")
@@ -678,7 +678,7 @@ public class MyProfileScreen : MonoBehaviour
 
         try
         {
-            email = (string)Vars.Instance.info_member["email"].Value;
+            email = Vars.Instance.info_member["email"].Value;
             // The server may send the literal text "null" for no email.
             if (email != "null")
                 inp_email.text = email;
@@ -733,7 +733,7 @@ public class MyProfileScreen : MonoBehaviour
         // First pass sums every roll count for the percentages.
         for (int i = 0; i < 21; i++)
         {
-            int score = int.Parse((string)Vars.Instance.info_dicestats["dice" + highdice + lowdice]);
+            int score = int.Parse(Vars.Instance.info_dicestats["dice" + highdice + lowdice]);
             totalScore += score;
 
             if (lowdice > 1)
@@ -751,7 +751,7 @@ public class MyProfileScreen : MonoBehaviour
         {
             string dicename = highdice.ToString() + lowdice.ToString();
 
-            string score = (string)Vars.Instance.info_dicestats["dice" + highdice + lowdice];
+            string score = Vars.Instance.info_dicestats["dice" + highdice + lowdice];
             // A zero total gives NaN, shown as 0; e.g. 30 of 600 rolls gives "%5.00".
             string percent = "%" + ((float)(int.Parse(score) * 100) / (float)totalScore).ToString("F2");
             percent = percent.Replace("NaN", "0");

@@ -122,7 +122,7 @@ public class Popup_InviteFriends : MonoBehaviour
         {
             if (c.isSelected())
             {
-                ids.Add((string)c.getData()["id"]);
+                ids.Add(c.getData()["id"]);
                 var obj = new JSONArray();
                 obj.Add("id", c.getData()["id"].Value);
                 obj.Add("date", DateTime.Now.ToString());

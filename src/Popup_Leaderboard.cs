@@ -67,21 +67,21 @@ public class Popup_Leaderboard : MonoBehaviour {
 
 		// Entries 0 to 2 go into the fixed podium slots for each board.
 		for (int i = 0; i < 3; i++) {
-			name_top10[i].text = (string)lb[i]["name"];
-			name_daily[i].text = (string)tp[i]["name"];
-			name_weekly[i].text = (string)lbw[i]["name"];
+			name_top10[i].text = lb[i]["name"];
+			name_daily[i].text = tp[i]["name"];
+			name_weekly[i].text = lbw[i]["name"];
 
-			coins_top10[i].text = Utils.numberFormat(double.Parse((string)lb[i]["puan"]));
-			coins_daily[i].text = Utils.numberFormat(double.Parse((string)tp[i]["puan"]));
-			coins_weekly[i].text = Utils.numberFormat((double.Parse((string)lbw[i]["puan"])));
+			coins_top10[i].text = Utils.numberFormat(double.Parse(lb[i]["puan"]));
+			coins_daily[i].text = Utils.numberFormat(double.Parse(tp[i]["puan"]));
+			coins_weekly[i].text = Utils.numberFormat(double.Parse(lbw[i]["puan"]));
 
-			GameManager.Instance.downloadImage(Utils.profilePictureUrl((string)lb[i]["ut"], (string)lb[i]["username"], 180), pic_top10[i], false);
-			GameManager.Instance.downloadImage(Utils.profilePictureUrl((string)tp[i]["ut"], (string)tp[i]["username"], 180), pic_daily[i], false);
-			GameManager.Instance.downloadImage(Utils.profilePictureUrl((string)lbw[i]["ut"], (string)lbw[i]["username"], 180), pic_weekly[i], false);
+			GameManager.Instance.downloadImage(Utils.profilePictureUrl(lb[i]["ut"], lb[i]["username"], 180), pic_top10[i], false);
+			GameManager.Instance.downloadImage(Utils.profilePictureUrl(tp[i]["ut"], tp[i]["username"], 180), pic_daily[i], false);
+			GameManager.Instance.downloadImage(Utils.profilePictureUrl(lbw[i]["ut"], lbw[i]["username"], 180), pic_weekly[i], false);
 
-            flags_top10[i].setFlagImage((string)lb[i]["country"]);
-            flags_daily[i].setFlagImage((string)tp[i]["country"]);
-            flags_weekly[i].setFlagImage((string)lbw[i]["country"]);
+            flags_top10[i].setFlagImage(lb[i]["country"]);
+            flags_daily[i].setFlagImage(tp[i]["country"]);
+            flags_weekly[i].setFlagImage(lbw[i]["country"]);
 		}
 
 		// Entries 3 to 9 become scroll cells showing ranks 4 to 10. The rank label is i + 1
@@ -90,38 +90,38 @@ public class Popup_Leaderboard : MonoBehaviour {
 			GameObject cell = Utils.addGameObject("LeaderboardCell", scroller_top10);
 			LeaderboardCell cellCom = cell.GetComponent<LeaderboardCell>();
 			cellCom.rank.text = (i + 1).ToString();
-			cellCom.username.text = (string)lb[i]["name"];
-			cellCom.coins.text = Utils.numberFormat(double.Parse((string)lb[i]["puan"]));
+			cellCom.username.text = lb[i]["name"];
+			cellCom.coins.text = Utils.numberFormat(double.Parse(lb[i]["puan"]));
 			// The image object gets a unique name per board and rank, for example "pic_daily_5".
 			cellCom.image.name = "pic_top10_" + (i + 1).ToString();
 
-            cellCom.flag.setFlagImage((string)lb[i]["country"]);
+            cellCom.flag.setFlagImage(lb[i]["country"]);
 
-			string url_top10 = Utils.profilePictureUrl((string)lb[i]["ut"], (string)lb[i]["username"], 180);
+			string url_top10 = Utils.profilePictureUrl(lb[i]["ut"], lb[i]["username"], 180);
 			GameManager.Instance.downloadImage(url_top10, cellCom.image, false);
 
 			cell = Utils.addGameObject("LeaderboardCell", scroller_dailyTop10);
 			cellCom = cell.GetComponent<LeaderboardCell>();
 			cellCom.rank.text = (i + 1).ToString();
-			cellCom.username.text = (string)tp[i]["name"];
-			cellCom.coins.text = Utils.numberFormat(double.Parse((string)tp[i]["puan"]));
+			cellCom.username.text = tp[i]["name"];
+			cellCom.coins.text = Utils.numberFormat(double.Parse(tp[i]["puan"]));
 			cellCom.image.name = "pic_daily_" + (i + 1).ToString();
 
-            cellCom.flag.setFlagImage((string)tp[i]["country"]);
+            cellCom.flag.setFlagImage(tp[i]["country"]);
 
-			string url_daily = Utils.profilePictureUrl((string)tp[i]["ut"], (string)tp[i]["username"], 180);
+			string url_daily = Utils.profilePictureUrl(tp[i]["ut"], tp[i]["username"], 180);
 			GameManager.Instance.downloadImage(url_daily, cellCom.image, false);
 
 			cell = Utils.addGameObject("LeaderboardCell", scroller_weeklyTop10);
 			cellCom = cell.GetComponent<LeaderboardCell>();
 			cellCom.rank.text = (i + 1).ToString();
-			cellCom.username.text = (string)lbw[i]["name"];
-			cellCom.coins.text = Utils.numberFormat(double.Parse((string)lbw[i]["puan"]));
+			cellCom.username.text = lbw[i]["name"];
+			cellCom.coins.text = Utils.numberFormat(double.Parse(lbw[i]["puan"]));
 			cellCom.image.name = "pic_weekly_" + (i + 1).ToString();
 
-			cellCom.flag.setFlagImage((string)lbw[i]["country"]);
+			cellCom.flag.setFlagImage(lbw[i]["country"]);
 
-			string url_weekly = Utils.profilePictureUrl((string)lbw[i]["ut"], (string)lbw[i]["username"], 180);
+			string url_weekly = Utils.profilePictureUrl(lbw[i]["ut"], lbw[i]["username"], 180);
 			GameManager.Instance.downloadImage(url_weekly, cellCom.image, false);
 		}
 

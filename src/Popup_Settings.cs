@@ -143,12 +143,12 @@ public class Popup_Settings : MonoBehaviour
 
         lbl_vipdate.text = shownDateFrom;
         lbl_date.text = shownDateFrom;
-        lbl_name.text = (string)Vars.Instance.info_member["name"];
-        lbl_losses.text = (string)Vars.Instance.info_member["loses"];
-        lbl_coins.text = Utils.thousandSeperator(int.Parse((string)Vars.Instance.info_member["coins"]));
+        lbl_name.text = Vars.Instance.info_member["name"];
+        lbl_losses.text = Vars.Instance.info_member["loses"];
+        lbl_coins.text = Utils.thousandSeperator(int.Parse(Vars.Instance.info_member["coins"]));
         lbl_winsrate.text = (string)Vars.Instance.info_member["wins_rate"] + "%";
-        lbl_totalgames.text = (string)Vars.Instance.info_member["total_games"];
-        lbl_wins.text = (string)Vars.Instance.info_member["wins"];
+        lbl_totalgames.text = Vars.Instance.info_member["total_games"];
+        lbl_wins.text = Vars.Instance.info_member["wins"];
         inp_firstName.text = Vars.Instance.info_member["first_name"].Value;
         inp_lastName.text = Vars.Instance.info_member["last_name"].Value;
         // birthday comes as "yyyy-MM-dd" and is shown as "dd/MM/yyyy". A missing or bad value just
@@ -207,11 +207,11 @@ public class Popup_Settings : MonoBehaviour
             JSONNode item = Vars.Instance.info_games[i];
             GameObject gameobject = Utils.addGameObject("GamesCell", gameListScroller);
             GamesCell cell = gameobject.GetComponent<GamesCell>();
-            cell.id.text = (string)item["game_id"];
-            cell.playerA.text = (string)item["player_a"];
-            cell.playerB.text = (string)item["player_b"];
-            cell.date.text = (string)item["start_date"];
-            cell.score.text = (string)item["score"];
+            cell.id.text = item["game_id"];
+            cell.playerA.text = item["player_a"];
+            cell.playerB.text = item["player_b"];
+            cell.date.text = item["start_date"];
+            cell.score.text = item["score"];
         }
         // The 21 unordered dice pairs are walked from 66 down: 66,65,…,61,55,54,…,11. Keys look
         // like "dice64", with the higher pip first.
@@ -223,7 +223,7 @@ public class Popup_Settings : MonoBehaviour
         int sum = 0;
         for (int i = 0; i < 21; i++)
         {
-            int val = int.Parse((string)Vars.Instance.info_dicestats["dice" + pip1 + pip2]);
+            int val = int.Parse(Vars.Instance.info_dicestats["dice" + pip1 + pip2]);
             sum += val;
             if (pip2 > 1)
             {
@@ -242,7 +242,7 @@ public class Popup_Settings : MonoBehaviour
             GameObject gameobject = Utils.addGameObject("DiceStatsCell", diceStatsScroller);
             DiceStatsCell cell = gameobject.GetComponent<DiceStatsCell>();
             cell.setDice(pip1, pip2);
-            cell.count.text = (string)Vars.Instance.info_dicestats["dice" + pip1 + pip2];
+            cell.count.text = Vars.Instance.info_dicestats["dice" + pip1 + pip2];
             // Example: count 30 with sum 600 gives "%5.00". When sum is 0 the division yields NaN,
             // which the next line turns into "0".
             cell.percentage.text = "%" + ((float)(int.Parse(cell.count.text) * 100) / (float)sum).ToString("F2");
@@ -271,7 +271,7 @@ public class Popup_Settings : MonoBehaviour
 
         // changedCountry keeps any earlier pick, so setCountry only falls back to the server
         // country when nothing was chosen yet.
-        string country = (string)Vars.Instance.info_member["country"];
+        string country = Vars.Instance.info_member["country"];
         countryCells = new List<CountryListCell>();
         setCountry(country);
         count = 0;
