@@ -642,7 +642,7 @@ public class LeaderboardScreen : MonoBehaviour
     private void setupTop10()
     {
         // Cached for the row builders below, which read it instead of the selected type.
-        isRatingLeaderboard = Vars.Instance.lastSelectedLeaderboardType == Constants.LEADERBOARD_RATING ? true : false;
+        isRatingLeaderboard = Vars.Instance.lastSelectedLeaderboardType == Constants.LEADERBOARD_RATING;
 
         assets.second.gameObject.SetActive(true);
         assets.third.gameObject.SetActive(true);
