@@ -268,10 +268,9 @@ public class MyProfileScreen : MonoBehaviour
     void changeCountryClicked()
     {
         setCountry(changedCountry);
-        string countries = "selectCountry";
 
         foreach (GameObject go in panels)
-            if (go.name == countries)
+            if (go.name == "selectCountry")
                 go.SetActive(true);
             else
                 go.SetActive(false);
@@ -291,10 +290,8 @@ public class MyProfileScreen : MonoBehaviour
         Utils.sendExtRequest("Api", data);
         changedCountry = code;
 
-        string country = "selectCountry";
-
         foreach (GameObject go in panels)
-            if (go.name == country)
+            if (go.name == "selectCountry")
                 go.SetActive(false);
 
         foreach (GameObject go in panels)

@@ -130,8 +130,7 @@ public class Popup_InviteFriends : MonoBehaviour
             }
         }
 
-        var ar = ids.ToArray();
-        onSendCallback(ar);
+        onSendCallback(ids.ToArray());
 
     }
 

@@ -487,10 +487,9 @@ public class Popup_Settings : MonoBehaviour
     private void changeCountryClicked()
     {
         setCountry(changedCountry);
-        string setPanel = "selectCountry";
         foreach (var item in panels)
         {
-            if (item.name == setPanel)
+            if (item.name == "selectCountry")
                 item.SetActive(true);
             else
                 item.SetActive(false);
@@ -511,10 +510,9 @@ public class Popup_Settings : MonoBehaviour
         Utils.sendExtRequest("Api", obj);
         changedCountry = code;
 
-        string oldPanel = "selectCountry";
         foreach (var item in panels)
         {
-            if (item.name == oldPanel)
+            if (item.name == "selectCountry")
                 item.SetActive(false);
         }
 

@@ -9,8 +9,7 @@ public class UserPicture : MonoBehaviour
     public void downloadPicture()
     {
         // Resets to "noPicture" before requesting the local user's 180-size profile picture.
-        var spr=Utils.loadSprite("noPicture");
-        picture.sprite = spr;
+        picture.sprite = Utils.loadSprite("noPicture");
         GameManager.Instance.downloadImage(Utils.profilePictureUrl(GameManager.Instance.sfs.MySelf,180), picture, false, true);
     }
 
