@@ -21,9 +21,9 @@ public class Flags : MonoBehaviour {
 	/// </summary>
 	public Sprite  getFlag(string country){
 		
-		foreach (Sprite tr in flags) {
-			if (tr.name.ToLower()==country.ToLower()) {
-				return tr;
+		foreach (Sprite flag in flags) {
+			if (flag.name.ToLower()==country.ToLower()) {
+				return flag;
 			}
 		}
 		return null;

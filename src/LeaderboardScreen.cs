@@ -763,16 +763,16 @@ public class LeaderboardScreen : MonoBehaviour
 
                     if (isRatingLeaderboard)
                     {
-                        int RATING = int.Parse(user["rating"].Value);
-                        assets.my_cell.coins.text = Utils.numberFormat(RATING);
-                        assets.my_cell.iconRating.changeIcon(RATING);
+                        int rating = int.Parse(user["rating"].Value);
+                        assets.my_cell.coins.text = Utils.numberFormat(rating);
+                        assets.my_cell.iconRating.changeIcon(rating);
                         assets.my_cell.iconCoins.gameObject.SetActive(false);
                         assets.my_cell.iconRating.gameObject.SetActive(true);
                     }
                     else
                     {
-                        int PUAN = int.Parse(user["puan"].Value);
-                        assets.my_cell.coins.text = Utils.numberFormat(PUAN);
+                        int puan = int.Parse(user["puan"].Value);
+                        assets.my_cell.coins.text = Utils.numberFormat(puan);
                         assets.my_cell.iconCoins.gameObject.SetActive(true);
                         assets.my_cell.iconRating.gameObject.SetActive(false);
                     }
@@ -842,16 +842,16 @@ public class LeaderboardScreen : MonoBehaviour
                 myRealCell = cell;
                 if (isRatingLeaderboard)
                 {
-                    int RATING = int.Parse(user["rating"].Value);
-                    assets.my_cell.coins.text = Utils.numberFormat(RATING);
-                    assets.my_cell.iconRating.changeIcon(RATING);
+                    int rating = int.Parse(user["rating"].Value);
+                    assets.my_cell.coins.text = Utils.numberFormat(rating);
+                    assets.my_cell.iconRating.changeIcon(rating);
                     assets.my_cell.iconCoins.gameObject.SetActive(false);
                     assets.my_cell.iconRating.gameObject.SetActive(true);
                 }
                 else
                 {
-                    int PUAN = int.Parse(user["puan"].Value);
-                    assets.my_cell.coins.text = Utils.numberFormat(PUAN);
+                    int puan = int.Parse(user["puan"].Value);
+                    assets.my_cell.coins.text = Utils.numberFormat(puan);
                     assets.my_cell.iconCoins.gameObject.SetActive(true);
                     assets.my_cell.iconRating.gameObject.SetActive(false);
                 }
@@ -894,16 +894,16 @@ public class LeaderboardScreen : MonoBehaviour
                 myRealCell = cell;
                 if (isRatingLeaderboard)
                 {
-                    int RATING = int.Parse(user["rating"].Value);
-                    assets.my_cell.coins.text = Utils.numberFormat(RATING);
-                    assets.my_cell.iconRating.changeIcon(RATING);
+                    int rating = int.Parse(user["rating"].Value);
+                    assets.my_cell.coins.text = Utils.numberFormat(rating);
+                    assets.my_cell.iconRating.changeIcon(rating);
                     assets.my_cell.iconCoins.gameObject.SetActive(false);
                     assets.my_cell.iconRating.gameObject.SetActive(true);
                 }
                 else
                 {
-                    int PUAN = int.Parse(user["puan"].Value);
-                    assets.my_cell.coins.text = Utils.numberFormat(PUAN);
+                    int puan = int.Parse(user["puan"].Value);
+                    assets.my_cell.coins.text = Utils.numberFormat(puan);
                     assets.my_cell.iconCoins.gameObject.SetActive(true);
                     assets.my_cell.iconRating.gameObject.SetActive(false);
                 }

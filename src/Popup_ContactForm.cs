@@ -166,13 +166,13 @@ public class Popup_ContactForm : MonoBehaviour
 
         MainScreenManager.Instance.formIsActive = false;
     }
-    void forfaitCancel()
+    void forfeitCancel()
     {
 
     }
     void forfeitClicked()
     {
-        PopupManager.popup_warningWithTwoButton(LocalizedString.getText(Lang.Texts.forfeitWarningMessage),forfeitApprove,forfaitCancel,MainScreenManager.Instance.gameObject,true);
+        PopupManager.popup_warningWithTwoButton(LocalizedString.getText(Lang.Texts.forfeitWarningMessage),forfeitApprove,forfeitCancel,MainScreenManager.Instance.gameObject,true);
     }
 
     void searchChanged(string arg0)
@@ -246,8 +246,8 @@ public class Popup_ContactForm : MonoBehaviour
 
 		// The calling-code table is parsed again on every call; the prefix is "+" followed by the
 		// entry for the country code.
-		var t = JSON.Parse(Constants.callingCodes);
-		txt_phone_prefix.text = 	"+" + (string)t[country];
+		var callingCodes = JSON.Parse(Constants.callingCodes);
+		txt_phone_prefix.text = 	"+" + (string)callingCodes[country];
         // Only cells already under the scroller are re-marked; cells added later get their state
         // in addCountryCell.
         var childs = countryListScroller.GetComponentsInChildren<CountryListCell>();

@@ -77,8 +77,8 @@ public class Popup_InviteFriends : MonoBehaviour
         bonusMessage.gameObject.SetActive(true);
 
         // The stored invite ids are read but not used further in this method.
-        var invitids = PlayerPrefs.GetString("invites");
-        if (invitids == null) { invitids = string.Empty; }
+        var invitedIds = PlayerPrefs.GetString("invites");
+        if (invitedIds == null) { invitedIds = string.Empty; }
 
 		for(int i=0; i< friends["data"].Count; i++)
 		{

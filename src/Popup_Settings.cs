@@ -155,8 +155,8 @@ public class Popup_Settings : MonoBehaviour
         // leaves the button text unchanged.
         try
         {
-            string birthda = Vars.Instance.info_member["birthday"].Value;
-            DateTime birthday = DateTime.ParseExact(birthda, "yyyy-MM-dd", null);
+            string birthdayText = Vars.Instance.info_member["birthday"].Value;
+            DateTime birthday = DateTime.ParseExact(birthdayText, "yyyy-MM-dd", null);
             inp_birthday.GetComponentInChildren<Text>().text = string.Format("{0:dd/MM/yyyy}", birthday);
         }
         catch (Exception e) { }
@@ -615,10 +615,10 @@ public class Popup_Settings : MonoBehaviour
 
     public void CenterToItem(RectTransform obj, float ss)
     {
-        RectTransform _listT = countryScrollRect.GetComponent<RectTransform>();
+        RectTransform content = countryScrollRect.GetComponent<RectTransform>();
         // Maps the item's height to a 0–1 scroll position, assuming about 1000 units of content.
         // The ss parameter is unused.
-        float f = _listT.anchorMin.y - obj.anchoredPosition.y;
+        float f = content.anchorMin.y - obj.anchoredPosition.y;
         f = f / (1000);
         f = Mathf.Clamp01(1 - f);
 

@@ -9,20 +9,20 @@ public class UserFlag : MonoBehaviour
 
     }
 
-    public void setFlagImage(string str)
+    public void setFlagImage(string country)
     {
         // Gives this object a new unique name on every call.
         name = System.Guid.NewGuid().ToString();
         // A null code is treated as empty, so getFlag and countryNameByCode never receive null.
-        if (str == null) str = string.Empty;
+        if (country == null) country = string.Empty;
 
         Image img = this.GetComponent<Image>();
         // A Flags object is built for each lookup, then Flags.Instance is cleared and the object
         // destroyed.
-        var fc = Utils.addGameObject("Flags", gameObject).GetComponent<Flags>();
-        var spr = fc.getFlag(str);
+        var flags = Utils.addGameObject("Flags", gameObject).GetComponent<Flags>();
+        var spr = flags.getFlag(country);
         Flags.Instance = null;
-        Destroy(fc.gameObject);
+        Destroy(flags.gameObject);
         // If no sprite is found, the previous sprite stays.
         if (spr != null)
         {
@@ -37,7 +37,7 @@ public class UserFlag : MonoBehaviour
 		
 		Text txt = this.GetComponentInChildren<Text>();
 		if(txt!=null)
-			txt.text = Utils.countryNameByCode(str);
+			txt.text = Utils.countryNameByCode(country);
     }
 
     public void setFlagImage(Sprite spr)
