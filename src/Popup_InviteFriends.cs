@@ -77,8 +77,8 @@ public class Popup_InviteFriends : MonoBehaviour
         bonusMessage.gameObject.SetActive(true);
 
         // The stored invite ids are read but not used further in this method.
-        var invitids = PlayerPrefs.GetString("invites");
-        if (invitids == null) { invitids = string.Empty; }
+        var invitedIds = PlayerPrefs.GetString("invites");
+        if (invitedIds == null) { invitedIds = string.Empty; }
 
 		for(int i=0; i< friends["data"].Count; i++)
 		{
@@ -122,7 +122,7 @@ public class Popup_InviteFriends : MonoBehaviour
         {
             if (c.isSelected())
             {
-                ids.Add((string)c.getData()["id"]);
+                ids.Add(c.getData()["id"]);
                 var obj = new JSONArray();
                 obj.Add("id", c.getData()["id"].Value);
                 obj.Add("date", DateTime.Now.ToString());
@@ -130,8 +130,7 @@ public class Popup_InviteFriends : MonoBehaviour
             }
         }
 
-        var ar = ids.ToArray();
-        onSendCallback(ar);
+        onSendCallback(ids.ToArray());
 
     }
 
