@@ -230,11 +230,7 @@ public class Purchaser : IStoreListener
     public bool checkProductHasReceipt(string productId)
     {
         Product product = m_StoreController.products.WithID(productId);
-        if (product != null && product.hasReceipt)
-        {
-            return true;
-        }
-        return false;
+        return product != null && product.hasReceipt;
     }
 
     public void BuyProductID(string productId)
@@ -361,7 +357,7 @@ public class Purchaser : IStoreListener
 
         SimpleJSON.JSONNode node = SimpleJSON.JSON.Parse(args.purchasedProduct.receipt);
 
-        string payload = (string)node["Payload"];
+        string payload = node["Payload"];
         // The second underscore field of the product id is the numeric id, for example "coins_6_0"
         // gives 6. An id with no underscore throws here.
         int productId = int.Parse(args.purchasedProduct.definition.id.Split('_')[1]);
