@@ -199,13 +199,13 @@ public class Popup_UserInfo : MonoBehaviour
             return;
         }
 
-        lbl_date.text = (string)member["register_date"];
-        lbl_name.text = (string)member["name"];
-        lbl_losses.text = (string)member["loses"];
+        lbl_date.text = member["register_date"];
+        lbl_name.text = member["name"];
+        lbl_losses.text = member["loses"];
         lbl_coins.text = Utils.thousandSeperator(int.Parse((string)member["coins"]));
         lbl_winsrate.text = (string)member["wins_rate"] + "%";
-        lbl_totalgames.text = (string)member["total_games"];
-        lbl_wins.text = (string)member["wins"];
+        lbl_totalgames.text = member["total_games"];
+        lbl_wins.text = member["wins"];
         user_picture.name = Guid.NewGuid().ToString();
         GameManager.Instance.downloadImage(Utils.profilePictureUrl((string)member["ut"], (string)member["username"], 180), user_picture, false, false);
 
@@ -257,7 +257,7 @@ public class Popup_Vip : MonoBehaviour
                         SimpleJSON.JSONNode nodex = products[j];
                         if ((string)nodex["productId"] == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
                         {
-                            lbl_price1.text = (string)nodex["price"];
+                            lbl_price1.text = nodex["price"];
                         }
                     }
                 }
@@ -268,7 +268,7 @@ public class Popup_Vip : MonoBehaviour
                         SimpleJSON.JSONNode nodex2 = products[k];
                         if ((string)nodex2["productId"] == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
                         {
-                            lbl_price6.text = (string)nodex2["price"];
+                            lbl_price6.text = nodex2["price"];
                         }
                     }
                 }
@@ -279,7 +279,7 @@ public class Popup_Vip : MonoBehaviour
                         SimpleJSON.JSONNode nodex3 = products[l];
                         if ((string)nodex3["productId"] == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
                         {
-                            lbl_price12.text = (string)nodex3["price"];
+                            lbl_price12.text = nodex3["price"];
                         }
                     }
                 }
@@ -299,7 +299,7 @@ public class Popup_Vip : MonoBehaviour
                         UnityEngine.Purchasing.Product pr = Vars.Instance.StoreProducts.all[j];
                         if (pr.definition.id == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
                         {
-                            lbl_price1.text = (string)pr.metadata.localizedPriceString;
+                            lbl_price1.text = pr.metadata.localizedPriceString;
                         }
                     }
                 }
@@ -310,7 +310,7 @@ public class Popup_Vip : MonoBehaviour
                         UnityEngine.Purchasing.Product pr = Vars.Instance.StoreProducts.all[k];
                         if (pr.definition.id == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
                         {
-                            lbl_price6.text = (string)pr.metadata.localizedPriceString;
+                            lbl_price6.text = pr.metadata.localizedPriceString;
                         }
                     }
                 }
@@ -321,7 +321,7 @@ public class Popup_Vip : MonoBehaviour
                         UnityEngine.Purchasing.Product pr = Vars.Instance.StoreProducts.all[l];
                         if (pr.definition.id == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
                         {
-                            lbl_price12.text = (string)pr.metadata.localizedPriceString;
+                            lbl_price12.text = pr.metadata.localizedPriceString;
                         }
                     }
                 }
@@ -507,7 +507,7 @@ public class Popup_Wheel : MonoBehaviour
 
             im2.type = Image.Type.Filled;
             im2.fillMethod = Image.FillMethod.Radial360;
-            im2.fillAmount = (float)1f / (float)numberOfSlices;
+            im2.fillAmount = 1f / numberOfSlices;
             circle.transform.rotation = Quaternion.Euler(new Vector3(0, 0, degree * (i)));
 
             Color c = circle.GetComponent<Image>().color;
