@@ -254,10 +254,10 @@ public class Popup_Vip : MonoBehaviour
                 {
                     for (int j = 0; j < products.Count; j++)
                     {
-                        SimpleJSON.JSONNode nodex = products[j];
-                        if ((string)nodex["productId"] == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
+                        SimpleJSON.JSONNode product = products[j];
+                        if ((string)product["productId"] == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
                         {
-                            lbl_price1.text = nodex["price"];
+                            lbl_price1.text = product["price"];
                         }
                     }
                 }
@@ -265,10 +265,10 @@ public class Popup_Vip : MonoBehaviour
                 {
                     for (int k = 0; k < products.Count; k++)
                     {
-                        SimpleJSON.JSONNode nodex2 = products[k];
-                        if ((string)nodex2["productId"] == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
+                        SimpleJSON.JSONNode product = products[k];
+                        if ((string)product["productId"] == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
                         {
-                            lbl_price6.text = nodex2["price"];
+                            lbl_price6.text = product["price"];
                         }
                     }
                 }
@@ -276,10 +276,10 @@ public class Popup_Vip : MonoBehaviour
                 {
                     for (int l = 0; l < products.Count; l++)
                     {
-                        SimpleJSON.JSONNode nodex3 = products[l];
-                        if ((string)nodex3["productId"] == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
+                        SimpleJSON.JSONNode product = products[l];
+                        if ((string)product["productId"] == "vip_" + (string)obj["id"] + "_" + (string)obj["isoffer"])
                         {
-                            lbl_price12.text = nodex3["price"];
+                            lbl_price12.text = product["price"];
                         }
                     }
                 }
@@ -467,11 +467,11 @@ public class Popup_Wheel : MonoBehaviour
         prizes = new string[10];
         for (int i = 0; i < 10; i++)
         {
-            float f = basePrice / (i + 1);
-            char[] ca = f.ToString().ToCharArray();
-            f = (Mathf.Round(f / Mathf.Pow(10, ca.Length - 1)) * Mathf.Pow(10, ca.Length - 1));
+            float prize = basePrice / (i + 1);
+            char[] digits = prize.ToString().ToCharArray();
+            prize = (Mathf.Round(prize / Mathf.Pow(10, digits.Length - 1)) * Mathf.Pow(10, digits.Length - 1));
 
-            prizes[i] = f.ToString();
+            prizes[i] = prize.ToString();
         }
 
         prizes = (string[])Utils.RandomizeArray(prizes);
@@ -497,17 +497,17 @@ public class Popup_Wheel : MonoBehaviour
             int index = i % numberOfSlices;
             degree = (360f / numberOfSlices);
             GameObject circle = new GameObject();
-            Image im2 = circle.AddComponent<Image>();
-            im2.sprite = circles[index];
+            Image slice = circle.AddComponent<Image>();
+            slice.sprite = circles[index];
 
             circle.transform.SetParent(circleBase.transform);
             circle.transform.localPosition = new Vector2(0f, 0f);
             circle.GetComponent<RectTransform>().sizeDelta = circleBase.GetComponent<RectTransform>().sizeDelta;
             circle.transform.localScale = new Vector2(1f, 1f);
 
-            im2.type = Image.Type.Filled;
-            im2.fillMethod = Image.FillMethod.Radial360;
-            im2.fillAmount = 1f / numberOfSlices;
+            slice.type = Image.Type.Filled;
+            slice.fillMethod = Image.FillMethod.Radial360;
+            slice.fillAmount = 1f / numberOfSlices;
             circle.transform.rotation = Quaternion.Euler(new Vector3(0, 0, degree * (i)));
 
             Color c = circle.GetComponent<Image>().color;
@@ -519,8 +519,8 @@ public class Popup_Wheel : MonoBehaviour
         for (int i = 0; i < numberOfSlices; i++)
         {
             float deg = (360f / numberOfSlices);
-            float deg2 = deg / 2;
-            GameObject text = Instantiate(wheelText, new Vector3(0, 0, 0), Quaternion.Euler(new Vector3(0, 0, deg * i - deg2)));
+            float halfDeg = deg / 2;
+            GameObject text = Instantiate(wheelText, new Vector3(0, 0, 0), Quaternion.Euler(new Vector3(0, 0, deg * i - halfDeg)));
             text.transform.SetParent(circleBase.transform);
             text.GetComponent<RectTransform>().sizeDelta = circleBase.GetComponent<RectTransform>().sizeDelta;
             text.transform.localPosition = new Vector2(0, 0);
@@ -550,12 +550,12 @@ public class Popup_Wheel : MonoBehaviour
         spinTo(bonus);
     }
     bool spinStarted = false;
-    public void spinTo(int a = 0)
+    public void spinTo(int amount = 0)
     {
-        int ra = UnityEngine.Random.Range(0, prizes.Length);
-        int.TryParse(prizes[ra], out a);
+        int randomIndex = UnityEngine.Random.Range(0, prizes.Length);
+        int.TryParse(prizes[randomIndex], out amount);
 
-        if (a == 0)
+        if (amount == 0)
         {
             disableSound = true;
             spinAround = true;
@@ -573,23 +573,23 @@ public class Popup_Wheel : MonoBehaviour
         spinStarted = true;
         for (int i = 0; i < prizes.Length; i++)
         {
-            if (a == int.Parse(prizes[i]))
+            if (amount == int.Parse(prizes[i]))
             {
                 selected = (prizes.Length - i) % prizes.Length;
             }
 
         }
 
-        float turns = degree * selected;
-        turns = turns - degree / 2;
-        turns += 180;
-        float t = turns / 360;
-        float a2 = t + 2;
-        float x = a2 * 360;
+        float angle = degree * selected;
+        angle = angle - degree / 2;
+        angle += 180;
+        float turns = angle / 360;
+        float totalTurns = turns + 2;
+        float totalAngle = totalTurns * 360;
 
 
 
-        circleBase.transform.DORotate(new Vector3(0, 0, -x), 6, RotateMode.FastBeyond360).SetEase(Ease.OutCubic).OnComplete(() => completed());
+        circleBase.transform.DORotate(new Vector3(0, 0, -totalAngle), 6, RotateMode.FastBeyond360).SetEase(Ease.OutCubic).OnComplete(() => completed());
 
 
         Invoke("rotateArrow", arrowInterval);
