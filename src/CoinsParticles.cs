@@ -55,13 +55,13 @@ public class CoinsParticles : MonoBehaviour {
 		particleCount--;
 		Utils.playSound (sound);
 		float rndValue=40f;
-		GameObject pp = Utils.addGameObject ("Coin", gameObject);
+		GameObject coin = Utils.addGameObject ("Coin", gameObject);
 		// Start and end points are jittered by up to 40 units each way. The halfway point gets up
 		// to 160 units on x.
 		Vector3 v_start = new Vector3 (
 			UnityEngine.Random.Range (obj_from.transform.localPosition.x- rndValue, obj_from.transform.localPosition.x + rndValue),
 			UnityEngine.Random.Range (obj_from.transform.localPosition.y - rndValue, obj_from.transform.localPosition.y + rndValue),0);
-		Vector3 v_from = new Vector3 (
+		Vector3 v_end = new Vector3 (
 			UnityEngine.Random.Range (obj_to.transform.localPosition.x- rndValue, obj_to.transform.localPosition.x + rndValue),
 			UnityEngine.Random.Range (obj_to.transform.localPosition.y - rndValue, obj_to.transform.localPosition.y + rndValue),0);
 
@@ -69,19 +69,19 @@ public class CoinsParticles : MonoBehaviour {
 			UnityEngine.Random.Range (obj_halfway.transform.localPosition.x- rndValue*4, obj_halfway.transform.localPosition.x + rndValue*4),
 			UnityEngine.Random.Range (obj_halfway.transform.localPosition.y - rndValue, obj_halfway.transform.localPosition.y + rndValue),0);
 
-		pp.transform.localPosition = v_start;
+		coin.transform.localPosition = v_start;
 		float rnd = 1f;
-		pp.transform.localScale= new Vector3(rnd,rnd,rnd);
-        pp.transform.DORotate(new Vector3(0, 0, UnityEngine.Random.Range(0f, 360f)), 0);
+		coin.transform.localScale= new Vector3(rnd,rnd,rnd);
+        coin.transform.DORotate(new Vector3(0, 0, UnityEngine.Random.Range(0f, 360f)), 0);
         // The zero-duration fade hides the coin at once, so it then fades in from transparent over
         // 0.5 s.
-        pp.GetComponent<Image>().DOFade(0f, 0f);
-        pp.GetComponent<Image>().DOFade(1f, 0.5f);
+        coin.GetComponent<Image>().DOFade(0f, 0f);
+        coin.GetComponent<Image>().DOFade(1f, 0.5f);
 
 
 
-		pp.transform.DOLocalPath(new [] { v_halfway, v_from }, 1.5f, PathType.CatmullRom).SetEase (ease).OnComplete(()=>{
-            complete(pp);
+		coin.transform.DOLocalPath(new [] { v_halfway, v_end }, 1.5f, PathType.CatmullRom).SetEase (ease).OnComplete(()=>{
+            complete(coin);
 		});
 
 
@@ -89,19 +89,19 @@ public class CoinsParticles : MonoBehaviour {
 			Invoke ("startAnimation", UnityEngine.Random.Range (0.01f, 0.2f));
 	}
 
-	void partcileAnimationsCompleted(){	
+	void particleAnimationsCompleted(){	
 		if (sendCompleted != null) {			
 			sendCompleted ();
 		}
 	}
-	void complete(GameObject pp){
-        pp.GetComponent<Image>().DOFade(0f, 0.5f).OnComplete(()=>{
-            Destroy(pp);
+	void complete(GameObject coin){
+        coin.GetComponent<Image>().DOFade(0f, 0.5f).OnComplete(()=>{
+            Destroy(coin);
             // Destroy is deferred to the end of the frame, so the coin just destroyed still counts
             // in childCount here. The callback fires when four or fewer children remain.
             if (transform.childCount <= 4)
             {
-                partcileAnimationsCompleted();
+                particleAnimationsCompleted();
                 return;
             }
         });
