@@ -325,8 +325,7 @@ public class DeltaDNAManager : MonoBehaviour {
     private string TimeSpanToString(TimeSpan timeSpan)
     {
         // Hours is only the hours part, so a span of 1 day 2 hours shows as "02H".
-        string result = string.Format("{0:D2}H : {1:D2}M : {2:D2}S", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
-        return result;
+        return string.Format("{0:D2}H : {1:D2}M : {2:D2}S", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
     }
 
     private void AndroidTransaction(Purchase_android PA) {
@@ -346,7 +345,7 @@ public class DeltaDNAManager : MonoBehaviour {
         for (int i = 0; i < Vars.Instance.systemProducts.Count; i++) {
             if (((string)Vars.Instance.systemProducts[i]["productId"]) == PA.productId)
             {
-                localizedCurrencyCode = (string)Vars.Instance.systemProducts[i]["price_currency_code"];
+                localizedCurrencyCode = Vars.Instance.systemProducts[i]["price_currency_code"];
 
                 string lc = Vars.Instance.systemProducts[i]["price"].Value;
                 // Drops a leading currency symbol, then strips every non-digit, so a value like "$4.99"
