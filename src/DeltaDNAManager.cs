@@ -229,23 +229,23 @@ public class DeltaDNAManager : MonoBehaviour {
         DDNA.Instance.RecordEvent(clientEvent);
     }
 
-    private void OnProductBought(string s, int coinsAmount)
+    private void OnProductBought(string productId, int coinsAmount)
     {
         Debug.Log("DDNA: PRODUCT BOUGHT");
 
         var clientEvent = new GameEvent("productBought")
-            .AddParam("productID", s)
+            .AddParam("productID", productId)
             .AddParam("coins", coinsAmount.ToString());
 
         DDNA.Instance.RecordEvent(clientEvent);
     }
 
-    private void OnItemBought(string s)
+    private void OnItemBought(string itemName)
     {
-        Debug.Log("DDNA: ITEM BOUGHT " + s);
+        Debug.Log("DDNA: ITEM BOUGHT " + itemName);
 
         var gameEvent = new GameEvent("itemBought")
-            .AddParam("itemName", s);
+            .AddParam("itemName", itemName);
 
         DDNA.Instance.RecordEvent(gameEvent);
     }
@@ -328,13 +328,13 @@ public class DeltaDNAManager : MonoBehaviour {
         return string.Format("{0:D2}H : {1:D2}M : {2:D2}S", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
     }
 
-    private void AndroidTransaction(Purchase_android PA) {
+    private void AndroidTransaction(Purchase_android purchase) {
         string transactionName = "Android Purchase";
         string transactionContext = "PURCHASE";
-        string itemId = PA.id.ToString();
+        string itemId = purchase.id.ToString();
         // Takes the text before the first underscore. With no underscore, IndexOf returns -1 and
         // Substring throws.
-        string itemName = PA.productId.Substring(0, PA.productId.IndexOf("_"));
+        string itemName = purchase.productId.Substring(0, purchase.productId.IndexOf("_"));
         int itemQuantity = 1;
         string localizedCurrencyCode = string.Empty;
 
@@ -343,29 +343,29 @@ public class DeltaDNAManager : MonoBehaviour {
         // Every matching entry overwrites the currency and price, so if a product id appears
         // twice, the last entry wins.
         for (int i = 0; i < Vars.Instance.systemProducts.Count; i++) {
-            if (((string)Vars.Instance.systemProducts[i]["productId"]) == PA.productId)
+            if (((string)Vars.Instance.systemProducts[i]["productId"]) == purchase.productId)
             {
                 localizedCurrencyCode = Vars.Instance.systemProducts[i]["price_currency_code"];
 
-                string lc = Vars.Instance.systemProducts[i]["price"].Value;
+                string price = Vars.Instance.systemProducts[i]["price"].Value;
                 // Drops a leading currency symbol, then strips every non-digit, so a value like "$4.99"
                 // or "4,99 €" becomes 499. The price is therefore sent in minor units, and any
                 // separator is lost too.
-                lc = lc.Substring(char.IsDigit(lc[0]) ? 0 : 1);
-                lc = System.Text.RegularExpressions.Regex.Replace(lc, "[^0-9]", string.Empty);
+                price = price.Substring(char.IsDigit(price[0]) ? 0 : 1);
+                price = System.Text.RegularExpressions.Regex.Replace(price, "[^0-9]", string.Empty);
 
                 // If the product is not found, or the digits do not parse, localizedPrice stays 0
                 // and the currency code stays empty, yet the transaction is still recorded.
-                int.TryParse(lc, out localizedPrice);
+                int.TryParse(price, out localizedPrice);
             }
         }
 
-        string transactionId = PA.orderId;
+        string transactionId = purchase.orderId;
         string skuId = string.Empty;
-        string productId = PA.productId;
+        string productId = purchase.productId;
         string server = "GOOGLE";
-        string receipt = PA.purchaseData;
-        string receiptSignature = PA.signature;
+        string receipt = purchase.purchaseData;
+        string receiptSignature = purchase.signature;
 
         var transaction = new Transaction(transactionName, transactionContext,
             new DeltaDNA.Product().AddItem(itemId, itemName, itemQuantity),
