@@ -37,12 +37,12 @@ public class LoginDays : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// i is the 1-based day; 0 or more than the child count makes days[today] throw.
+	/// day is 1-based; 0 or more than the child count makes days[today] throw.
 	/// </summary>
-	public void setToday(int i, UnityEngine.Events.UnityAction complete){
+	public void setToday(int day, UnityEngine.Events.UnityAction complete){
 		snd_complete = Utils.loadSound("coins");
 		onComplete = complete;
-		today = i-1;
+		today = day-1;
 
 		// The bonus text starts half its width left of today's tile.
 		bonus.transform.localPosition = new Vector2(days[today].transform.localPosition.x-bonus.GetComponent<RectTransform>().rect.width/2,days[today].transform.localPosition.y);

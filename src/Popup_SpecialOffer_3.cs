@@ -150,15 +150,15 @@ public class Popup_SpecialOffer_3 : MonoBehaviour
         return result;
     }
 
-    void buyOffer(string str)
+    void buyOffer(string productId)
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            AndroidManager.Instance.buyProduct(str);
+            AndroidManager.Instance.buyProduct(productId);
         }
         if (Utils.isIos())
         {
-            Vars.Instance.purchaser.BuyProductID(str);
+            Vars.Instance.purchaser.BuyProductID(productId);
         }
     }
 }
