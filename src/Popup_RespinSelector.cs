@@ -120,13 +120,13 @@ public class Popup_RespinSelector : MonoBehaviour {
 		SetupButtons(products);
 	}
 
-	private void SetupButtons(JSONNode AndroidProducts)
+	private void SetupButtons(JSONNode products)
 	{
-		Debug.Log(AndroidProducts.ToString());
+		Debug.Log(products.ToString());
 		// google
 		if (Utils.isAndroid())
 		{
-			SetupButtonsAndroid(AndroidProducts);
+			SetupButtonsAndroid(products);
 		}
 		//IOS
 		if (Utils.isIos())
