@@ -25,7 +25,7 @@ public class MatchTemp{
     /// </summary>
     public bool isPlayed()
     {
-        return scorea != scoreb ? true : false;
+        return scorea != scoreb;
     }
 
     /// <summary>
@@ -93,19 +93,19 @@ public class MatchTemp{
 		table.Add (flagnameb);
 		return table;
 	}
-	public void setScore(int i, int i2) {
-		scorea = i;
-		scoreb = i2;
+	public void setScore(int scoreA, int scoreB) {
+		scorea = scoreA;
+		scoreb = scoreB;
 	}
 
 	/// <summary>
 	/// Unlike the two-argument overload, nulls overwrite the fields here.
 	/// </summary>
-	public void setPlayer(string namea, string nameb, string flagnameA,string flagnameB ,int i,int i2){
+	public void setPlayer(string namea, string nameb, string flagnameA,string flagnameB ,int scoreA,int scoreB){
 		playera = namea;
 		playerb = nameb;
-		scorea = i;
-		scoreb = i2;
+		scorea = scoreA;
+		scoreb = scoreB;
 		flagnamea=flagnameA;
 		flagnameb=flagnameB;
 	}
