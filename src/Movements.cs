@@ -125,7 +125,7 @@ public class Movements	{
 						string[] ari = arr[t].Split("/"[0]);
 						x = 25 - int.Parse(ari[0]);
 						y = int.Parse(ari[1]);
-						y = y==26 ? 0 : 25 - y;
+						y = y==BEAR_OFF ? 0 : 25 - y;
 						src.Add( new int[] {x, y});
 					}
 				}
