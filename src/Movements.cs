@@ -141,9 +141,8 @@ public class Movements	{
 				}
 				string[] arr2 = new string[arrsrc.Count];
 				arrsrc.CopyTo(arr2);
-				string ali = string.Join(" ",arr2);
 				
-				arrmove.Add(ali);
+				arrmove.Add(string.Join(" ",arr2));
 			}
 		}
 		string[] arr3 = new string[arrmove.Count];
@@ -328,17 +327,15 @@ public class Movements	{
 				// Bearing off needs the rearmost checker past 18. The move must be exact (from ==
 				// 25 - die), or the die must overshoot and the checker moved must be the rearmost.
 				int min = 25 - die;
-				int i2 = hiNorm;
-				bool inside = i2 > 18;
+				bool inside = hiNorm > 18;
 				
 				bool mEqualsMin = m1 == min;
-				bool minLessThanI = min < i2;
-				bool mEqualsI = m1 == i2;
+				bool minLessThanHi = min < hiNorm;
+				bool mEqualsHi = m1 == hiNorm;
 				
-				bool beyondMin = mEqualsMin || minLessThanI && mEqualsI;
+				bool beyondMin = mEqualsMin || minLessThanHi && mEqualsHi;
 				
-				bool valid = inside && beyondMin;
-				return valid;
+				return inside && beyondMin;
 			}
 		}
 		else
