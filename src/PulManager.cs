@@ -148,15 +148,15 @@ public class PulManager : MonoBehaviour
     /// Slot numbers follow getSlot: 1 to 24 are points, 0 and 25 are the collection areas, and 26
     /// and 27 are the hit areas. pulNo is the checker's index in puls at the moment it is added.
     /// </summary>
-    public void spawnPul(int s, string color, int count)
+    public void spawnPul(int slotNo, string color, int count)
     {
-        Slot slot=getSlot(s);
+        Slot slot=getSlot(slotNo);
         for (int i = 0; i < count; i++)
         {
-            var lpul=addToSlot(s, color);
-            lpul.pulNo = puls.Count;
-            lpul.init();
-            puls.Add(lpul);
+            var pul=addToSlot(slotNo, color);
+            pul.pulNo = puls.Count;
+            pul.init();
+            puls.Add(pul);
         }
         // A count of zero spawns nothing but still sets the slot color.
         slot.color = color;
@@ -389,7 +389,7 @@ public class PulManager : MonoBehaviour
 
         // This slot's checkers are placed in the hierarchy starting at the sibling index of the
         // first checker, so later ones draw on top.
-        int order=puls[0].transform.GetSiblingIndex();
+        int siblingIndex=puls[0].transform.GetSiblingIndex();
         
         for (int i = 0; i < count; i++)
         {
@@ -402,7 +402,7 @@ public class PulManager : MonoBehaviour
             float koef = 0.86f;
             if (count > 5 && i>0) koef = 0.5f;
 
-            pulsOfSlot[i].transform.SetSiblingIndex(order+i);
+            pulsOfSlot[i].transform.SetSiblingIndex(siblingIndex+i);
             Vector3 pos = pulPositionForSlot(pulsOfSlot[i], slot.slotNo);
             if (movingPul != null)
             {
