@@ -115,13 +115,13 @@ public class Popup_NewBlack : Popup
 		buttonPrefab.SetActive(false);
 	}
 
-	public void addButton(Sprite connect, UnityEngine.Events.UnityAction listener)
+	public void addButton(Sprite sprite, UnityEngine.Events.UnityAction listener)
 	{
 		Button btn = Instantiate<GameObject>(buttonPrefab, buttonArea.transform).GetComponent<Button>();
 		// The sprite variant instead removes the label and puts the sprite into the second Image.
 		Destroy(btn.GetComponentInChildren<Text>().gameObject);
 		Image image = btn.GetComponentsInChildren<Image>()[1];
-		image.sprite = connect;
+		image.sprite = sprite;
 		image.preserveAspect = true;
 		btn.transform.localScale = Vector3.one;
 		btn.onClick.AddListener(listener);
@@ -146,10 +146,10 @@ public class Popup_NewBlack : Popup
 		txt_message.gameObject.SetActive(false);
 		buttonArea.gameObject.SetActive(!removeButtons);
 
-		T RIS = (T)Resources.Load("Popups/" + objName, typeof(T));
+		T prefab = (T)Resources.Load("Popups/" + objName, typeof(T));
 		buttonArea.SetActive(!removeButtons);
 
-		T instantiate = Instantiate(RIS, content.transform);
+		T instantiate = Instantiate(prefab, content.transform);
 		instantiate.transform.localScale = Vector3.one;
 		return instantiate;
 	}
