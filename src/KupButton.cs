@@ -34,9 +34,9 @@ public class KupButton : MonoBehaviour
     /// </summary>
     public void setKup(int kup){
 		text.text = Constants.kupTexts[kup];		
-		int b=int.Parse(Constants.kupTexts[kup]);
-		if(b!=64)
-			pointerText.text = (b*2).ToString()+"X";
+		int kupValue=int.Parse(Constants.kupTexts[kup]);
+		if(kupValue!=64)
+			pointerText.text = (kupValue*2).ToString()+"X";
 		else
 			pointerText.text = "2X";
 	}
