@@ -35,8 +35,8 @@ public class DiceNew : MonoBehaviour {
 		}
 
 	}
-	public void changeItem(DiceNew leftItem){
-		loadedItem = leftItem;
+	public void changeItem(DiceNew item){
+		loadedItem = item;
 	}
 	DiceNew loadedItem;
 	float delta = 0f;
