@@ -48,20 +48,20 @@ public class DiceAnimations : MonoBehaviour {
 		if (positionsCenter == null) {
 			positionsCenter = positionsCenterContainer.GetComponentsInChildren<RectTransform> ();
 		}
-		int startP = 1;
+		int positionNo = 1;
 		if (type == "start") {
-			startP = startPositionNo;
+			positionNo = startPositionNo;
 		}
 		if (type == "end") {
-			startP = endPositionNO;
+			positionNo = endPositionNO;
 		}
 		if (type == "turn") {
-			startP = turnPositionNo;
+			positionNo = turnPositionNo;
 		}				
 		// Builds a name like type_SIDE_AB_n. For example, "start", side "right", "a" and position
 		// 1 give "start_R_A_1".
-		string aranacak=type.ToLower()+"_"+side.Substring(0,1).ToUpper()+"_"+AB.ToUpper()+"_"+startP.ToString();
-		RectTransform trr =null;
+		string aranacak=type.ToLower()+"_"+side.Substring(0,1).ToUpper()+"_"+AB.ToUpper()+"_"+positionNo.ToString();
+		RectTransform found =null;
 		RectTransform[] looking=null;
 		if (side == "right") {
 			looking = positionsRight;
@@ -75,11 +75,11 @@ public class DiceAnimations : MonoBehaviour {
 		// side must be "right", "left" or "center". Any other value leaves looking null.
 		foreach(RectTransform tr in looking){
 			if (tr.name == aranacak) {
-				trr = tr;
+				found = tr;
 				break;
 			}
 		}			
-		return trr;
+		return found;
 	}
 
 	void Start () {
