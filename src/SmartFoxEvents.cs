@@ -227,7 +227,7 @@ public class SmartFoxEvents
     public void onConnectionLost(BaseEvent evt)
     {
 
-        string mmm = LocalizedString.getText(Lang.Texts.connectionLost) + "\n";
+        string message = LocalizedString.getText(Lang.Texts.connectionLost) + "\n";
 
 
         if (evt != null)
@@ -236,13 +236,13 @@ public class SmartFoxEvents
             {
 
                 if (evt.Params["reason"] == ClientDisconnectionReason.IDLE)
-                    mmm += LocalizedString.getText(Lang.Texts.youHaveExceededIdleTime);
+                    message += LocalizedString.getText(Lang.Texts.youHaveExceededIdleTime);
                 else if (evt.Params["reason"] == ClientDisconnectionReason.KICK)
-                    mmm += LocalizedString.getText(Lang.Texts.pleaseCheckYourConnection);
+                    message += LocalizedString.getText(Lang.Texts.pleaseCheckYourConnection);
                 else if (evt.Params["reason"] == ClientDisconnectionReason.BAN)
-                    mmm += LocalizedString.getText(Lang.Texts.youHaveVeenBanned);
+                    message += LocalizedString.getText(Lang.Texts.youHaveVeenBanned);
                 else if (evt.Params["reason"] == ClientDisconnectionReason.UNKNOWN)
-                    mmm += LocalizedString.getText(Lang.Texts.dueToUnknownReason);
+                    message += LocalizedString.getText(Lang.Texts.dueToUnknownReason);
 
 
 
@@ -270,7 +270,7 @@ public class SmartFoxEvents
             if (!Vars.Instance.connectionLostShown)
             {
 
-                PopupManager.popup_connectionLost(mmm, GameManager.Instance.connectionLostResume, MainScreenManager.Instance.gameObject);
+                PopupManager.popup_connectionLost(message, GameManager.Instance.connectionLostResume, MainScreenManager.Instance.gameObject);
 
             }
         }
@@ -1487,22 +1487,22 @@ public class SmartFoxEvents
 
             string dataJson = response.ToJson();
 
-            int messageCm = response.GetInt("cmd");
+            int messageCmd = response.GetInt("cmd");
 
 
 
 
             // cmd 1, 2 and 3 add, change and remove a lobby room entry.
-            if (messageCm == 1)
+            if (messageCmd == 1)
             {
                 MainScreenManager.Instance.onRoomAdded(response);
             }
-            if (messageCm == 2)
+            if (messageCmd == 2)
             {
 
                 MainScreenManager.Instance.onRoomChanged(response);
             }
-            if (messageCm == 3)
+            if (messageCmd == 3)
             {
 
 
