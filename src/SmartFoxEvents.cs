@@ -312,14 +312,14 @@ public class SmartFoxEvents
                         // button was pressed.
                         if(Vars.Instance.exitTournamentClicked)
 						{
-                            if(((SFSUserVariable)GameManager.Instance.sfs.MySelf.GetVariable("last_tid")).GetIntValue() == 0)
+                            if(GameManager.Instance.sfs.MySelf.GetVariable("last_tid").GetIntValue() == 0)
 							{
                                 MainScreenManager.Instance.backClicked(0.0f);
 							}
 						}
                     }
 
-                    Vars.Instance.joined_tournament = ((SFSUserVariable)user.GetVariable("last_tid")).GetIntValue();
+                    Vars.Instance.joined_tournament = user.GetVariable("last_tid").GetIntValue();
 
 
 
@@ -410,8 +410,8 @@ public class SmartFoxEvents
                 MainScreenManager.Instance.selectedGroup.subscribedGroup = subscribedGroup;
                 // ta and tb must exist on every lobby room. A missing one throws and stops the
                 // rest of this handler, including showRooms.
-                Vars.Instance.defhamleA = ((SFSRoomVariable)roomJoined.GetVariable("ta")).GetIntValue();
-                Vars.Instance.defhamleB = ((SFSRoomVariable)roomJoined.GetVariable("tb")).GetIntValue();
+                Vars.Instance.defhamleA = roomJoined.GetVariable("ta").GetIntValue();
+                Vars.Instance.defhamleB = roomJoined.GetVariable("tb").GetIntValue();
 
 
                 MainScreenManager.Instance.showRooms(0.5f);
@@ -499,7 +499,7 @@ public class SmartFoxEvents
 			{
                 // Tournament games take the lobby name "T" plus tid, so tid 12 gives "T12". This
                 // matches the tournament room names compared in onRoomVarsUpdate.
-                Vars.Instance.lobbyname = "T" + ((SFSRoomVariable)roomJoined.GetVariable("tid")).GetIntValue();
+                Vars.Instance.lobbyname = "T" + roomJoined.GetVariable("tid").GetIntValue();
                 MainScreenManager.Instance.lastClickedRoomname = Vars.Instance.lobbyname;
 			}
 
@@ -510,10 +510,10 @@ public class SmartFoxEvents
                
 
                 // These three room variables must exist on every game room. A missing one makes
-                // the cast yield null, and GetIntValue then throws before initGame.
-                Vars.Instance.gamepoint = ((SFSRoomVariable)roomJoined.GetVariable(SfsVars.gamepoint)).GetIntValue();
-                Vars.Instance.bet = ((SFSRoomVariable)roomJoined.GetVariable(SfsVars.bet)).GetIntValue();
-                Vars.Instance.betlimit = ((SFSRoomVariable)roomJoined.GetVariable(SfsVars.betlimit)).GetIntValue();
+                // GetVariable yield null, and GetIntValue then throws before initGame.
+                Vars.Instance.gamepoint = roomJoined.GetVariable(SfsVars.gamepoint).GetIntValue();
+                Vars.Instance.bet = roomJoined.GetVariable(SfsVars.bet).GetIntValue();
+                Vars.Instance.betlimit = roomJoined.GetVariable(SfsVars.betlimit).GetIntValue();
 
 
 
@@ -522,7 +522,7 @@ public class SmartFoxEvents
 
 				// In a two-player tournament game with the board ready, only the room owner
 				// refreshes the scores.
-				if (((SFSRoomVariable)roomJoined.GetVariable(SfsVars.owner)).GetStringValue() == Vars.Instance.username &&
+				if (roomJoined.GetVariable(SfsVars.owner).GetStringValue() == Vars.Instance.username &&
 					
                     roomJoined.GroupId == "games_Turnuva" &&
 					 roomJoined.PlayerList.Count == 2
@@ -584,7 +584,7 @@ public class SmartFoxEvents
                         // Auto-join only when the tournament state is 1, no join is in flight, no
                         // board is open and no jtg/jg arrived. Otherwise it could race the
                         // unfinished-game join that jtg/jg drives.
-                        if (((SFSRoomVariable)room.GetVariable("ts")).GetIntValue() == 1 && !GameManager.Instance.sfs.IsJoining && !Vars.Instance.board_initialized && !Vars.Instance.jtgReceived)
+                        if (room.GetVariable("ts").GetIntValue() == 1 && !GameManager.Instance.sfs.IsJoining && !Vars.Instance.board_initialized && !Vars.Instance.jtgReceived)
                         {
 
 
@@ -604,7 +604,7 @@ public class SmartFoxEvents
             {
 
                 // ts value 2 on the tracked tournament clears joined_tournament.
-                if (((SFSRoomVariable)room.GetVariable("ts")).GetIntValue() == 2)
+                if (room.GetVariable("ts").GetIntValue() == 2)
                 {
                     Vars.Instance.joined_tournament = 0;
 
@@ -654,15 +654,15 @@ public class SmartFoxEvents
 
                 // The opponent's board and dice assets are applied once per board, guarded by
                 // opponentBoardChanged. Both bid and did go through changeOpponentAsset.
-                if (((SFSRoomVariable)room.GetVariable("o")).GetStringValue() != Vars.Instance.username && !BoardScreenManager.Instance.opponentBoardChanged)
+                if (room.GetVariable("o").GetStringValue() != Vars.Instance.username && !BoardScreenManager.Instance.opponentBoardChanged)
                 {
                     if (room.ContainsVariable("bid"))
                     {
-                        BoardScreenManager.Instance.changeOpponentAsset(((SFSRoomVariable)room.GetVariable("bid")).GetIntValue());
+                        BoardScreenManager.Instance.changeOpponentAsset(room.GetVariable("bid").GetIntValue());
                     }
                     if (room.ContainsVariable("did"))
                     {
-                        BoardScreenManager.Instance.changeOpponentAsset(((SFSRoomVariable)room.GetVariable("did")).GetIntValue());
+                        BoardScreenManager.Instance.changeOpponentAsset(room.GetVariable("did").GetIntValue());
                     }
                     BoardScreenManager.Instance.opponentBoardChanged = true;
                 }
@@ -674,7 +674,7 @@ public class SmartFoxEvents
                 // wins over "e", gamecmd and "d".
                 if (changedVars.IndexOf(SfsVars.resignval) != -1)
                 {
-                    Vars.Instance.resign_val = ((SFSRoomVariable)room.GetVariable(SfsVars.resignval)).GetIntValue();
+                    Vars.Instance.resign_val = room.GetVariable(SfsVars.resignval).GetIntValue();
                     // When the bet is at its limit and resign_val plus our own score (parsed from
                     // lbl_scoreA) reaches gamepoint, the offer is raised to 4. For example,
                     // gamepoint 5, score 3 and resign_val 2 give 5 >= 5, so it becomes 4. A
@@ -710,23 +710,23 @@ public class SmartFoxEvents
                 else if (changedVars.IndexOf(SfsVars.gamecmd) != -1 && hasPoint)
                 {
 
-                    string senderName = (((SFSRoomVariable)room.GetVariable(SfsVars.senderName)).GetStringValue());
+                    string senderName = room.GetVariable(SfsVars.senderName).GetStringValue();
                     if (senderName != Vars.Instance.username)
                     {
 
-                        BoardScreenManager.Instance.doGameUpdate(room, (((SFSRoomVariable)room.GetVariable(SfsVars.gamecmd)).GetIntValue()));
+                        BoardScreenManager.Instance.doGameUpdate(room, room.GetVariable(SfsVars.gamecmd).GetIntValue());
                     }
 
 
                 }
                 else if (changedVars.IndexOf("d") != -1)
                 {
-                    Utils.Log(((SFSRoomVariable)room.GetVariable("d")).GetStringValue() + "-->");
+                    Utils.Log(room.GetVariable("d").GetStringValue() + "-->");
 
 
                     // "d" equal to "0" is ignored. A change that carries "sg" starts the dice; any
                     // other change shows the opponent's dice or rolls for us, depending on myTurn.
-                    if (((SFSRoomVariable)room.GetVariable("d")).GetStringValue() != "0")
+                    if (room.GetVariable("d").GetStringValue() != "0")
                     {
                         if (changedVars.IndexOf("sg") != -1)
                         {
@@ -848,7 +848,7 @@ public class SmartFoxEvents
 
                     // Elapsed time is read from Vars.Instance.room, not LastJoinedRoom, so that
                     // field must point at the current game room.
-                    int secondsPassed = Utils.gecenSure(((SFSRoomVariable)Vars.Instance.room.GetVariable(SfsVars.lasthamletime)).GetStringValue());
+                    int secondsPassed = Utils.gecenSure(Vars.Instance.room.GetVariable(SfsVars.lasthamletime).GetStringValue());
                     int endGameRequest = response.GetInt("e");
                     BoardScreenManager.Instance.setRakipTime(response.GetInt("t"), senderName);
                     BoardScreenManager.Instance.rakipHamleNew(senderName, response.GetUtfString("hamlemat"), secondsPassed);
@@ -1639,7 +1639,7 @@ public class SmartFoxEvents
                 Vars.Instance.rematch_sended = false;
                 // After the rematch is accepted, the room owner starts the game and the other
                 // player waits in onRematchAccept.
-                if ((((SFSRoomVariable)GameManager.Instance.sfs.LastJoinedRoom.GetVariable(SfsVars.owner)).GetStringValue() == Vars.Instance.username) && !Vars.Instance.gameStarted)
+                if ((GameManager.Instance.sfs.LastJoinedRoom.GetVariable(SfsVars.owner).GetStringValue() == Vars.Instance.username) && !Vars.Instance.gameStarted)
                 {
 
 
@@ -1702,7 +1702,7 @@ public class SmartFoxEvents
 
                                 if (room.ContainsVariable(SfsVars.gamestatus))
                                 {
-                                    gameStatus = ((SFSRoomVariable)room.GetVariable(SfsVars.gamestatus)).GetIntValue();
+                                    gameStatus = room.GetVariable(SfsVars.gamestatus).GetIntValue();
                                 }
 
                                 // Opponent leaving at status 5 is reported as a leave. Before
@@ -1711,7 +1711,7 @@ public class SmartFoxEvents
                                 {
                                     BoardScreenManager.Instance.opponentLeave();
                                 }
-                                else if (!Vars.Instance.gameStarted && Vars.Instance.gamepoint > 1 && ((SFSRoomVariable)room.GetVariable(SfsVars.gamestatus)).GetIntValue() < 5)
+                                else if (!Vars.Instance.gameStarted && Vars.Instance.gamepoint > 1 && room.GetVariable(SfsVars.gamestatus).GetIntValue() < 5)
                                 {
 
                                     BoardScreenManager.Instance.start_Game_with_false();
