@@ -75,13 +75,13 @@ public class AndroidManager : MonoBehaviour {
 
 	public void fromNotification(string message){
 		var node = JSON.Parse(message);
-		string fromnotification = (string)node["cameFromNotification"];
-		string notification = (string)node["notificationMessage"];
-		string bonus = (string)node["notificationBonus"];
-		string redirect = (string)node["notificationRedirect"];
+		string fromnotification = node["cameFromNotification"];
+		string notification = node["notificationMessage"];
+		string bonus = node["notificationBonus"];
+		string redirect = node["notificationRedirect"];
 		// Keys that are missing give null, which reads as false.
-		Vars.Instance.CameFromNotification = fromnotification == "true" ? true : false;
-		Vars.Instance.NotificationBonus = bonus == "true" ? true : false;
+		Vars.Instance.CameFromNotification = fromnotification == "true";
+		Vars.Instance.NotificationBonus = bonus == "true";
 		Vars.Instance.NotificationMessage = notification;
 		Vars.Instance.NotificationRedirect = redirect;
 
@@ -234,7 +234,7 @@ public class AndroidManager : MonoBehaviour {
 		Utils.Log("PURCHASE: "+res[1]);
 		Purchase_android purchase = JsonUtility.FromJson<Purchase_android>(res[0]);
 		purchase.signature = res[1];
-		purchase.purchaseData = res[0].ToString();
+		purchase.purchaseData = res[0];
 		
 		buySuccess (purchase);
 	}
