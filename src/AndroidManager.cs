@@ -46,8 +46,8 @@ public class AndroidManager : MonoBehaviour {
 		this.currentActivity.Call("getUniqueID");
 	}
 
-	public void uniqueIDreceived(string ui){
-		Vars.Instance.androidUniqueID = ui;
+	public void uniqueIDreceived(string uniqueID){
+		Vars.Instance.androidUniqueID = uniqueID;
 	}
 
     public void showRateUsDialog(string title, string message, string rate, string later, string cancel)
@@ -118,14 +118,14 @@ public class AndroidManager : MonoBehaviour {
 		// Data is "base64{|}objectName"; a missing separator makes [1] throw.
 		string encoded = json.Split(new string[]{"{|}"},StringSplitOptions.None)[0];
 		string objectname = json.Split(new string[]{"{|}"},StringSplitOptions.None)[1];
-		byte[] im = Convert.FromBase64String(encoded);
+		byte[] imageBytes = Convert.FromBase64String(encoded);
 		Texture2D tex = new Texture2D(1,1);
-		tex.LoadImage (im);
-		Rect rec = new Rect (0, 0, tex.width, tex.height);
+		tex.LoadImage (imageBytes);
+		Rect rect = new Rect (0, 0, tex.width, tex.height);
 		// Both sprite and overrideSprite are set so the picture shows even if another override was
 		// active.
-		GameObject.Find(objectname).GetComponent<Image>().sprite = Sprite.Create(tex,rec,new Vector2(0.5f,0.5f),100);
-		GameObject.Find(objectname).GetComponent<Image>().overrideSprite = Sprite.Create(tex,rec,new Vector2(0.5f,0.5f),100);
+		GameObject.Find(objectname).GetComponent<Image>().sprite = Sprite.Create(tex,rect,new Vector2(0.5f,0.5f),100);
+		GameObject.Find(objectname).GetComponent<Image>().overrideSprite = Sprite.Create(tex,rect,new Vector2(0.5f,0.5f),100);
 		Vars.Instance.lastEncoded = encoded;
 	}
 
@@ -219,17 +219,17 @@ public class AndroidManager : MonoBehaviour {
 		PopupManager.closePops();
 	}
 
-	public delegate void androidPurchase(Purchase_android PA);
+	public delegate void androidPurchase(Purchase_android purchase);
 	public static androidPurchase OnAndroidPurchaseEvent;
 
 	public void purchaseCancelled(string msg){
 		PopupManager.closeLoading();
 	}
 
-	public void purchaseResponse(string pd){
+	public void purchaseResponse(string purchaseData){
 		// Data is "purchaseJson{|}signature"; the raw JSON is kept for checking next to the
 		// signature.
-		string[] res = pd.Split(new string[]{"{|}"},StringSplitOptions.None);
+		string[] res = purchaseData.Split(new string[]{"{|}"},StringSplitOptions.None);
 		Utils.Log("PURCHASE: "+res[0]);
 		Utils.Log("PURCHASE: "+res[1]);
 		Purchase_android purchase = JsonUtility.FromJson<Purchase_android>(res[0]);
