@@ -40,8 +40,8 @@ public class LocalNotificationManager : MonoBehaviour {
 
 	public void SendLocalNotification(TimeSpan timespan, string message) 
 	{
-		// The delay goes over as whole seconds; 7 days is 604800, well inside int.
-		var notification = new AndroidNotificationConfiguration((long)(int)timespan.TotalSeconds, "Pasha Backgammon", message, message);
+		// The delay goes over as whole seconds.
+		var notification = new AndroidNotificationConfiguration((long)timespan.TotalSeconds, "Pasha Backgammon", message, message);
 
 		notification.smallIcon = "zar_icon";
 		notification.largeIcon = "zar_icon";
