@@ -8,14 +8,13 @@ public class JsonHelper
     {
         // JsonUtility cannot parse a top-level array. The array is wrapped in an object whose key
         // matches Wrapper.array, so "[1,2]" becomes "{ \"array\": [1,2]}".
-        string dummy = "{ \"array\": " + json + "}";
-        Wrapper<T> wrapper = JsonUtility.FromJson<Wrapper<T>>(dummy);
+        string wrapped = "{ \"array\": " + json + "}";
+        Wrapper<T> wrapper = JsonUtility.FromJson<Wrapper<T>>(wrapped);
         return wrapper.array;
     }
     public static string toArrayJson(string json)
     {
-        string dummy = "{ \"items\": " + json + "}";
-        return dummy;
+        return "{ \"items\": " + json + "}";
     }
     [System.Serializable]
     public class Wrapper<T>
