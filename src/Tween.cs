@@ -182,31 +182,26 @@ public static class Tween {
     }
 
     public static void anim_RoomButtonsContainer_center(float delay, TweenCallback oncomplete) {
-        var obj = MainScreenManager.Instance.roomButtonsContainer.gameObject;
-        slide_center(obj, delay, oncomplete);
+        slide_center(MainScreenManager.Instance.roomButtonsContainer.gameObject, delay, oncomplete);
     }
 
     public static void anim_RoomButtonsContainer_left(float delay, TweenCallback oncomplete) {
-        var obj = MainScreenManager.Instance.roomButtonsContainer.gameObject;
-        slide_left(obj, delay, oncomplete);
+        slide_left(MainScreenManager.Instance.roomButtonsContainer.gameObject, delay, oncomplete);
     }
 
     public static void anim_RoomListContainer_center(float delay, TweenCallback oncomplete) {
-        var obj = MainScreenManager.Instance.roomListContainer;
-        slide_down_to_center(obj, delay, oncomplete);
+        slide_down_to_center(MainScreenManager.Instance.roomListContainer, delay, oncomplete);
     }
 
     public static void anim_RoomListContainer_right(float delay, TweenCallback oncomplete) {
-        var obj = MainScreenManager.Instance.roomListContainer;
-        slide_down(obj, delay, oncomplete);
+        slide_down(MainScreenManager.Instance.roomListContainer, delay, oncomplete);
     }
 
     /// <summary>
     /// Both the right and left variants call slide_down, so the list always leaves downward.
     /// </summary>
     public static void anim_RoomListContainer_left(float delay, TweenCallback oncomplete) {
-        var obj = MainScreenManager.Instance.roomListContainer;
-        slide_down(obj, delay, oncomplete);
+        slide_down(MainScreenManager.Instance.roomListContainer, delay, oncomplete);
     }
 
     public static void anim_TournamentContainer_center(float delay, TweenCallback oncomplete) {
