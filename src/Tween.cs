@@ -81,15 +81,15 @@ public static class Tween {
             return;
         }
 
-        var gameObject = MainScreenManager.Instance.bottomBar;
-        gameObject.transform
-            .DOMoveY(-(gameObject.sizeOf().height * 0.75f), Vars.Instance.animation_slide_duration)
+        var bottomBar = MainScreenManager.Instance.bottomBar;
+        bottomBar.transform
+            .DOMoveY(-(bottomBar.sizeOf().height * 0.75f), Vars.Instance.animation_slide_duration)
             .SetDelay(delay)
             .SetEase(Ease.InOutQuart)
             .OnComplete(() => {
                 // The bottom bar stays active after sliding out, unlike the top bar, which is
                 // deactivated when its hide finishes.
-                gameObject.SetActive(true);
+                bottomBar.SetActive(true);
                 oncomplete();
             });
     }
