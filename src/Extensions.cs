@@ -3,35 +3,35 @@ using UnityEngine;
 public static class Extensions
 {
     /// <summary>
-    /// These extend GameObject despite the parameter name. Each one needs a RectTransform; without
-    /// one, GetComponent returns null and the access throws.
+    /// These extend GameObject. Each one needs a RectTransform; without one, GetComponent returns
+    /// null and the access throws.
     /// </summary>
-    public static RectTransform rectTransform(this GameObject transform)
+    public static RectTransform rectTransform(this GameObject obj)
     {
-        return transform.gameObject.GetComponent<RectTransform>();
+        return obj.GetComponent<RectTransform>();
     }
 
-    public static void anchoredPosition(this GameObject transform, Vector2 position)
+    public static void anchoredPosition(this GameObject obj, Vector2 position)
     {
-        transform.GetComponent<RectTransform>().anchoredPosition = position;
+        obj.GetComponent<RectTransform>().anchoredPosition = position;
     }
 
-    public static void anchoredPosition(this GameObject transform, float x, float y)
+    public static void anchoredPosition(this GameObject obj, float x, float y)
     {
-        transform.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
+        obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
     }
 
     /// <summary>
     /// sizeDelta matches the real size only when the anchors coincide.
     /// </summary>
-    public static float height(this GameObject transform)
+    public static float height(this GameObject obj)
     {
-        return transform.GetComponent<RectTransform>().sizeDelta.y;
+        return obj.GetComponent<RectTransform>().sizeDelta.y;
     }
 
-    public static float width(this GameObject transform)
+    public static float width(this GameObject obj)
     {
-        return transform.GetComponent<RectTransform>().sizeDelta.x;
+        return obj.GetComponent<RectTransform>().sizeDelta.x;
     }
     /// <summary>
     /// Moves the object just below the screen. With Screen.height 1080 and height 200, y = -540 -
