@@ -608,34 +608,34 @@ public class PopupManager : MonoBehaviour
 
     public static Popup_MessageWithButton popup_novip(string msg, UnityAction onClick, UnityAction onClose, GameObject gm)
     {
-        Popup_MessageWithButton _temp2 = popup<Popup_MessageWithButton>(POPUP_NOVIP, gm);
-        _temp2.textObject.text = msg;
+        Popup_MessageWithButton com = popup<Popup_MessageWithButton>(POPUP_NOVIP, gm);
+        com.textObject.text = msg;
         if (onClick != null)
         {
-            _temp2.btn_ok.onClick.AddListener(onClick);
+            com.btn_ok.onClick.AddListener(onClick);
         }
         if (onClose != null)
         {
-            _temp2.btn_cancel.onClick.AddListener(onClose);
+            com.btn_cancel.onClick.AddListener(onClose);
         }
-        _temp2.init();
-        return _temp2;
+        com.init();
+        return com;
     }
 
     public static Popup_MessageWithButton popup_notEnoughCoins(string msg, UnityAction onClick, UnityAction onClose, GameObject gm)
     {
-        Popup_MessageWithButton _temp2 = popup<Popup_MessageWithButton>(POPUP_NOtENOUGHCOINS, gm);
-        _temp2.textObject.text = msg;
+        Popup_MessageWithButton com = popup<Popup_MessageWithButton>(POPUP_NOtENOUGHCOINS, gm);
+        com.textObject.text = msg;
         if (onClick != null)
         {
-            _temp2.btn_ok.onClick.AddListener(onClick);
+            com.btn_ok.onClick.AddListener(onClick);
         }
         if (onClose != null)
         {
-            _temp2.btn_cancel.onClick.AddListener(onClose);
+            com.btn_cancel.onClick.AddListener(onClose);
         }
-        _temp2.init();
-        return _temp2;
+        com.init();
+        return com;
     }
 
     /// <summary>
@@ -756,10 +756,10 @@ public class PopupManager : MonoBehaviour
     public static Popup_Resign popup_Resign(GameObject gm)
     {
         Popup_NewBlack com = popup<Popup_NewBlack>(gm);
-        Popup_Resign com2 = com.setContent<Popup_Resign>("PopupContent_Resign", true);
+        Popup_Resign resignCom = com.setContent<Popup_Resign>("PopupContent_Resign", true);
         com.txt_title.text = LocalizedString.getText(Lang.Texts.resign);
         com.setIcon("warning", "popupicon_Resign");
-        return com2;
+        return resignCom;
     }
 
     public static Popup_GameResults popup_gameResults(GameResults gr, UnityAction onReplay, UnityAction onExit, GameObject gm, bool showButtons)
@@ -937,11 +937,11 @@ public class PopupManager : MonoBehaviour
     /// </summary>
     public static Popup_Double popup_double(string okText, string cancelText, UnityAction onOk, UnityAction onCancel, GameObject gm)
     {
-        Popup_Double _temp2 = popup<Popup_Double>(gm);
-        _temp2.textOk.text = okText;
-        _temp2.textCancel.text = cancelText;
-        _temp2.btn_ok.onClick.AddListener(onOk);
-        _temp2.btn_cancel.onClick.AddListener(onCancel);
-        return _temp2;
+        Popup_Double com = popup<Popup_Double>(gm);
+        com.textOk.text = okText;
+        com.textCancel.text = cancelText;
+        com.btn_ok.onClick.AddListener(onOk);
+        com.btn_cancel.onClick.AddListener(onCancel);
+        return com;
     }
 }
