@@ -33,29 +33,29 @@ public class PopupManager : MonoBehaviour
     /// </summary>
     static T popup<T>(GameObject parent) where T : Component
     {
-        GameObject temp = Utils.showPopup(typeof(T).Name, parent);
-        activeGameObject = temp;
+        GameObject popupObject = Utils.showPopup(typeof(T).Name, parent);
+        activeGameObject = popupObject;
         PopupManager.parent = parent;
         if (popups == null)
         {
             popups = new List<GameObject>();
         }
-        popups.Add(temp);
-        T com = ((T)temp.GetComponentInChildren(typeof(T)));
+        popups.Add(popupObject);
+        T com = ((T)popupObject.GetComponentInChildren(typeof(T)));
 
         // Unity appends "(Clone)" to instantiated objects, so it is stripped to get the prefab
         // name. Loading screens are never logged, and nothing is logged before login.
         if (Vars.Instance.loggedIn && (com.name.Replace("(Clone)", string.Empty) != POPUP_LOADING))
         {
-            Dictionary<string, object> temp2 = Utils.answersMainParameters();
+            Dictionary<string, object> parameters = Utils.answersMainParameters();
             // Without the base analytics parameters the popup still opens, but neither analytics
             // service gets the event.
-            if (temp2 != null)
+            if (parameters != null)
             {
                 string popupName = com.name.Replace("(Clone)", string.Empty);
-                temp2.Add("Name", popupName);
+                parameters.Add("Name", popupName);
                 // GA
-                Answers.LogCustom("Popups", temp2);
+                Answers.LogCustom("Popups", parameters);
                 Utils.LogEvent_GA("Popups", "Show Popup", popupName, 1);
             }
         }
@@ -72,25 +72,25 @@ public class PopupManager : MonoBehaviour
     /// </summary>
     static T popup<T>(string name, GameObject parent) where T : Component
     {
-        GameObject temp = Utils.showPopup(name, parent);
-        activeGameObject = temp;
+        GameObject popupObject = Utils.showPopup(name, parent);
+        activeGameObject = popupObject;
         PopupManager.parent = parent;
         if (popups == null)
         {
             popups = new List<GameObject>();
         }
-        popups.Add(temp);
-        T com = ((T)temp.GetComponentInChildren(typeof(T)));
+        popups.Add(popupObject);
+        T com = ((T)popupObject.GetComponentInChildren(typeof(T)));
 
         if (Vars.Instance.loggedIn && (com.name.Replace("(Clone)", string.Empty) != POPUP_LOADING))
         {
-            Dictionary<string, object> temp2 = Utils.answersMainParameters();
-            if (temp2 != null)
+            Dictionary<string, object> parameters = Utils.answersMainParameters();
+            if (parameters != null)
             {
                 string popupName = com.name.Replace("(Clone)", string.Empty);
-                temp2.Add("Name", popupName);
+                parameters.Add("Name", popupName);
                 // GA
-                Answers.LogCustom("Popups", temp2);
+                Answers.LogCustom("Popups", parameters);
                 Utils.LogEvent_GA("Popups", "Show Popup", popupName, 1);
             }
         }
@@ -248,8 +248,8 @@ public class PopupManager : MonoBehaviour
     {
         if (activeGameObject != null)
         {
-            Popup temp = activeGameObject.GetComponent<Popup>();
-            if (temp != null)
+            Popup popup = activeGameObject.GetComponent<Popup>();
+            if (popup != null)
                 return true;
         }
         return false;
@@ -435,14 +435,14 @@ public class PopupManager : MonoBehaviour
     {
         if (msg.Contains("|"))
         {
-            string[] req = msg.Split('|');
+            string[] parts = msg.Split('|');
             if (LocalizedString.defaultLanguage == LocalizedString.Languages.tr)
             {
-                msg = req[1];
+                msg = parts[1];
             }
             else
             {
-                msg = req[0];
+                msg = parts[0];
             }
         }
         // Once the app has started, a missing connection shows the connection-lost dialog and
@@ -862,8 +862,8 @@ public class PopupManager : MonoBehaviour
                 {
                     for (int e = 0; e < products.Count; e++)
                     {
-                        SimpleJSON.JSONNode Product = products[e];
-                        if (Product["productId"].Value == "coins_" + item["id"].Value + "_1")
+                        SimpleJSON.JSONNode product = products[e];
+                        if (product["productId"].Value == "coins_" + item["id"].Value + "_1")
                         {
                             validProductsCount++;
                         }
