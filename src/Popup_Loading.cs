@@ -28,11 +28,11 @@ public class Popup_Loading : MonoBehaviour {
 		message.text = msg;
 	}
 
-	public void init(bool b = false) {
+	public void init(bool overlay = false) {
 		// The dice animation starts immediately, and the popup closes itself after 7 seconds even
 		// if nothing else closes it.
 		InvokeRepeating("randomDice", 0, 0.3f);
-		GetComponent<Popup>().show(b);
+		GetComponent<Popup>().show(overlay);
 		Invoke("timeout", 7);
 	}
 

@@ -26,10 +26,10 @@ public class Popup_MessageWithButton : MonoBehaviour {
     /// <summary>
     /// The exit-animation flag is copied to the Popup after show, so it must be set before init.
     /// </summary>
-    public void init(bool b = false)
+    public void init(bool overlay = false)
     {
-        this.overlay = b;
-        GetComponent<Popup>().show(b);
+        this.overlay = overlay;
+        GetComponent<Popup>().show(overlay);
         GetComponent<Popup>().disableExitAnimation = disableExitAnimation;
     }
 

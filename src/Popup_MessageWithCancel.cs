@@ -19,9 +19,9 @@ public class Popup_MessageWithCancel : MonoBehaviour {
 		btn_cancel.onClick.AddListener(close);
 	}
 
-	public void init(bool b) {
-		this.overlay = b;
-		GetComponent<Popup>().show(b);
+	public void init(bool overlay) {
+		this.overlay = overlay;
+		GetComponent<Popup>().show(overlay);
 	}
 	
 	/// <summary>
