@@ -52,18 +52,18 @@ public class Popup_Loading : MonoBehaviour {
             defaultDice = PashaStore.Instance.actualItemPackage.getItemByID(diceId);
         }
         
-        // Random.Range with integers excludes the upper bound, so r1 and r2 fall in 1 to 5.
+        // Random.Range with integers excludes the upper bound, so face1 and face2 fall in 1 to 5.
         // lastImages must hold at least 6 entries.
-        int r1 = UnityEngine.Random.Range(1, 6);
-        int r2 = UnityEngine.Random.Range(1, 6);
+        int face1 = UnityEngine.Random.Range(1, 6);
+        int face2 = UnityEngine.Random.Range(1, 6);
         DiceNew[] dices = defaultDice.gameObject.GetComponentsInChildren<DiceNew>();
         foreach (DiceNew dice in dices) {
             // The child named with "_A" supplies the first die's faces and "_B" the second's.
             if (dice.name.Contains("_A")) {
-                dice1.sprite = dice.lastImages[r1];
+                dice1.sprite = dice.lastImages[face1];
             }
             if (dice.name.Contains("_B")) {
-                dice2.sprite = dice.lastImages[r2];
+                dice2.sprite = dice.lastImages[face2];
             }
         }
 	}
