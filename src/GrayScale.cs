@@ -96,10 +96,10 @@ public class GrayScale : MonoBehaviour
         mats.Add(new KeyValuePair<long, Material>(img.GetInstanceID(), img.material));
     }
 
-    static void addToMaterials(Text img)
+    static void addToMaterials(Text txt)
     {
-        var prev = getMaterialOfObject(img);
-        mats.Add(new KeyValuePair<long, Material>(img.GetInstanceID(), img.material));
+        var prev = getMaterialOfObject(txt);
+        mats.Add(new KeyValuePair<long, Material>(txt.GetInstanceID(), txt.material));
     }
 
 
@@ -148,7 +148,7 @@ public class GrayScale : MonoBehaviour
         return null;
     }
 
-    static Material getMaterialOfObject(Text img)
+    static Material getMaterialOfObject(Text txt)
     {
 
         if (mats == null)
@@ -157,7 +157,7 @@ public class GrayScale : MonoBehaviour
 
         foreach (var kp in mats)
         {
-            if (kp.Key == img.GetInstanceID())
+            if (kp.Key == txt.GetInstanceID())
             {
                 return kp.Value;
             }
