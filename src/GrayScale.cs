@@ -50,7 +50,7 @@ public class GrayScale : MonoBehaviour
 
             // The material is copied so the shared one used by other graphics stays unchanged.
             // Shader.Find returns null if "Grayscale" is not in the build.
-            var mat = Object.Instantiate(img.material) as Material;
+            var mat = Object.Instantiate(img.material);
             mat.SetFloat("_Grayscale", 1f);
             mat.shader = Shader.Find("Grayscale");
             img.material = mat;
@@ -60,7 +60,7 @@ public class GrayScale : MonoBehaviour
         {
 
             addToMaterials(txt);
-            var mat = Object.Instantiate(txt.material) as Material;
+            var mat = Object.Instantiate(txt.material);
 
             mat.SetFloat("_Grayscale", 1f);
             mat.shader = Shader.Find("Grayscale");
