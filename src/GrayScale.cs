@@ -77,14 +77,12 @@ public class GrayScale : MonoBehaviour
         {
             // With no recorded entry this assigns null, which makes the Graphic use its default
             // material.
-            var mat=getMaterialOfObject(img);
-            img.material = mat;
+            img.material = getMaterialOfObject(img);
         }
 
         if (txt != null)
         {
-          var mat=getMaterialOfObject(txt);
-            txt.material = mat;
+            txt.material = getMaterialOfObject(txt);
         }
     }
 
