@@ -41,7 +41,7 @@ public class SetAspectRatio : MonoBehaviour
     void SetAspect(float width, float height)
     {
         float w = width / height;
-        float new_w = (float)Screen.width / (float)Screen.height;
+        float new_w = (float)Screen.width / Screen.height;
         // Example: for a 16:9 target on a 4:3 screen, 1.333 / 1.778 = 0.75, giving a centred bar
         // with y = 0.125.
         float probablyHeight = new_w / w;
