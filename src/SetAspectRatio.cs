@@ -40,31 +40,31 @@ public class SetAspectRatio : MonoBehaviour
     }
     void SetAspect(float width, float height)
     {
-        float w = width / height;
-        float new_w = (float)Screen.width / Screen.height;
+        float targetAspect = width / height;
+        float screenAspect = (float)Screen.width / Screen.height;
         // Example: for a 16:9 target on a 4:3 screen, 1.333 / 1.778 = 0.75, giving a centred bar
         // with y = 0.125.
-        float probablyHeight = new_w / w;
+        float scaleHeight = screenAspect / targetAspect;
         Camera camera = Camera.main;
 
-        if (probablyHeight < 1)
+        if (scaleHeight < 1)
         {
             Rect rect = camera.rect;
             rect.width = 1;
-            rect.height = probablyHeight;
+            rect.height = scaleHeight;
             rect.x = 0;
-            rect.y = (1 - probablyHeight) / 2;
+            rect.y = (1 - scaleHeight) / 2;
             camera.rect = rect;
         }
         else
         {
             // For a wider screen, the viewport is narrowed instead: 2.0 / 1.778 = 1.125, giving
             // width 0.889 and x ≈ 0.056.
-            float probablyWidth = 1 / probablyHeight;
+            float scaleWidth = 1 / scaleHeight;
             Rect rect = camera.rect;
-            rect.width = probablyWidth;
+            rect.width = scaleWidth;
             rect.height = 1;
-            rect.x = (1 - probablyWidth) / 2;
+            rect.x = (1 - scaleWidth) / 2;
             rect.y = 0;
             camera.rect = rect;
         }
