@@ -9,7 +9,7 @@ public class MoveTextOnClick : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
     Text text;
 
-    Vector3 textRect;
+    Vector3 textPosition;
 
     public float percentageOfButton;
 
@@ -39,8 +39,8 @@ public class MoveTextOnClick : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         var sz=Utils.sizeOf(this.gameObject);
         move = sz.height * percentageOfButton;
 
-        textRect = text.gameObject.GetComponent<RectTransform>().position;
-        text.gameObject.GetComponent<RectTransform>().position = new Vector3(textRect.x, textRect.y - move, textRect.z);
+        textPosition = text.gameObject.GetComponent<RectTransform>().position;
+        text.gameObject.GetComponent<RectTransform>().position = new Vector3(textPosition.x, textPosition.y - move, textPosition.z);
 
 
     }
@@ -50,6 +50,6 @@ public class MoveTextOnClick : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         var sz=Utils.sizeOf(this.gameObject);
         move = sz.height * percentageOfButton;
         // Restores the position saved on press; this relies on OnPointerDown having run first.
-        text.gameObject.GetComponent<RectTransform>().position = new Vector3(textRect.x, textRect.y, textRect.z);
+        text.gameObject.GetComponent<RectTransform>().position = new Vector3(textPosition.x, textPosition.y, textPosition.z);
     }
 }
