@@ -89,8 +89,8 @@ public class Settings {
 				List<KeyValuePair<int,int>> result = new List<KeyValuePair<int, int>> ();
 				string[] values = milestones.Split (new char[]{ ',' });
 				foreach (string item in values) {
-					string[] values2 = item.Split (new char[]{ ':' });
-					result.Add (new KeyValuePair<int, int> (int.Parse (values2 [0]), int.Parse (values2 [1])));
+					string[] parts = item.Split (new char[]{ ':' });
+					result.Add (new KeyValuePair<int, int> (int.Parse (parts [0]), int.Parse (parts [1])));
 				}
 				return result;
 			} catch (Exception ex) {
@@ -109,8 +109,8 @@ public class Settings {
 			List<KeyValuePair<int,int>> result = new List<KeyValuePair<int, int>> ();
 			string[] values = season_rewards.Split (new char[]{ ',' });
 			foreach (string item in values) {
-				string[] values2 = item.Split (new char[]{ ':' });
-				result.Add (new KeyValuePair<int, int> (int.Parse (values2 [0]), int.Parse (values2 [1])));
+				string[] parts = item.Split (new char[]{ ':' });
+				result.Add (new KeyValuePair<int, int> (int.Parse (parts [0]), int.Parse (parts [1])));
 			}
 			return result;
 		}
@@ -124,8 +124,8 @@ public class Settings {
 			Dictionary<string, int> result = new Dictionary<string, int> ();
 			string[] values = rank_unlock.Split (new char[]{ ',' });
 			foreach (string item in values) {
-				string[] values2 = item.Split (new char[]{ ':' });
-				result.Add (values2 [0], int.Parse (values2 [1]));
+				string[] parts = item.Split (new char[]{ ':' });
+				result.Add (parts [0], int.Parse (parts [1]));
 			}
 			return result;
 		}
