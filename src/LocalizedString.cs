@@ -32,9 +32,9 @@ public static class LocalizedString
         Vars.Instance.defaultLanguageString = Utils.toUpperCase(language.ToString());
     }
 
-    public static string getText(Lang.Texts str)
+    public static string getText(Lang.Texts id)
     {
-        return text.hash[str].ToString();
+        return text.hash[id].ToString();
     }
 
 }
