@@ -48,14 +48,12 @@ public class TabletResize : MonoBehaviour {
 
 		if (GameManager.Instance.tablet)
 		{
-			if (showOnTablet) gameObject.SetActive(true);
-			else gameObject.SetActive(false);
+			gameObject.SetActive(showOnTablet);
 		}
 		
 		if (!GameManager.Instance.tablet)
 		{
-			if (showOnPhone) gameObject.SetActive(true);
-			else gameObject.SetActive(false);
+			gameObject.SetActive(showOnPhone);
 		}
 
 		// Panels hidden for this device class keep their current offsets.
