@@ -219,22 +219,22 @@ public class AndroidManager : MonoBehaviour {
 		PopupManager.closePops();
 	}
 
-	public delegate void androidPurchase(Purchase_android purchase);
+	public delegate void androidPurchase(Purchase_android PA);
 	public static androidPurchase OnAndroidPurchaseEvent;
 
 	public void purchaseCancelled(string msg){
 		PopupManager.closeLoading();
 	}
 
-	public void purchaseResponse(string purchaseData){
+	public void purchaseResponse(string pd){
 		// Data is "purchaseJson{|}signature"; the raw JSON is kept for checking next to the
 		// signature.
-		string[] res = purchaseData.Split(new string[]{"{|}"},StringSplitOptions.None);
+		string[] res = pd.Split(new string[]{"{|}"},StringSplitOptions.None);
 		Utils.Log("PURCHASE: "+res[0]);
 		Utils.Log("PURCHASE: "+res[1]);
 		Purchase_android purchase = JsonUtility.FromJson<Purchase_android>(res[0]);
 		purchase.signature = res[1];
-		purchase.purchaseData = res[0];
+		purchase.purchaseData = res[0].ToString();
 		
 		buySuccess (purchase);
 	}
