@@ -63,7 +63,7 @@ namespace Sfs2X
         {
             Config.Host = host;
             if (!clients.Contains(this)) clients.Add(this);
-            Q(SFSEvent.CONNECTION, "success", true);
+            Enqueue(SFSEvent.CONNECTION, "success", true);
         }
 
         public void Disconnect() => LoseConnection(ClientDisconnectionReason.MANUAL);
@@ -73,7 +73,7 @@ namespace Sfs2X
             if (!clients.Remove(this)) return;
             IsConnected = false;
             EndSession();
-            Q(SFSEvent.CONNECTION_LOST, "reason", reason);
+            Enqueue(SFSEvent.CONNECTION_LOST, "reason", reason);
         }
 
         public void AddEventListener(string eventType, EventListenerDelegate listener)
@@ -95,7 +95,7 @@ namespace Sfs2X
 
         public void ProcessEvents()
         {
-            if (lag && clients.Contains(this) && ++frames >= lagInterval * FramesPerSecond) { frames = 0; Q(SFSEvent.PING_PONG, "lagValue", 0); }
+            if (lag && clients.Contains(this) && ++frames >= lagInterval * FramesPerSecond) { frames = 0; Enqueue(SFSEvent.PING_PONG, "lagValue", 0); }
             for (int n = queue.Count; n > 0 && queue.Count > 0; n--)
             {
                 var e = queue.Dequeue();
@@ -126,11 +126,11 @@ namespace Sfs2X
             switch (request)
             {
                 case LoginRequest l:
-                    if (user != null || LoginError != null) { Q(SFSEvent.LOGIN_ERROR, "errorMessage", LoginError ?? "Already logged in", "errorCode", (short)1); break; }
+                    if (user != null || LoginError != null) { Enqueue(SFSEvent.LOGIN_ERROR, "errorMessage", LoginError ?? "Already logged in", "errorCode", (short)1); break; }
                     user = new SFSUser { Id = ++nextId, Name = string.IsNullOrEmpty(l.UserName) ? "Guest#" + nextId : l.UserName, IsItMe = true };
                     Users.Add(user);
                     serverGroups.AddRange(DefaultGroups);
-                    Q(SFSEvent.LOGIN, "user", user, "zone", l.ZoneName, "data", new SFSObject());
+                    Enqueue(SFSEvent.LOGIN, "user", user, "zone", l.ZoneName, "data", new SFSObject());
                     break;
                 case JoinRoomRequest j:
                     IsJoining = true;
@@ -149,22 +149,22 @@ namespace Sfs2X
                     if (user.IsJoinedInRoom(left)) Leave(user, left);
                     break;
                 case SubscribeRoomGroupRequest sg:
-                    if (serverGroups.Contains(sg.GroupId)) { Q(SFSEvent.ROOM_GROUP_SUBSCRIBE_ERROR, "errorMessage", "Group already subscribed: " + sg.GroupId); break; }
+                    if (serverGroups.Contains(sg.GroupId)) { Enqueue(SFSEvent.ROOM_GROUP_SUBSCRIBE_ERROR, "errorMessage", "Group already subscribed: " + sg.GroupId); break; }
                     serverGroups.Add(sg.GroupId);
-                    Q(SFSEvent.ROOM_GROUP_SUBSCRIBE, "groupId", sg.GroupId, "newRooms", Rooms.Where(r => r.GroupId == sg.GroupId).ToList<Room>());
+                    Enqueue(SFSEvent.ROOM_GROUP_SUBSCRIBE, "groupId", sg.GroupId, "newRooms", Rooms.Where(r => r.GroupId == sg.GroupId).ToList<Room>());
                     break;
                 case UnsubscribeRoomGroupRequest ug:
-                    if (serverGroups.Remove(ug.GroupId)) Q(SFSEvent.ROOM_GROUP_UNSUBSCRIBE, "groupId", ug.GroupId);
+                    if (serverGroups.Remove(ug.GroupId)) Enqueue(SFSEvent.ROOM_GROUP_UNSUBSCRIBE, "groupId", ug.GroupId);
                     break;
                 case SetRoomVariablesRequest rv:
                     SetRoomVariables(rv.Room ?? LastJoinedRoom, rv.Variables.ToArray());
                     break;
                 case PublicMessageRequest pm:
                     var pr = pm.Room ?? LastJoinedRoom;
-                    To(InRoom(pr), SFSEvent.PUBLIC_MESSAGE, "sender", user, "message", pm.Message, "room", pr, "data", pm.Parameters ?? new SFSObject());
+                    EnqueueTo(InRoom(pr), SFSEvent.PUBLIC_MESSAGE, "sender", user, "message", pm.Message, "room", pr, "data", pm.Parameters ?? new SFSObject());
                     break;
                 case ObjectMessageRequest om:
-                    To(InRoom(om.Room ?? LastJoinedRoom).Where(x => x != this && (om.Recipients == null || om.Recipients.Contains(x.user))), SFSEvent.OBJECT_MESSAGE, "sender", user, "message", om.Message);
+                    EnqueueTo(InRoom(om.Room ?? LastJoinedRoom).Where(x => x != this && (om.Recipients == null || om.Recipients.Contains(x.user))), SFSEvent.OBJECT_MESSAGE, "sender", user, "message", om.Message);
                     break;
             }
         }
@@ -175,12 +175,12 @@ namespace Sfs2X
                 : r.PlayerList.Count < r.MaxUsers ? FreeId(r) : r.UserList.Count - r.PlayerList.Count < r.MaxSpectators ? -1 : -2;
             if (pid == -2 || user.IsJoinedInRoom(r))
             {
-                Q(SFSEvent.ROOM_JOIN_ERROR, "errorMessage", r == null ? "Room not found" : "Cannot join room " + r.Name, "errorCode", (short)(r == null ? 19 : 20));
+                Enqueue(SFSEvent.ROOM_JOIN_ERROR, "errorMessage", r == null ? "Room not found" : "Cannot join room " + r.Name, "errorCode", (short)(r == null ? 19 : 20));
                 return;
             }
             if (leave != null && user.IsJoinedInRoom(leave)) Leave(user, leave);
             Enter(user, r, pid);
-            Q(SFSEvent.ROOM_JOIN, "room", r);
+            Enqueue(SFSEvent.ROOM_JOIN, "room", r);
         }
 
         void EndSession()
@@ -193,12 +193,12 @@ namespace Sfs2X
 
         public ExtensionRequest LastExtension(string cmd = null) => Sent.OfType<ExtensionRequest>().LastOrDefault(e => cmd == null || e.Command == cmd);
 
-        public void DeliverExtension(string cmd, ISFSObject data, Room room = null) => Q(SFSEvent.EXTENSION_RESPONSE, "cmd", cmd, "params", data, "room", room);
+        public void DeliverExtension(string cmd, ISFSObject data, Room room = null) => Enqueue(SFSEvent.EXTENSION_RESPONSE, "cmd", cmd, "params", data, "room", room);
 
-        public void DeliverObjectMessage(User sender, ISFSObject message) => Q(SFSEvent.OBJECT_MESSAGE, "sender", sender, "message", message);
+        public void DeliverObjectMessage(User sender, ISFSObject message) => Enqueue(SFSEvent.OBJECT_MESSAGE, "sender", sender, "message", message);
 
         public void DeliverPublicMessage(User sender, Room room, string message, ISFSObject data = null) =>
-            Q(SFSEvent.PUBLIC_MESSAGE, "sender", sender, "room", room, "message", message, "data", data ?? new SFSObject());
+            Enqueue(SFSEvent.PUBLIC_MESSAGE, "sender", sender, "room", room, "message", message, "data", data ?? new SFSObject());
 
         public Room GetRoomById(int id) => RoomList.Find(r => r.Id == id);
         public Room GetRoomByName(string name) => RoomList.Find(r => r.Name == name);
@@ -206,7 +206,7 @@ namespace Sfs2X
         List<Room> IRoomManager.GetRoomListFromGroup(string groupId) => RoomList.Where(r => r.GroupId == groupId).ToList();
         User IUserManager.GetUserById(int userId) => joined.SelectMany(r => r.UserList).FirstOrDefault(u => u.Id == userId);
 
-        void Q(string type, params object[] kv)
+        void Enqueue(string type, params object[] kv)
         {
             var h = new Hashtable();
             for (int i = 0; i < kv.Length; i += 2) h[kv[i]] = kv[i + 1];
@@ -214,7 +214,7 @@ namespace Sfs2X
         }
 
         // The zone, shared by every client.
-        static void To(IEnumerable<SmartFox> cs, string type, params object[] kv) { foreach (var c in cs.ToList()) c.Q(type, kv); }
+        static void EnqueueTo(IEnumerable<SmartFox> cs, string type, params object[] kv) { foreach (var c in cs.ToList()) c.Enqueue(type, kv); }
         static List<SmartFox> InRoom(Room r) => clients.Where(c => c.user != null && r != null && r.UserList.Contains(c.user)).ToList();
         static List<SmartFox> Knowing(Room r) => clients.Where(c => c.user != null && (c.serverGroups.Contains(r.GroupId) || r.UserList.Contains(c.user))).ToList();
 
@@ -227,7 +227,7 @@ namespace Sfs2X
 
         static void Enter(SFSUser u, SFSRoom r, int pid)
         {
-            To(InRoom(r), SFSEvent.USER_ENTER_ROOM, "user", u, "room", r);
+            EnqueueTo(InRoom(r), SFSEvent.USER_ENTER_ROOM, "user", u, "room", r);
             r.UserList.Add(u);
             u.PlayerIds[r] = pid;
         }
@@ -236,7 +236,7 @@ namespace Sfs2X
         {
             var r = (SFSRoom)room;
             var told = InRoom(r).Where(c => c != except).ToList();
-            To(told, SFSEvent.USER_EXIT_ROOM, "user", u, "room", r);
+            EnqueueTo(told, SFSEvent.USER_EXIT_ROOM, "user", u, "room", r);
             r.UserList.Remove(u);
             if (told.Count == 0) u.PlayerIds.Remove(r);
             if (r.AutoRemove && r.UserList.Count == 0) RemoveRoom(r);
@@ -245,7 +245,7 @@ namespace Sfs2X
         static void Add(SFSRoom r)
         {
             Rooms.Add(r);
-            To(Knowing(r), SFSEvent.ROOM_ADD, "room", r);
+            EnqueueTo(Knowing(r), SFSEvent.ROOM_ADD, "room", r);
         }
 
         public static Room AddRoom(string name, string groupId, bool isGame, int maxUsers, params RoomVariable[] vars)
@@ -274,7 +274,7 @@ namespace Sfs2X
             var sr = (SFSRoom)r;
             foreach (var v in vars)
                 if (v.Value == null) sr.Variables.Remove(v.Name); else sr.Variables[v.Name] = v;
-            To(Knowing(r), SFSEvent.ROOM_VARIABLES_UPDATE, "room", r, "changedVars", new ArrayList(vars.Select(v => v.Name).ToList()));
+            EnqueueTo(Knowing(r), SFSEvent.ROOM_VARIABLES_UPDATE, "room", r, "changedVars", new ArrayList(vars.Select(v => v.Name).ToList()));
         }
 
         public static void SetUserVariables(User u, params UserVariable[] vars)
@@ -282,14 +282,14 @@ namespace Sfs2X
             var su = (SFSUser)u;
             foreach (var v in vars)
                 if (v.Value == null) su.Variables.Remove(v.Name); else su.Variables[v.Name] = v;
-            To(clients.Where(c => c.user == u || c.user != null && Rooms.Any(r => r.UserList.Contains(u) && r.UserList.Contains(c.user))),
+            EnqueueTo(clients.Where(c => c.user == u || c.user != null && Rooms.Any(r => r.UserList.Contains(u) && r.UserList.Contains(c.user))),
                 SFSEvent.USER_VARIABLES_UPDATE, "user", u, "changedVars", new ArrayList(vars.Select(v => v.Name).ToList()));
         }
 
         public static void RemoveRoom(Room r)
         {
             var sr = (SFSRoom)r;
-            To(Knowing(r), SFSEvent.ROOM_REMOVE, "room", r);
+            EnqueueTo(Knowing(r), SFSEvent.ROOM_REMOVE, "room", r);
             foreach (var u in sr.UserList) ((SFSUser)u).PlayerIds.Remove(r);
             sr.UserList.Clear();
             Rooms.Remove(sr);
