@@ -47,9 +47,9 @@ namespace DG.Tweening
             onComplete?.Invoke();
         }
 
-        internal static float L(float a, float b, float k) => a + (b - a) * k;
-        internal static Vector3 L(Vector3 a, Vector3 b, float k) => new Vector3(L(a.x, b.x, k), L(a.y, b.y, k), L(a.z, b.z, k));
-        internal static Vector2 L(Vector2 a, Vector2 b, float k) => new Vector2(L(a.x, b.x, k), L(a.y, b.y, k));
+        internal static float Lerp(float a, float b, float k) => a + (b - a) * k;
+        internal static Vector3 Lerp(Vector3 a, Vector3 b, float k) => new Vector3(Lerp(a.x, b.x, k), Lerp(a.y, b.y, k), Lerp(a.z, b.z, k));
+        internal static Vector2 Lerp(Vector2 a, Vector2 b, float k) => new Vector2(Lerp(a.x, b.x, k), Lerp(a.y, b.y, k));
     }
 
     public static class TweenSettingsExtensions
@@ -62,16 +62,16 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
-            new Tweener(target, duration, () => { var s = target.position; return k => target.position = Tweener.L(s, endValue, k); });
+            new Tweener(target, duration, () => { var s = target.position; return k => target.position = Tweener.Lerp(s, endValue, k); });
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
-            new Tweener(target, duration, () => { float s = target.position.x; return k => { var p = target.position; p.x = Tweener.L(s, endValue, k); target.position = p; }; });
+            new Tweener(target, duration, () => { float s = target.position.x; return k => { var p = target.position; p.x = Tweener.Lerp(s, endValue, k); target.position = p; }; });
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
-            new Tweener(target, duration, () => { float s = target.position.y; return k => { var p = target.position; p.y = Tweener.L(s, endValue, k); target.position = p; }; });
+            new Tweener(target, duration, () => { float s = target.position.y; return k => { var p = target.position; p.y = Tweener.Lerp(s, endValue, k); target.position = p; }; });
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
-            new Tweener(target, duration, () => { float s = target.localPosition.y; return k => { var p = target.localPosition; p.y = Tweener.L(s, endValue, k); target.localPosition = p; }; });
+            new Tweener(target, duration, () => { float s = target.localPosition.y; return k => { var p = target.localPosition; p.y = Tweener.Lerp(s, endValue, k); target.localPosition = p; }; });
 
         // Moves through the waypoints one after another, each leg taking an equal share of the time.
         public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType) =>
@@ -82,35 +82,35 @@ namespace DG.Tweening
                 {
                     float f = k * path.Length;
                     int i = Math.Min((int)f, path.Length - 1);
-                    target.localPosition = Tweener.L(i == 0 ? s : path[i - 1], path[i], f - i);
+                    target.localPosition = Tweener.Lerp(i == 0 ? s : path[i - 1], path[i], f - i);
                 };
             });
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-            new Tweener(target, duration, () => { var s = target.eulerAngles; return k => target.eulerAngles = Tweener.L(s, endValue, k); });
+            new Tweener(target, duration, () => { var s = target.eulerAngles; return k => target.eulerAngles = Tweener.Lerp(s, endValue, k); });
 
         public static Tweener DOScale(this Transform target, float endValue, float duration) =>
-            new Tweener(target, duration, () => { var s = target.localScale; return k => target.localScale = Tweener.L(s, new Vector3(endValue, endValue, endValue), k); });
+            new Tweener(target, duration, () => { var s = target.localScale; return k => target.localScale = Tweener.Lerp(s, new Vector3(endValue, endValue, endValue), k); });
     }
 
     public static class ShortcutExtensions46
     {
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false) =>
-            new Tweener(target, duration, () => { var s = target.anchoredPosition; return k => target.anchoredPosition = Tweener.L(s, endValue, k); });
+            new Tweener(target, duration, () => { var s = target.anchoredPosition; return k => target.anchoredPosition = Tweener.Lerp(s, endValue, k); });
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false) =>
-            new Tweener(target, duration, () => { float s = target.anchoredPosition.y; return k => { var p = target.anchoredPosition; p.y = Tweener.L(s, endValue, k); target.anchoredPosition = p; }; });
+            new Tweener(target, duration, () => { float s = target.anchoredPosition.y; return k => { var p = target.anchoredPosition; p.y = Tweener.Lerp(s, endValue, k); target.anchoredPosition = p; }; });
 
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping) =>
-            new Tweener(target, duration, () => { var s = target.sizeDelta; return k => target.sizeDelta = Tweener.L(s, endValue, k); });
+            new Tweener(target, duration, () => { var s = target.sizeDelta; return k => target.sizeDelta = Tweener.Lerp(s, endValue, k); });
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) =>
-            new Tweener(target, duration, () => { float s = target.alpha; return k => target.alpha = Tweener.L(s, endValue, k); });
+            new Tweener(target, duration, () => { float s = target.alpha; return k => target.alpha = Tweener.Lerp(s, endValue, k); });
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration) =>
-            new Tweener(target, duration, () => { float s = target.color.a; return k => { var c = target.color; c.a = Tweener.L(s, endValue, k); target.color = c; }; });
+            new Tweener(target, duration, () => { float s = target.color.a; return k => { var c = target.color; c.a = Tweener.Lerp(s, endValue, k); target.color = c; }; });
 
         public static Tweener DOHorizontalNormalizedPos(this ScrollRect target, float endValue, float duration, bool snapping) =>
-            new Tweener(target, duration, () => { float s = target.horizontalNormalizedPosition; return k => target.horizontalNormalizedPosition = Tweener.L(s, endValue, k); });
+            new Tweener(target, duration, () => { float s = target.horizontalNormalizedPosition; return k => target.horizontalNormalizedPosition = Tweener.Lerp(s, endValue, k); });
     }
 }

@@ -62,8 +62,8 @@ namespace UnityEngine
     {
         internal byte r, g, b, a;
         internal Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        static byte L(byte x, byte y, float t) => (byte)(x + (y - x) * t);
-        public static Color32 Lerp(Color32 a, Color32 b, float t) { t = Mathf.Clamp01(t); return new Color32(L(a.r, b.r, t), L(a.g, b.g, t), L(a.b, b.b, t), L(a.a, b.a, t)); }
+        static byte Lerp(byte x, byte y, float t) => (byte)(x + (y - x) * t);
+        public static Color32 Lerp(Color32 a, Color32 b, float t) { t = Mathf.Clamp01(t); return new Color32(Lerp(a.r, b.r, t), Lerp(a.g, b.g, t), Lerp(a.b, b.b, t), Lerp(a.a, b.a, t)); }
     }
 
     public static class ColorUtility
