@@ -22,28 +22,28 @@ namespace Sfs2X.Entities.Data
 
     public class SFSObject : ISFSObject
     {
-        readonly Dictionary<string, object> d = new Dictionary<string, object>();
-        object V(string key) => d.TryGetValue(key, out var v) ? v : null;
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        object Get(string key) => values.TryGetValue(key, out var v) ? v : null;
 
-        public bool ContainsKey(string key) => d.ContainsKey(key);
-        public bool GetBool(string key) => Convert.ToBoolean(V(key));
-        public int GetInt(string key) => Convert.ToInt32(V(key));
-        public long GetLong(string key) => Convert.ToInt64(V(key));
-        public double GetDouble(string key) => Convert.ToDouble(V(key));
-        public string GetUtfString(string key) => V(key)?.ToString();
-        public ISFSArray GetSFSArray(string key) => V(key) as ISFSArray;
-        public void PutBool(string key, bool val) => d[key] = val;
-        public void PutInt(string key, int val) => d[key] = val;
-        public void PutLong(string key, long val) => d[key] = val;
-        public void PutDouble(string key, double val) => d[key] = val;
-        public void PutUtfString(string key, string val) => d[key] = val;
-        public void PutSFSArray(string key, ISFSArray val) => d[key] = val;
-        public string[] GetKeys() => d.Keys.ToArray();
+        public bool ContainsKey(string key) => values.ContainsKey(key);
+        public bool GetBool(string key) => Convert.ToBoolean(Get(key));
+        public int GetInt(string key) => Convert.ToInt32(Get(key));
+        public long GetLong(string key) => Convert.ToInt64(Get(key));
+        public double GetDouble(string key) => Convert.ToDouble(Get(key));
+        public string GetUtfString(string key) => Get(key)?.ToString();
+        public ISFSArray GetSFSArray(string key) => Get(key) as ISFSArray;
+        public void PutBool(string key, bool val) => values[key] = val;
+        public void PutInt(string key, int val) => values[key] = val;
+        public void PutLong(string key, long val) => values[key] = val;
+        public void PutDouble(string key, double val) => values[key] = val;
+        public void PutUtfString(string key, string val) => values[key] = val;
+        public void PutSFSArray(string key, ISFSArray val) => values[key] = val;
+        public string[] GetKeys() => values.Keys.ToArray();
         public string ToJson() => JsonSerializer.Serialize(Plain(this));
 
         internal static object Plain(object v) => v switch
         {
-            SFSObject o => o.d.ToDictionary(p => p.Key, p => Plain(p.Value)),
+            SFSObject o => o.values.ToDictionary(p => p.Key, p => Plain(p.Value)),
             SFSArray a => a.items.Select(Plain).ToList(),
             _ => v
         };
