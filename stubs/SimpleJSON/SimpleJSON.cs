@@ -28,7 +28,7 @@ namespace SimpleJSON
         public static implicit operator string(JSONNode d) => d == null ? null : d.Value;
         public static implicit operator JSONNode(string s) => new JSONData(s, true);
 
-        static bool IsNull(JSONNode n) => n is null || n is JSONLazy || n is JSONData { q: false, v: "null" };
+        static bool IsNull(JSONNode n) => n is null || n is JSONLazy || n is JSONData { quoted: false, text: "null" };
         public static bool operator ==(JSONNode a, object b)
         {
             bool an = IsNull(a), bn = b is null || b is JSONNode n && IsNull(n);
@@ -159,11 +159,11 @@ namespace SimpleJSON
 
     class JSONData : JSONNode
     {
-        internal string v;
-        internal bool q;
-        public JSONData(string v, bool q) { this.v = v; this.q = q; }
-        public override string Value => v;
-        public override string ToString() => q ? Quote(v) : v;
+        internal string text;
+        internal bool quoted;
+        public JSONData(string text, bool quoted) { this.text = text; this.quoted = quoted; }
+        public override string Value => text;
+        public override string ToString() => quoted ? Quote(text) : text;
     }
 
     // A missing key or index: reads as empty, and writing to it creates it in its parent.
