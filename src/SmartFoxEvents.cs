@@ -563,8 +563,7 @@ public class SmartFoxEvents
             Vars.Instance.tournamentUpdated = true;
             // Tournament rooms are named "T" plus the numeric id, so "T42" gives 42. Replace
             // strips every "T", and any other non-digit makes int.Parse throw.
-            string id = room.Name.Replace("T", string.Empty);
-            int tourid = int.Parse(id);
+            int tourid = int.Parse(room.Name.Replace("T", string.Empty));
 
             if (Vars.Instance.tournament_room == null)
             {
