@@ -1271,10 +1271,10 @@ public class SmartFoxEvents
                 {
                     string tournamenttickets = response.GetUtfString("tt");
 
-                    JSONNode ticket = SimpleJSON.JSON.Parse(tournamenttickets);
-                    for (int i = 0; i < ticket.Count; i++)
+                    JSONNode tickets = SimpleJSON.JSON.Parse(tournamenttickets);
+                    for (int i = 0; i < tickets.Count; i++)
                     {
-                        Vars.Instance.myTickets.Add(UnityEngine.JsonUtility.FromJson<TournamentTicket>(ticket[i].ToJSON(0)));
+                        Vars.Instance.myTickets.Add(UnityEngine.JsonUtility.FromJson<TournamentTicket>(tickets[i].ToJSON(0)));
                     }
 
                 }
