@@ -860,9 +860,9 @@ public class PopupManager : MonoBehaviour
                 // catalogue. On other platforms nothing matches, so the result is null.
                 if (Utils.isAndroid())
                 {
-                    for (int e = 0; e < products.Count; e++)
+                    for (int j = 0; j < products.Count; j++)
                     {
-                        SimpleJSON.JSONNode product = products[e];
+                        SimpleJSON.JSONNode product = products[j];
                         if (product["productId"].Value == "coins_" + item["id"].Value + "_1")
                         {
                             validProductsCount++;
@@ -871,9 +871,9 @@ public class PopupManager : MonoBehaviour
                 }
                 if (Utils.isIos())
                 {
-                    for (int u = 0; u < Vars.Instance.StoreProducts.all.Length; u++)
+                    for (int j = 0; j < Vars.Instance.StoreProducts.all.Length; j++)
                     {
-                        Product p = Vars.Instance.StoreProducts.all[u];
+                        Product p = Vars.Instance.StoreProducts.all[j];
                         if (p.definition.id == "coins_" + item["id"].Value + "_1")
                         {
                             validProductsCount++;
