@@ -82,7 +82,7 @@ namespace UnityEngine.UI
                     // Reciprocal of the span, so a position maps to 0 at the bottom and 1 at the
                     // top. For example, a span of 40 gives 0.025, and a vertex 10 above the bottom
                     // gives 0.25.
-                    float height = 1f / (topY - bottomY);
+                    float inverseHeight = 1f / (topY - bottomY);
 
 
 
@@ -94,7 +94,7 @@ namespace UnityEngine.UI
                         helper.PopulateUIVertex(ref vertex, i);
                         // Color32.Lerp clamps t. With Offset 0.5, every vertex in the lower half
                         // gets EndColor.
-                        vertex.color = Color32.Lerp(EndColor, StartColor, (vertex.position.y - bottomY) * height - Offset);
+                        vertex.color = Color32.Lerp(EndColor, StartColor, (vertex.position.y - bottomY) * inverseHeight - Offset);
                         helper.SetUIVertex(vertex, i);
                     }
                     break;
@@ -119,7 +119,7 @@ namespace UnityEngine.UI
                     }
 
                     // Same mapping on x: 0 at the left edge and 1 at the right.
-                    float width = 1f / (rightX - leftX);
+                    float inverseWidth = 1f / (rightX - leftX);
 
 
 
@@ -129,7 +129,7 @@ namespace UnityEngine.UI
                         helper.PopulateUIVertex(ref vertex, i);
                         // Offset shifts the horizontal blend the same way as the vertical one,
                         // with t clamped to 0–1.
-                        vertex.color = Color32.Lerp(EndColor, StartColor, (vertex.position.x - leftX) * width - Offset);
+                        vertex.color = Color32.Lerp(EndColor, StartColor, (vertex.position.x - leftX) * inverseWidth - Offset);
                         helper.SetUIVertex(vertex, i);
                     }
                     break;
