@@ -46,8 +46,8 @@ public class AndroidManager : MonoBehaviour {
 		this.currentActivity.Call("getUniqueID");
 	}
 
-	public void uniqueIDreceived(string ui){
-		Vars.Instance.androidUniqueID = ui;
+	public void uniqueIDreceived(string uniqueID){
+		Vars.Instance.androidUniqueID = uniqueID;
 	}
 
     public void showRateUsDialog(string title, string message, string rate, string later, string cancel)
@@ -75,13 +75,13 @@ public class AndroidManager : MonoBehaviour {
 
 	public void fromNotification(string message){
 		var node = JSON.Parse(message);
-		string fromnotification = (string)node["cameFromNotification"];
-		string notification = (string)node["notificationMessage"];
-		string bonus = (string)node["notificationBonus"];
-		string redirect = (string)node["notificationRedirect"];
+		string fromnotification = node["cameFromNotification"];
+		string notification = node["notificationMessage"];
+		string bonus = node["notificationBonus"];
+		string redirect = node["notificationRedirect"];
 		// Keys that are missing give null, which reads as false.
-		Vars.Instance.CameFromNotification = fromnotification == "true" ? true : false;
-		Vars.Instance.NotificationBonus = bonus == "true" ? true : false;
+		Vars.Instance.CameFromNotification = fromnotification == "true";
+		Vars.Instance.NotificationBonus = bonus == "true";
 		Vars.Instance.NotificationMessage = notification;
 		Vars.Instance.NotificationRedirect = redirect;
 
@@ -118,14 +118,14 @@ public class AndroidManager : MonoBehaviour {
 		// Data is "base64{|}objectName"; a missing separator makes [1] throw.
 		string encoded = json.Split(new string[]{"{|}"},StringSplitOptions.None)[0];
 		string objectname = json.Split(new string[]{"{|}"},StringSplitOptions.None)[1];
-		byte[] im = Convert.FromBase64String(encoded);
+		byte[] imageBytes = Convert.FromBase64String(encoded);
 		Texture2D tex = new Texture2D(1,1);
-		tex.LoadImage (im);
-		Rect rec = new Rect (0, 0, tex.width, tex.height);
+		tex.LoadImage (imageBytes);
+		Rect rect = new Rect (0, 0, tex.width, tex.height);
 		// Both sprite and overrideSprite are set so the picture shows even if another override was
 		// active.
-		GameObject.Find(objectname).GetComponent<Image>().sprite = Sprite.Create(tex,rec,new Vector2(0.5f,0.5f),100);
-		GameObject.Find(objectname).GetComponent<Image>().overrideSprite = Sprite.Create(tex,rec,new Vector2(0.5f,0.5f),100);
+		GameObject.Find(objectname).GetComponent<Image>().sprite = Sprite.Create(tex,rect,new Vector2(0.5f,0.5f),100);
+		GameObject.Find(objectname).GetComponent<Image>().overrideSprite = Sprite.Create(tex,rect,new Vector2(0.5f,0.5f),100);
 		Vars.Instance.lastEncoded = encoded;
 	}
 

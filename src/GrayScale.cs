@@ -50,7 +50,7 @@ public class GrayScale : MonoBehaviour
 
             // The material is copied so the shared one used by other graphics stays unchanged.
             // Shader.Find returns null if "Grayscale" is not in the build.
-            var mat = Object.Instantiate(img.material) as Material;
+            var mat = Object.Instantiate(img.material);
             mat.SetFloat("_Grayscale", 1f);
             mat.shader = Shader.Find("Grayscale");
             img.material = mat;
@@ -60,7 +60,7 @@ public class GrayScale : MonoBehaviour
         {
 
             addToMaterials(txt);
-            var mat = Object.Instantiate(txt.material) as Material;
+            var mat = Object.Instantiate(txt.material);
 
             mat.SetFloat("_Grayscale", 1f);
             mat.shader = Shader.Find("Grayscale");
@@ -77,14 +77,12 @@ public class GrayScale : MonoBehaviour
         {
             // With no recorded entry this assigns null, which makes the Graphic use its default
             // material.
-            var mat=getMaterialOfObject(img);
-            img.material = mat;
+            img.material = getMaterialOfObject(img);
         }
 
         if (txt != null)
         {
-          var mat=getMaterialOfObject(txt);
-            txt.material = mat;
+            txt.material = getMaterialOfObject(txt);
         }
     }
 
@@ -96,10 +94,10 @@ public class GrayScale : MonoBehaviour
         mats.Add(new KeyValuePair<long, Material>(img.GetInstanceID(), img.material));
     }
 
-    static void addToMaterials(Text img)
+    static void addToMaterials(Text txt)
     {
-        var prev = getMaterialOfObject(img);
-        mats.Add(new KeyValuePair<long, Material>(img.GetInstanceID(), img.material));
+        var prev = getMaterialOfObject(txt);
+        mats.Add(new KeyValuePair<long, Material>(txt.GetInstanceID(), txt.material));
     }
 
 
@@ -148,7 +146,7 @@ public class GrayScale : MonoBehaviour
         return null;
     }
 
-    static Material getMaterialOfObject(Text img)
+    static Material getMaterialOfObject(Text txt)
     {
 
         if (mats == null)
@@ -157,7 +155,7 @@ public class GrayScale : MonoBehaviour
 
         foreach (var kp in mats)
         {
-            if (kp.Key == img.GetInstanceID())
+            if (kp.Key == txt.GetInstanceID())
             {
                 return kp.Value;
             }

@@ -33,29 +33,29 @@ public class PopupManager : MonoBehaviour
     /// </summary>
     static T popup<T>(GameObject parent) where T : Component
     {
-        GameObject temp = Utils.showPopup(typeof(T).Name, parent);
-        activeGameObject = temp;
+        GameObject popupObject = Utils.showPopup(typeof(T).Name, parent);
+        activeGameObject = popupObject;
         PopupManager.parent = parent;
         if (popups == null)
         {
             popups = new List<GameObject>();
         }
-        popups.Add(temp);
-        T com = ((T)temp.GetComponentInChildren(typeof(T)));
+        popups.Add(popupObject);
+        T com = ((T)popupObject.GetComponentInChildren(typeof(T)));
 
         // Unity appends "(Clone)" to instantiated objects, so it is stripped to get the prefab
         // name. Loading screens are never logged, and nothing is logged before login.
         if (Vars.Instance.loggedIn && (com.name.Replace("(Clone)", string.Empty) != POPUP_LOADING))
         {
-            Dictionary<string, object> temp2 = Utils.answersMainParameters();
+            Dictionary<string, object> parameters = Utils.answersMainParameters();
             // Without the base analytics parameters the popup still opens, but neither analytics
             // service gets the event.
-            if (temp2 != null)
+            if (parameters != null)
             {
                 string popupName = com.name.Replace("(Clone)", string.Empty);
-                temp2.Add("Name", popupName);
+                parameters.Add("Name", popupName);
                 // GA
-                Answers.LogCustom("Popups", temp2);
+                Answers.LogCustom("Popups", parameters);
                 Utils.LogEvent_GA("Popups", "Show Popup", popupName, 1);
             }
         }
@@ -72,25 +72,25 @@ public class PopupManager : MonoBehaviour
     /// </summary>
     static T popup<T>(string name, GameObject parent) where T : Component
     {
-        GameObject temp = Utils.showPopup(name, parent);
-        activeGameObject = temp;
+        GameObject popupObject = Utils.showPopup(name, parent);
+        activeGameObject = popupObject;
         PopupManager.parent = parent;
         if (popups == null)
         {
             popups = new List<GameObject>();
         }
-        popups.Add(temp);
-        T com = ((T)temp.GetComponentInChildren(typeof(T)));
+        popups.Add(popupObject);
+        T com = ((T)popupObject.GetComponentInChildren(typeof(T)));
 
         if (Vars.Instance.loggedIn && (com.name.Replace("(Clone)", string.Empty) != POPUP_LOADING))
         {
-            Dictionary<string, object> temp2 = Utils.answersMainParameters();
-            if (temp2 != null)
+            Dictionary<string, object> parameters = Utils.answersMainParameters();
+            if (parameters != null)
             {
                 string popupName = com.name.Replace("(Clone)", string.Empty);
-                temp2.Add("Name", popupName);
+                parameters.Add("Name", popupName);
                 // GA
-                Answers.LogCustom("Popups", temp2);
+                Answers.LogCustom("Popups", parameters);
                 Utils.LogEvent_GA("Popups", "Show Popup", popupName, 1);
             }
         }
@@ -248,8 +248,8 @@ public class PopupManager : MonoBehaviour
     {
         if (activeGameObject != null)
         {
-            Popup temp = activeGameObject.GetComponent<Popup>();
-            if (temp != null)
+            Popup popup = activeGameObject.GetComponent<Popup>();
+            if (popup != null)
                 return true;
         }
         return false;
@@ -435,14 +435,14 @@ public class PopupManager : MonoBehaviour
     {
         if (msg.Contains("|"))
         {
-            string[] req = msg.Split('|');
+            string[] parts = msg.Split('|');
             if (LocalizedString.defaultLanguage == LocalizedString.Languages.tr)
             {
-                msg = req[1];
+                msg = parts[1];
             }
             else
             {
-                msg = req[0];
+                msg = parts[0];
             }
         }
         // Once the app has started, a missing connection shows the connection-lost dialog and
@@ -608,34 +608,34 @@ public class PopupManager : MonoBehaviour
 
     public static Popup_MessageWithButton popup_novip(string msg, UnityAction onClick, UnityAction onClose, GameObject gm)
     {
-        Popup_MessageWithButton _temp2 = popup<Popup_MessageWithButton>(POPUP_NOVIP, gm);
-        _temp2.textObject.text = msg;
+        Popup_MessageWithButton com = popup<Popup_MessageWithButton>(POPUP_NOVIP, gm);
+        com.textObject.text = msg;
         if (onClick != null)
         {
-            _temp2.btn_ok.onClick.AddListener(onClick);
+            com.btn_ok.onClick.AddListener(onClick);
         }
         if (onClose != null)
         {
-            _temp2.btn_cancel.onClick.AddListener(onClose);
+            com.btn_cancel.onClick.AddListener(onClose);
         }
-        _temp2.init();
-        return _temp2;
+        com.init();
+        return com;
     }
 
     public static Popup_MessageWithButton popup_notEnoughCoins(string msg, UnityAction onClick, UnityAction onClose, GameObject gm)
     {
-        Popup_MessageWithButton _temp2 = popup<Popup_MessageWithButton>(POPUP_NOtENOUGHCOINS, gm);
-        _temp2.textObject.text = msg;
+        Popup_MessageWithButton com = popup<Popup_MessageWithButton>(POPUP_NOtENOUGHCOINS, gm);
+        com.textObject.text = msg;
         if (onClick != null)
         {
-            _temp2.btn_ok.onClick.AddListener(onClick);
+            com.btn_ok.onClick.AddListener(onClick);
         }
         if (onClose != null)
         {
-            _temp2.btn_cancel.onClick.AddListener(onClose);
+            com.btn_cancel.onClick.AddListener(onClose);
         }
-        _temp2.init();
-        return _temp2;
+        com.init();
+        return com;
     }
 
     /// <summary>
@@ -756,10 +756,10 @@ public class PopupManager : MonoBehaviour
     public static Popup_Resign popup_Resign(GameObject gm)
     {
         Popup_NewBlack com = popup<Popup_NewBlack>(gm);
-        Popup_Resign com2 = com.setContent<Popup_Resign>("PopupContent_Resign", true);
+        Popup_Resign resignCom = com.setContent<Popup_Resign>("PopupContent_Resign", true);
         com.txt_title.text = LocalizedString.getText(Lang.Texts.resign);
         com.setIcon("warning", "popupicon_Resign");
-        return com2;
+        return resignCom;
     }
 
     public static Popup_GameResults popup_gameResults(GameResults gr, UnityAction onReplay, UnityAction onExit, GameObject gm, bool showButtons)
@@ -860,10 +860,10 @@ public class PopupManager : MonoBehaviour
                 // catalogue. On other platforms nothing matches, so the result is null.
                 if (Utils.isAndroid())
                 {
-                    for (int e = 0; e < products.Count; e++)
+                    for (int j = 0; j < products.Count; j++)
                     {
-                        SimpleJSON.JSONNode Product = products[e];
-                        if (Product["productId"].Value == "coins_" + item["id"].Value + "_1")
+                        SimpleJSON.JSONNode product = products[j];
+                        if (product["productId"].Value == "coins_" + item["id"].Value + "_1")
                         {
                             validProductsCount++;
                         }
@@ -871,9 +871,9 @@ public class PopupManager : MonoBehaviour
                 }
                 if (Utils.isIos())
                 {
-                    for (int u = 0; u < Vars.Instance.StoreProducts.all.Length; u++)
+                    for (int j = 0; j < Vars.Instance.StoreProducts.all.Length; j++)
                     {
-                        Product p = Vars.Instance.StoreProducts.all[u];
+                        Product p = Vars.Instance.StoreProducts.all[j];
                         if (p.definition.id == "coins_" + item["id"].Value + "_1")
                         {
                             validProductsCount++;
@@ -937,11 +937,11 @@ public class PopupManager : MonoBehaviour
     /// </summary>
     public static Popup_Double popup_double(string okText, string cancelText, UnityAction onOk, UnityAction onCancel, GameObject gm)
     {
-        Popup_Double _temp2 = popup<Popup_Double>(gm);
-        _temp2.textOk.text = okText;
-        _temp2.textCancel.text = cancelText;
-        _temp2.btn_ok.onClick.AddListener(onOk);
-        _temp2.btn_cancel.onClick.AddListener(onCancel);
-        return _temp2;
+        Popup_Double com = popup<Popup_Double>(gm);
+        com.textOk.text = okText;
+        com.textCancel.text = cancelText;
+        com.btn_ok.onClick.AddListener(onOk);
+        com.btn_cancel.onClick.AddListener(onCancel);
+        return com;
     }
 }

@@ -81,15 +81,15 @@ public static class Tween {
             return;
         }
 
-        var gameObject = MainScreenManager.Instance.bottomBar;
-        gameObject.transform
-            .DOMoveY(-(gameObject.sizeOf().height * 0.75f), Vars.Instance.animation_slide_duration)
+        var bottomBar = MainScreenManager.Instance.bottomBar;
+        bottomBar.transform
+            .DOMoveY(-(bottomBar.sizeOf().height * 0.75f), Vars.Instance.animation_slide_duration)
             .SetDelay(delay)
             .SetEase(Ease.InOutQuart)
             .OnComplete(() => {
                 // The bottom bar stays active after sliding out, unlike the top bar, which is
                 // deactivated when its hide finishes.
-                gameObject.SetActive(true);
+                bottomBar.SetActive(true);
                 oncomplete();
             });
     }
@@ -182,31 +182,26 @@ public static class Tween {
     }
 
     public static void anim_RoomButtonsContainer_center(float delay, TweenCallback oncomplete) {
-        var obj = MainScreenManager.Instance.roomButtonsContainer.gameObject;
-        slide_center(obj, delay, oncomplete);
+        slide_center(MainScreenManager.Instance.roomButtonsContainer.gameObject, delay, oncomplete);
     }
 
     public static void anim_RoomButtonsContainer_left(float delay, TweenCallback oncomplete) {
-        var obj = MainScreenManager.Instance.roomButtonsContainer.gameObject;
-        slide_left(obj, delay, oncomplete);
+        slide_left(MainScreenManager.Instance.roomButtonsContainer.gameObject, delay, oncomplete);
     }
 
     public static void anim_RoomListContainer_center(float delay, TweenCallback oncomplete) {
-        var obj = MainScreenManager.Instance.roomListContainer;
-        slide_down_to_center(obj, delay, oncomplete);
+        slide_down_to_center(MainScreenManager.Instance.roomListContainer, delay, oncomplete);
     }
 
     public static void anim_RoomListContainer_right(float delay, TweenCallback oncomplete) {
-        var obj = MainScreenManager.Instance.roomListContainer;
-        slide_down(obj, delay, oncomplete);
+        slide_down(MainScreenManager.Instance.roomListContainer, delay, oncomplete);
     }
 
     /// <summary>
     /// Both the right and left variants call slide_down, so the list always leaves downward.
     /// </summary>
     public static void anim_RoomListContainer_left(float delay, TweenCallback oncomplete) {
-        var obj = MainScreenManager.Instance.roomListContainer;
-        slide_down(obj, delay, oncomplete);
+        slide_down(MainScreenManager.Instance.roomListContainer, delay, oncomplete);
     }
 
     public static void anim_TournamentContainer_center(float delay, TweenCallback oncomplete) {
