@@ -2658,8 +2658,7 @@ public class MainScreenManager : MonoBehaviour
             }
             this.roomButtonsContainer.setEnabled(false);
             GameManager.Instance.tutorials.activePart = "main";
-            GameObject go = this.roomButtonsContainer.gameObject;
-            GameObject clone = GameManager.Instance.tutorials.addObjectToPage("MainRoom", go);
+            GameObject clone = GameManager.Instance.tutorials.addObjectToPage("MainRoom", this.roomButtonsContainer.gameObject);
             RoomButton[] objs = clone.GetComponentsInChildren<RoomButton>();
 
             for (int i = 0; i < objs.Length; i++)
@@ -2697,8 +2696,7 @@ public class MainScreenManager : MonoBehaviour
                 }
             }
 
-            GameObject go2 = this.roomButtonsContainer.gameObject;
-            GameObject clone2 = GameManager.Instance.tutorials.addObjectToPage("Tournaments", go2);
+            GameObject clone2 = GameManager.Instance.tutorials.addObjectToPage("Tournaments", this.roomButtonsContainer.gameObject);
             RoomButton[] objs2 = clone2.GetComponentsInChildren<RoomButton>();
             for (int i = 0; i < objs.Length; i++)
             {
@@ -2712,8 +2710,7 @@ public class MainScreenManager : MonoBehaviour
                     objs2[i].GetComponent<CanvasGroup>().alpha = 1f;
                 }
             }
-            GameObject go3 = topBarProfile;
-            GameObject clone3 = GameManager.Instance.tutorials.addObjectToPage("Profile", go3);
+            GameManager.Instance.tutorials.addObjectToPage("Profile", topBarProfile);
 
             PlayerPrefs.SetInt(Constants.PREFS_TUTORIAL_SHOWED, 1);
             GameManager.Instance.tutorials.startTutorials();
