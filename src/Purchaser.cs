@@ -230,7 +230,11 @@ public class Purchaser : IStoreListener
     public bool checkProductHasReceipt(string productId)
     {
         Product product = m_StoreController.products.WithID(productId);
-        return product != null && product.hasReceipt;
+        if (product != null && product.hasReceipt)
+        {
+            return true;
+        }
+        return false;
     }
 
     public void BuyProductID(string productId)
@@ -357,7 +361,7 @@ public class Purchaser : IStoreListener
 
         SimpleJSON.JSONNode node = SimpleJSON.JSON.Parse(args.purchasedProduct.receipt);
 
-        string payload = node["Payload"];
+        string payload = (string)node["Payload"];
         // The second underscore field of the product id is the numeric id, for example "coins_6_0"
         // gives 6. An id with no underscore throws here.
         int productId = int.Parse(args.purchasedProduct.definition.id.Split('_')[1]);
